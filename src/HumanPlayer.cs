@@ -1,0 +1,425 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.Networking;
+using SmartLocalization;
+
+public class HumanPlayer : APlayer {
+
+	const float timersDelay = 5f;
+	
+	UITimer thinkTimer;
+	UITimer waitForPlayerTimer;
+
+
+	UITimer ThinkTimer {
+		get {
+			if(thinkTimer == null) {
+				UITimer uiTimer = GetSceneUITimerComponent();
+				if(uiTimer != null) {
+					thinkTimer = (UITimer) GameObject.Instantiate(uiTimer);
+					thinkTimer.onTimerFinishes += OnThinkTimeEnds;
+				}
+			}
+			return thinkTimer;
+		}
+	}
+
+	UITimer WaitForPlayerTimer {
+		get {
+			if(waitForPlayerTimer == null) {
+				UITimer uiTimer = GetSceneUITimerComponent();
+				if(uiTimer != null) {
+					waitForPlayerTimer = (UITimer) GameObject.Instantiate(uiTimer);
+					waitForPlayerTimer.onTimerFinishes += OnWaitForPlayerTimeEnds;
+				}
+			}
+			return waitForPlayerTimer;
+		}
+	}
+
+	private UITimer GetSceneUITimerComponent() {
+		UITimer uiTimer = null;
+		GameObject findTimer = GameObject.FindGameObjectWithTag("ThinkTimer");
+		if(findTimer != null) {
+			uiTimer = findTimer.GetComponent<UITimer>();
+		}
+		return uiTimer;
+	}
+
+
+	void Start () {
+		LocalPlayer = isLocalPlayer;
+	}
+
+	//gameplay
+	public override void InitGamePlay() {
+		base.InitGamePlay();
+		CallRpcInitChatDelegates();
+	}
+
+	[ClientRpc]
+	private void RpcInitChatDelegates() {
+		if(isLocalPlayer && GameInterface != null) {
+			GameInterface.AddOnSendChatMessageDelegate(OnSendChatMessage);
+		}
+	}
+
+
+	public override void GetCard (Turn turn) {
+		base.GetCard(turn);
+		turn.GetCardsSuitability(this.cards, out suitableCards, null);
+
+
+		if(isLocalPlayer) {
+			AllSuitableCardsReceived();
+		} else {
+			CallRpcGetCard();
+		}
+
+	}
+
+	[ClientRpc]
+	public void RpcGetCard() {
+		if(isLocalPlayer) {
+			SuitableCards.Clear();
+			CallCmdGetSuitableCards();
+		}
+	}
+
+	[Command]
+	public void CmdGetSuitableCards() {
+		SendSuitableCards();
+	}
+	
+	
+	
+	public void SendSuitableCards () {
+		
+		foreach(Card card in suitableCards) {//can't send a list easily since only this method is dependant of suitable cards and would imply to be a cmd or rpc and delegate suitable card list to another class
+			int suit = (int) card.Suit;
+			int number = card.Number;
+			int pointValue = card.PointValue;
+			CallRpcReceiveSuitableCard(suit, number, pointValue, suitableCards.Count);
+		}
+
+		StartThinkCardTimer();
+	}
+
+	[ClientRpc]
+	public void RpcReceiveSuitableCard(int suit, int number, int pointValue, int numSuitableCards) {
+		if(isLocalPlayer) {
+
+			if(suitableCards.Count >= numSuitableCards) {
+				suitableCards.Clear();
+			}
+
+			Card card = new Card();
+			card.Suit = (ECardSuit) suit;
+			card.Number = number;
+			card.PointValue = pointValue;
+			suitableCards.Add(card);
+
+			if(suitableCards.Count >= numSuitableCards) {
+				AllSuitableCardsReceived();
+			}
+		}
+	}
+
+	public void AllSuitableCardsReceived() {
+		if(GameInterface != null) {
+			GameInterface.AddOnCardReceivedDelegate(base.OnCardReceived);
+			GameInterface.GetCard(this);
+		}
+	}
+
+	public override void OnCardReceived (Card card) {
+		base.OnCardReceived (card);
+		if(!isLocalPlayer) {
+			return;
+		}
+		if(GameInterface != null) {
+			GameInterface.RemoveOnCardReceivedDelegate(base.OnCardReceived);
+		}
+
+		if(!isServer) {
+			cards.Remove(card);
+		}
+
+		int suit = (int) card.Suit;
+		int number = card.Number;
+		int pointValue = card.PointValue;
+		CallCmdNotifiyCardSelected(suit, number, pointValue);
+		
+	}
+
+	[Command]
+	protected void CmdNotifiyCardSelected(int suit, int number, int pointValue) {//->hack for avoid trying to send cards and only pass their params to server and construct a card and add the card to players one
+		Card card = new Card();
+		card.Suit = (ECardSuit) suit;
+		card.Number = number;
+		card.PointValue = pointValue;
+
+		if(cards == null || suitableCards == null || !cards.Contains(card) || !suitableCards.Contains(card)) {
+			return;
+		}
+
+		StopThinkCardTimer();
+		PlayerState = EPlayerState.Idle;
+		cards.Remove(card);
+
+		//only real player can send to server cause sync lists are only shared at beggining
+		NotifiyCardSelected(card);	
+	}
+
+	
+	public override void GetNextPlay (Round round) {
+		
+		base.GetNextPlay(round);
+		StartThinkPlayTimer();
+
+		CallRpcGetNextPlay(round.IsBidRestricted, round.BidRestriction);
+	}
+
+	[ClientRpc]
+	public void RpcGetNextPlay(bool isBetRestricted, int restrictedAmount) {
+		if(isLocalPlayer && GameInterface != null) {
+			GameInterface.AddOnPlayReceivedDelegate(base.OnPlayReceived);
+			GameInterface.GetPlay(this, isBetRestricted, restrictedAmount);
+		}
+	}
+
+
+	public override void OnPlayReceived (Play play) {
+		base.OnPlayReceived (play);
+		if(GameInterface != null) {
+			GameInterface.RemoveOnPlayReceivedDelegate(base.OnPlayReceived);
+		}
+		
+		this.play = play;
+
+		CallCmdNotifiyPlaySelected(play.Bet);
+	}
+	[Command]
+	protected void CmdNotifiyPlaySelected(int playedBet) {
+		StopThinkPlayTimer();
+		PlayerState = EPlayerState.Idle;
+		Play play = new Play(playedBet);
+
+		//only real player can send to server cause sync lists are only shared at beggining
+		NotifiyPlaySelected(play);	
+	}
+	
+	
+	
+
+	public override void GetBidPlay (BiddedRound biddedRound) {
+		
+		base.GetBidPlay(biddedRound);
+		StartThinkBidTimer();
+
+		int maxBid = biddedRound != null ? biddedRound.MaxBid : -1;
+		
+		CallRpcGetBidPlay(maxBid);
+	}
+
+	[ClientRpc]
+	public void RpcGetBidPlay(int maxBid) {
+		if(isLocalPlayer && GameInterface != null) {
+			GameInterface.AddOnBidReceivedDelegate(base.OnBidPlayReceived);
+			GameInterface.GetBid(this, maxBid);
+		}
+	}
+
+	public override void OnBidPlayReceived (BiddedPlay bid) {
+		base.OnBidPlayReceived (bid);
+		if(GameInterface != null) {
+			GameInterface.RemoveOnBidReceivedDelegate(base.OnBidPlayReceived);
+		}
+		
+		this.play = bid;
+
+		CallCmdNotifiyBidSelected(bid.Bet, (int) bid.Suit);
+	}
+	[Command]
+	protected void CmdNotifiyBidSelected(int bidAmount, int suit) {
+		StopThinkBidTimer();
+		PlayerState = EPlayerState.Idle;
+		BiddedPlay bid = new BiddedPlay();
+		bid.Bet = bidAmount;
+		bid.Suit = (ECardSuit) suit;
+
+		//only real player can send to server cause sync lists are only shared at beggining
+		NotifiyBidSelected(bid);	
+	}
+
+	
+	public override void AllCardsDealt() {
+		if(GameInterface != null) {
+			GameInterface.CardsDealt(Cards);
+		}
+	}
+
+
+	
+	public override void NotifyReadyToLeaveGame() {
+		base.NotifyReadyToLeaveGame();
+		
+		if(isLocalPlayer) {
+			PochaLobbyManager pochaLobbyMgr = NetworkManager.singleton as PochaLobbyManager;
+			if(pochaLobbyMgr != null) {
+				pochaLobbyMgr.OnGameEnded();
+			}
+			CallCmdNotifyReadyToLeaveGame();
+		}
+	}
+
+	[Command]
+	public void CmdNotifyReadyToLeaveGame() {
+		PochaLobbyManager pochaLobbyMgr = NetworkManager.singleton as PochaLobbyManager;
+		if(pochaLobbyMgr != null) {
+			pochaLobbyMgr.OnPlayerReadyToLeaveGame(this);
+		}
+	}
+
+
+
+	//Chat
+	public void OnSendChatMessage (string playerName, string message) {
+		if(isLocalPlayer) {
+			CallCmdSendChatMessage(playerName, message);
+		}
+	}
+
+	[Command]
+	public void CmdSendChatMessage (string playerName, string message) {
+		CallRpcReceiveChatMessage(playerName, message);
+	}
+
+
+	[ClientRpc]
+	public void RpcReceiveChatMessage (string playerName, string message) {
+		if(GameInterface != null) {
+			GameInterface.ReceiveChatMessage(playerName, message);
+		}
+	}
+	
+
+	
+	//think timer
+	public void StartThinkCardTimer() {
+		float timeInSeconds = THINK_CARD_TIME + timersDelay;
+		StartThinkTimer( timeInSeconds );
+	}
+
+	public void StopThinkCardTimer() {
+		StopThinkTimer();
+	}
+	
+	public void StartThinkPlayTimer() {
+		float timeInSeconds = THINK_PLAY_TIME + timersDelay;
+		StartThinkTimer( timeInSeconds );
+	}
+
+	public void StopThinkPlayTimer() {
+		StopThinkTimer();
+	}
+	
+	public void StartThinkBidTimer() {
+		float timeInSeconds = THINK_BID_TIME+ timersDelay;
+		StartThinkTimer( timeInSeconds );
+		
+	}
+	
+	public void StopThinkBidTimer() {
+		StopThinkTimer();
+	}
+
+	private void StartThinkTimer(float seconds) {
+		UITimer uiTimer = ThinkTimer;
+		if(uiTimer != null) {
+			uiTimer.Reset();
+			uiTimer.finalTime = seconds;
+			uiTimer.Play();
+		}
+	}
+
+
+	private void StopThinkTimer() {
+		UITimer uiTimer = ThinkTimer;
+		
+		if(uiTimer != null) {
+			uiTimer.Reset();
+		}
+		
+		StopWaitForPlayerTimer();
+	}
+
+
+	public void OnThinkTimeEnds() {
+		StopThinkTimer();
+		WaitForPlayer();
+
+	}
+
+
+	private void WaitForPlayer() {
+		if(GameInterface != null) {
+			GameInterface.WaitingForPlayerStarted(this);
+		}
+		TFUtils.TFLog("Waiting for player: " + Nickname);
+		StartWaitForPlayerTimer();
+	}
+
+
+	private void StartWaitForPlayerTimer() {
+		UITimer uiTimer = WaitForPlayerTimer;
+		
+		if(uiTimer != null) {
+			uiTimer.Reset();
+			uiTimer.finalTime = 15f;
+			uiTimer.Play();
+		}
+	}
+
+
+	private void StopWaitForPlayerTimer() {
+
+		UITimer uiTimer = WaitForPlayerTimer;
+		
+		if(uiTimer != null) {
+
+			if(uiTimer.IsPlaying() && GameInterface != null) {
+				GameInterface.WaitingForPlayerEnded(this);
+			}
+
+			uiTimer.Reset();
+		}
+	}
+
+	public void OnWaitForPlayerTimeEnds() {
+		StopWaitForPlayerTimer();
+
+		if(GameInterface != null) {
+			GameInterface.WaitingForPlayerEnded(this);
+		}
+
+		PochaLobbyManager pochaLobbyMgr = NetworkManager.singleton as PochaLobbyManager;
+		if(pochaLobbyMgr != null) {
+			pochaLobbyMgr.OnPlayerStall(this);
+		}
+	}
+
+	
+	
+	void OnDestroy() {
+		if(isServer) {
+			StopThinkTimer();
+			StopWaitForPlayerTimer();
+			if(GameInterface != null) {
+				GameInterface.RemoveOnSendChatMessageDelegate(OnSendChatMessage);
+			}
+		}
+	}
+	
+	
+}

@@ -1,0 +1,125 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+using SmartLocalization;
+
+public class UIRoundPopup : UIPopup {
+	int bids;
+	List<int> avalibleBids;
+	int currentAvalibleBid;
+
+	public int Bet {
+		get {return bids;}
+		set {bids = value;}
+	}
+
+	[Header("Suit cards")]
+	public Image suitCard;
+	public CardsResources cardResources;
+
+	[Header("Colors")]
+	public Color enabledColor;
+	public Color disabledColor;
+
+	[Header("Labels")]
+	public Text suitText;
+	public Text selectedBidsText;
+
+	[Header("BetList")]
+	public UIPlayerBet[] playersBets;
+	
+	string clubsString;
+	string goldString;
+	string cupsString;
+	string swordsString;
+	
+	string ruleString;
+	
+	private void Start() 
+	{
+		//Language managment
+		LanguageManager languageManager = LanguageManager.Instance;
+		languageManager.OnChangeLanguage += OnChangeLanguage;
+		languageManager.ChangeLanguage(TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentLanguage);
+	}
+	
+	void OnEnable() 
+	{
+		currentAvalibleBid = 0;
+		writeBid ();
+
+		foreach (UIPlayerBet playerBet in playersBets) {
+			if(!playerBet.isActiveAndEnabled){
+				playerBet.gameObject.transform.SetAsLastSibling();
+			}
+		}
+	}
+
+	public void addBid(){
+		if (currentAvalibleBid < avalibleBids.Count - 1) {
+			currentAvalibleBid ++;
+		}
+		writeBid ();
+	}
+	
+	public void sustractBid(){
+		if (currentAvalibleBid > 0) {
+			currentAvalibleBid --;
+		}
+		writeBid ();
+	}
+
+	void writeBid(){
+		bids = avalibleBids[currentAvalibleBid];
+		selectedBidsText.text = bids.ToString ();	
+	}
+
+	public void SetCurrentSuit(ECardSuit suit, int number){
+		suitCard.sprite = cardResources.GetCardSprite (suit, number);
+		suitCard.color = enabledColor;
+
+		string suitName = string.Empty;
+		switch(suit){
+		case ECardSuit.clubs:
+			suitName = clubsString;
+			break;
+		case ECardSuit.swords:
+			suitName = swordsString;
+			break;
+			
+		case ECardSuit.gold:
+			suitName = goldString;
+			break;
+		case ECardSuit.cups:			
+			suitName = cupsString;
+			break;
+
+		}
+		suitText.text = suitName + " " + ruleString;
+	}
+
+	public void SetAvailableBids(int maxBid){
+		avalibleBids = new List<int> ();
+		for (int i = 0; i <= maxBid; i++) {
+			avalibleBids.Add(i);
+		}
+	}
+
+	public void SetAvailableBid(int index, bool interactable){
+		if (!interactable) {
+			avalibleBids.RemoveAt(index);
+		}
+	}
+
+	#region Languages
+
+	private void OnChangeLanguage (SmartLocalization.LanguageManager thisLanguageManager)
+	{
+		goldString = thisLanguageManager.GetTextValue("ptg.UIGameMessages.gold");
+		cupsString = thisLanguageManager.GetTextValue("ptg.UIGameMessages.cups");
+		clubsString = thisLanguageManager.GetTextValue("ptg.UIGameMessages.clubs");
+		swordsString = thisLanguageManager.GetTextValue("ptg.UIGameMessages.swords");
+		ruleString = thisLanguageManager.GetTextValue("ptg.UIRoundPopup.rule");
+	}
+	#endregion
+}
