@@ -1,0 +1,102 @@
+// Stand-in for Unity's assets: sprites, textures, audio clips and text assets hold their name and
+// bytes (the art is blank placeholders), materials their colour.
+using System.Text;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public virtual int width { get; protected set; }
+		public virtual int height { get; protected set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		byte[] data = new byte[0];
+
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+
+		internal Texture2D(string name, byte[] data) : this(2, 2)
+		{
+			this.name = name;
+			this.data = data;
+		}
+
+		public bool LoadImage(byte[] data)
+		{
+			this.data = data ?? new byte[0];
+			return true;
+		}
+
+		public byte[] EncodeToPNG() { return (byte[])data.Clone(); }
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+		}
+	}
+
+	public class AudioClip : Object
+	{
+		public float length { get; internal set; }
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] data;
+
+		public TextAsset() : this("") { }
+
+		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
+
+		internal TextAsset(string name, byte[] data)
+		{
+			this.name = name;
+			this.data = data;
+		}
+
+		public string text { get { return Encoding.UTF8.GetString(data); } }
+
+		public byte[] bytes { get { return data; } }
+
+		public override string ToString() { return text; }
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Material : Object
+	{
+		public Material(Shader shader) { this.shader = shader; }
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			color = source.color;
+			mainTexture = source.mainTexture;
+		}
+
+		public Shader shader { get; set; }
+		public Color color { get; set; } = Color.white;
+		public Texture mainTexture { get; set; }
+
+		public void SetColor(string propertyName, Color color) { this.color = color; }
+
+		public Color GetColor(string propertyName) { return color; }
+	}
+
+	public class Font : Object { }
+}

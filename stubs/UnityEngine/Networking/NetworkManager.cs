@@ -1,0 +1,141 @@
+// Stand-in for UNet's NetworkManager and NetworkDiscovery. A host runs its server and its own client
+// in this process; a client start to another device never comes up and reports a disconnect;
+// discovery broadcasts to no one and hears no game.
+using System;
+
+namespace UnityEngine.Networking
+{
+	public class NetworkManager : MonoBehaviour
+	{
+		public static NetworkManager singleton;
+
+		public string networkAddress = "localhost";
+		public int networkPort = 7777;
+		public int maxConnections = 8;
+		public GameObject playerPrefab;
+
+		public bool isNetworkActive { get; private set; }
+
+		internal NetworkConnection localConnection;
+
+		protected virtual void Awake()
+		{
+			if (singleton != null && singleton != this)
+			{
+				Destroy(gameObject);
+				return;
+			}
+			singleton = this;
+			DontDestroyOnLoad(gameObject);
+		}
+
+		/// <summary>Starts the server and the local client of this process; the local client connects at once.</summary>
+		public virtual NetworkClient StartHost()
+		{
+			NetworkServer.active = true;
+			NetworkClient.active = true;
+			isNetworkActive = true;
+			localConnection = new NetworkConnection { connectionId = 0, isLocal = true };
+			OnStartHost();
+			OnStartServer();
+			OnStartClient(null);
+			OnServerConnect(localConnection);
+			OnClientConnect(localConnection);
+			return null;
+		}
+
+		/// <summary>A client to networkAddress: no other device is here, so it reports the disconnect on the next frame.</summary>
+		public virtual NetworkClient StartClient()
+		{
+			NetworkClient.active = true;
+			isNetworkActive = true;
+			NetworkConnection conn = new NetworkConnection { connectionId = 1, address = networkAddress };
+			OnStartClient(null);
+			Host.NextFrame(() =>
+			{
+				if (!isNetworkActive)
+					return;
+				NetworkClient.active = false;
+				isNetworkActive = false;
+				OnClientDisconnect(conn);
+			});
+			return null;
+		}
+
+		public virtual void StopHost()
+		{
+			bool wasServer = NetworkServer.active;
+			OnStopClient();
+			if (wasServer)
+				OnStopServer();
+			StopClient();
+			NetworkServer.Shutdown();
+			if (wasServer)
+				OnStopHost();
+		}
+
+		public virtual void StopClient()
+		{
+			NetworkClient.active = false;
+			isNetworkActive = NetworkServer.active;
+		}
+
+		public virtual void StopServer()
+		{
+			NetworkServer.Shutdown();
+			isNetworkActive = NetworkClient.active;
+		}
+
+		public virtual void OnStartHost() { }
+		public virtual void OnStartServer() { }
+		public virtual void OnStartClient(NetworkClient client) { }
+		public virtual void OnStopHost() { }
+		public virtual void OnStopServer() { }
+		public virtual void OnStopClient() { }
+		public virtual void OnServerConnect(NetworkConnection conn) { }
+		public virtual void OnServerDisconnect(NetworkConnection conn) { }
+		public virtual void OnClientConnect(NetworkConnection conn) { }
+		public virtual void OnClientDisconnect(NetworkConnection conn) { }
+	}
+
+	public class NetworkDiscovery : MonoBehaviour
+	{
+		public int broadcastPort = 47777;
+		public string broadcastData = "HELLO";
+		public bool showGUI = true;
+
+		public bool running { get; private set; }
+		public bool isServer { get; private set; }
+		public bool isClient { get; private set; }
+
+		public bool Initialize()
+		{
+			return true;
+		}
+
+		/// <summary>Broadcasts broadcastData; no other device is here to hear it.</summary>
+		public bool StartAsServer()
+		{
+			running = true;
+			isServer = true;
+			return true;
+		}
+
+		/// <summary>Listens for broadcasts; none comes.</summary>
+		public bool StartAsClient()
+		{
+			running = true;
+			isClient = true;
+			return true;
+		}
+
+		public void StopBroadcast()
+		{
+			running = false;
+			isServer = false;
+			isClient = false;
+		}
+
+		public virtual void OnReceivedBroadcast(string fromAddress, string data) { }
+	}
+}
