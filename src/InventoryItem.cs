@@ -1,6 +1,5 @@
 using System;
 
-using FullSerializer;
 
 /// <summary>
 /// A plain serializable record of one inventory item; strings start empty rather than null.

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using FullSerializer;
 
 using UnityEngine;
 
-using Vectrosity;
 
 /// <summary>
 /// The saved player profile: identity, settings, statistics, inventory and achievements, written by

@@ -255,7 +255,7 @@ public class PlayfabLeaderboards : PlayfabManager
     void HandleRetrieveStatisticsSuccess (string hashtag, string action, int totalGames, int wonGames, int totalTime, int experience, int totalPoints, int totalWonCoins, int totalSpentCoins, int top3Games)
     {
         // The base handler runs before subscribers are notified, on every handler in this class.
-        base.HandleSuccess (hashtag, action);
+        base.HandleSuccess (hashtag, action, null);
 
         // Events are optional; with no subscriber the result is dropped after the base handling.
         if (OnRetrieveStatisticsSuccess != null)
@@ -276,7 +276,7 @@ public class PlayfabLeaderboards : PlayfabManager
 
     void HandleUpdateStatisticsSuccess (string hashtag, string action)
     {
-        base.HandleSuccess (hashtag, action);
+        base.HandleSuccess (hashtag, action, null);
 
         if (OnUpdateStatisticsSuccess != null)
         {
@@ -300,7 +300,7 @@ public class PlayfabLeaderboards : PlayfabManager
 
     void HandleLeaderboardSuccess (string hashtag, string action, string statisticName, bool isGlobalLeaderboard, List<PlayerLeaderboardEntry> leaderboard)
     {
-        base.HandleSuccess (hashtag, action);
+        base.HandleSuccess (hashtag, action, null);
 
         if (OnLeaderboardSuccess != null)
         {

@@ -424,7 +424,7 @@ public class PlayfabLogin : PlayfabManager
 
     void HandleRecoverySuccess (string hashtag, string action)
     {
-        base.HandleSuccess (hashtag, action);
+        base.HandleSuccess (hashtag, action, null);
 
         if (OnRecoverySuccess != null)
         {

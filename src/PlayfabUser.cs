@@ -7,7 +7,6 @@ using PlayFab.ClientModels;
 
 using System.Linq;
 
-using Assets.Scripts.Utils;
 using System.Collections;
 
 public class PlayfabUser : PlayfabManager
@@ -155,7 +154,7 @@ public class PlayfabUser : PlayfabManager
                 TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.BirthYear = birthday[2];
             }
 
-            if (TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Status == LoginStatus.START)
+            if (TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Status == UserStatus.START)
             {
                 AddUsernamePassword();
 

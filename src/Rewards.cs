@@ -1,4 +1,3 @@
-using EnumExtension;
 
 using UnityEngine;
 

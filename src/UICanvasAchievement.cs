@@ -39,7 +39,7 @@ public class UICanvasAchievement : MonoBehaviour {
 			this.playfabUser.OnUserDataSuccess += HandleOnUserDataSuccess;
 		}
 	}
-	void OnDisble() {
+	void OnDisable() {
 		if (playfabUser != null) {
 			this.playfabUser.OnUserDataFail -= HandleOnUserDataFail;
 			this.playfabUser.OnUserDataSuccess -= HandleOnUserDataSuccess;

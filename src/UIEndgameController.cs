@@ -85,10 +85,6 @@ public class UIEndgameController : MonoBehaviour
 		languageManager.OnChangeLanguage += OnChangeLanguage;
 		languageManager.ChangeLanguage(TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentLanguage);
 
-		int localPlayerPos = GetLocalPlayerPosition( players );
-		bool localPlayerHasPodiumPos = (localPlayerPos == 1) || (localPlayerPos == 2) || (localPlayerPos == 3);
-		buttons.activeFacebookShare(localPlayerHasPodiumPos);
-
 		players = TFMonoBehaviourSingleton<GlobalState>.Instance.LastGamePlayerRanking;
 		PlayerStats player = null;
 		foreach( PlayerStats stats in players )
@@ -99,6 +95,10 @@ public class UIEndgameController : MonoBehaviour
 			}
 		}
 		Setup( players, player );
+
+		int localPlayerPos = GetLocalPlayerPosition( players );
+		bool localPlayerHasPodiumPos = (localPlayerPos == 1) || (localPlayerPos == 2) || (localPlayerPos == 3);
+		buttons.activeFacebookShare(localPlayerHasPodiumPos);
 
 		SetupExperience();
 

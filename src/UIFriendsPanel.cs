@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
+using SmartLocalization;
 
 /// <summary>
 /// Friends screen with three tabs: friends, game invites and friend requests. Every list here is

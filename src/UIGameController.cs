@@ -413,7 +413,7 @@ public class UIGameController : MonoBehaviour {
 		if (currentRoundType != Round.ERoundType.Bid) {
 			currentTrump.gameObject.SetActive(true);
 		} else {
-			popupAuction.PlayerName = "None";
+			popupAuction.PlayerName = "NONE";
 			popupAuction.PlayerBid = BiddedPlay.BID_NONE;
 			popupAuction.MinBet = BiddedPlay.BID_NONE;
 		}
@@ -1063,7 +1063,7 @@ public class UIGameController : MonoBehaviour {
 			// The green table is loaded first and used as a fallback when the chosen background
 			// fails to load.
 			spriteBack = ImageHelper.LoadSpriteFromResources("Images/MainGameScreen/bg_POCHA_Green");
-			if (GlobalState.Instance.CurrentBackground != GlobalState.BackTables.POCHA_Green) {
+			if (GlobalState.Instance.CurrentBackground != GlobalState.Backgrounds.POCHA_Green) {
 				spriteBack = ImageHelper.LoadSpriteFromResources("Images/MainGameScreen/bg_" + GlobalState.Instance.CurrentBackground.ToString());
 			} 
 

@@ -109,7 +109,7 @@ public class UIHandAnimations : MonoBehaviour {
 				}
                 param.Add("time",riseTime);
                 param.Add("delay", delay);
-                param.Add("easytype", iTween.EaseType.easeOutBack);
+                param.Add("easetype", iTween.EaseType.easeOutBack);
                 if (!musicPlayed)
                 {
                     param.Add("onstart", "playSound");

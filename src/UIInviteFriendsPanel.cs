@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
+using SmartLocalization;
 
 /// <summary>
 /// Shows the user friends and one button per friend that will send a game invite to the selected friend.

@@ -338,11 +338,11 @@ public class UIMenuController : MonoBehaviour
 
     public void GoBackFromGameConfig()
     {
-        // Where Back goes depends on the lobby type. NONE and OFFLINE return to the main menu.
+        // Where Back goes depends on the lobby type. PUBLIC and OFFLINE return to the main menu.
         // Creating a private online game returns to Friends if that is where it was opened from;
         // otherwise it falls back to the PRIVATE config screen. Any other lobby type stays on the
         // config panel and shows the private local options.
-        if (TFMonoBehaviourSingleton<GlobalState>.Instance.LobbyType == GlobalState.LobbyTypes.NONE ||
+        if (TFMonoBehaviourSingleton<GlobalState>.Instance.LobbyType == GlobalState.LobbyTypes.PUBLIC ||
             TFMonoBehaviourSingleton<GlobalState>.Instance.LobbyType == GlobalState.LobbyTypes.OFFLINE)
         {
             GoToMainMenu();

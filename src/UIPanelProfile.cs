@@ -209,8 +209,8 @@ public class UIPanelProfile : UIPanel {
 		// If something has changed
 		if(	!currentUser.AvatarName.Equals(newAvatarName)
 		   	|| !currentUser.DisplayName.Equals(newDisplayName)
-		   	|| !TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentBackground.Equals(newBackground)
-		   	|| !TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentDeck.Equals(newDeck)
+		   	|| !TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentBackground.ToString().Equals(newBackground)
+		   	|| !TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentDeck.ToString().Equals(newDeck)
 		   ) {
 			currentUser.AvatarName = newAvatarName;
 			currentUser.TexturePicture = ResourceLoader.GetAvatar(newAvatarName);

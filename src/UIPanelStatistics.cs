@@ -38,7 +38,7 @@ public class UIPanelStatistics : UIPanel
         int hours = statistics.TotalTime / 3600;
         int minutes = (statistics.TotalTime / 60) % 60;
         int seconds = statistics.TotalTime % 60;
-        string time = hours + "h " + minutes + "'' " + seconds + "'";
+        string time = hours + "h " + minutes + "' " + seconds + "''";
         totalTimeStat.Init(time);
 
         string wonCoins = statistics.TotalWonCoins.ToString();

@@ -81,8 +81,8 @@ public class UIPlayedCardsAnimation : MonoBehaviour {
         hash.Add("onstart", "playSoundFold");
         hash.Add("onstarttarget", this.gameObject);
         hash.Add("oncompletetarget", this.gameObject);
-        // resetPosition is called on this object when the shrink ends.
-        hash.Add("oncomplete", "resetPosition");
+        // resetToHiddedPosition is called on this object when the shrink ends.
+        hash.Add("oncomplete", "resetToHiddedPosition");
         
         iTween.ScaleTo(card, hash);
         hash = new Hashtable();

@@ -175,6 +175,7 @@ public class UISplashscreenController : MonoBehaviour, IAnimationEventManager {
 				leaderboardsRequestDone = true;
 			}
 			playfabEconomy.GetCatalogItems();
+			playfabNews.RetrieveNews();
 		}
 		else
 		{

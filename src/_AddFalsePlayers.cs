@@ -10,7 +10,7 @@ public class _AddFalsePlayers : MonoBehaviour {
 	void Start () {
         // Quickplay only. The local player joins first, then the remaining NumberOfPlayers−1 join
         // on a timer.
-        if (TFMonoBehaviourSingleton<GlobalState>.Instance.LobbyType == LobbyType.Quickplay)
+        if (TFMonoBehaviourSingleton<GlobalState>.Instance.LobbyType == GlobalState.LobbyTypes.PUBLIC)
         {
             loadingGameController.JoinPlayer("Player 1", "Player 1", true);
             i = 0;

@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives the end of an animation from AnimationEventManager.
+/// </summary>
+public interface IAnimationEventManager
+{
+    void OnAnimationEnd();
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// The panels of the menu scene that UIMenuController switches between.
+/// </summary>
+public enum MenuPanel
+{
+    MainMenu,
+    Settings,
+    GameConfig,
+    Profile,
+    Friends
+}
