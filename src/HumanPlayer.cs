@@ -54,7 +54,7 @@ public class HumanPlayer : APlayer {
 	//gameplay
 	public override void InitGamePlay() {
 		base.InitGamePlay();
-		CallRpcInitChatDelegates();
+		RpcInitChatDelegates();
 	}
 
 	[ClientRpc]
@@ -73,7 +73,7 @@ public class HumanPlayer : APlayer {
 		if(isLocalPlayer) {
 			AllSuitableCardsReceived();
 		} else {
-			CallRpcGetCard();
+			RpcGetCard();
 		}
 
 	}
@@ -82,7 +82,7 @@ public class HumanPlayer : APlayer {
 	public void RpcGetCard() {
 		if(isLocalPlayer) {
 			SuitableCards.Clear();
-			CallCmdGetSuitableCards();
+			CmdGetSuitableCards();
 		}
 	}
 
@@ -99,7 +99,7 @@ public class HumanPlayer : APlayer {
 			int suit = (int) card.Suit;
 			int number = card.Number;
 			int pointValue = card.PointValue;
-			CallRpcReceiveSuitableCard(suit, number, pointValue, suitableCards.Count);
+			RpcReceiveSuitableCard(suit, number, pointValue, suitableCards.Count);
 		}
 
 		StartThinkCardTimer();
@@ -127,7 +127,7 @@ public class HumanPlayer : APlayer {
 
 	public void AllSuitableCardsReceived() {
 		if(GameInterface != null) {
-			GameInterface.AddOnCardReceivedDelegate(base.OnCardReceived);
+			GameInterface.AddOnCardReceivedDelegate(OnCardReceived);
 			GameInterface.GetCard(this);
 		}
 	}
@@ -138,7 +138,7 @@ public class HumanPlayer : APlayer {
 			return;
 		}
 		if(GameInterface != null) {
-			GameInterface.RemoveOnCardReceivedDelegate(base.OnCardReceived);
+			GameInterface.RemoveOnCardReceivedDelegate(OnCardReceived);
 		}
 
 		if(!isServer) {
@@ -148,7 +148,7 @@ public class HumanPlayer : APlayer {
 		int suit = (int) card.Suit;
 		int number = card.Number;
 		int pointValue = card.PointValue;
-		CallCmdNotifiyCardSelected(suit, number, pointValue);
+		CmdNotifiyCardSelected(suit, number, pointValue);
 		
 	}
 
@@ -177,13 +177,13 @@ public class HumanPlayer : APlayer {
 		base.GetNextPlay(round);
 		StartThinkPlayTimer();
 
-		CallRpcGetNextPlay(round.IsBidRestricted, round.BidRestriction);
+		RpcGetNextPlay(round.IsBidRestricted, round.BidRestriction);
 	}
 
 	[ClientRpc]
 	public void RpcGetNextPlay(bool isBetRestricted, int restrictedAmount) {
 		if(isLocalPlayer && GameInterface != null) {
-			GameInterface.AddOnPlayReceivedDelegate(base.OnPlayReceived);
+			GameInterface.AddOnPlayReceivedDelegate(OnPlayReceived);
 			GameInterface.GetPlay(this, isBetRestricted, restrictedAmount);
 		}
 	}
@@ -192,12 +192,12 @@ public class HumanPlayer : APlayer {
 	public override void OnPlayReceived (Play play) {
 		base.OnPlayReceived (play);
 		if(GameInterface != null) {
-			GameInterface.RemoveOnPlayReceivedDelegate(base.OnPlayReceived);
+			GameInterface.RemoveOnPlayReceivedDelegate(OnPlayReceived);
 		}
 		
 		this.play = play;
 
-		CallCmdNotifiyPlaySelected(play.Bet);
+		CmdNotifiyPlaySelected(play.Bet);
 	}
 	[Command]
 	protected void CmdNotifiyPlaySelected(int playedBet) {
@@ -219,13 +219,13 @@ public class HumanPlayer : APlayer {
 
 		int maxBid = biddedRound != null ? biddedRound.MaxBid : -1;
 		
-		CallRpcGetBidPlay(maxBid);
+		RpcGetBidPlay(maxBid);
 	}
 
 	[ClientRpc]
 	public void RpcGetBidPlay(int maxBid) {
 		if(isLocalPlayer && GameInterface != null) {
-			GameInterface.AddOnBidReceivedDelegate(base.OnBidPlayReceived);
+			GameInterface.AddOnBidReceivedDelegate(OnBidPlayReceived);
 			GameInterface.GetBid(this, maxBid);
 		}
 	}
@@ -233,12 +233,12 @@ public class HumanPlayer : APlayer {
 	public override void OnBidPlayReceived (BiddedPlay bid) {
 		base.OnBidPlayReceived (bid);
 		if(GameInterface != null) {
-			GameInterface.RemoveOnBidReceivedDelegate(base.OnBidPlayReceived);
+			GameInterface.RemoveOnBidReceivedDelegate(OnBidPlayReceived);
 		}
 		
 		this.play = bid;
 
-		CallCmdNotifiyBidSelected(bid.Bet, (int) bid.Suit);
+		CmdNotifiyBidSelected(bid.Bet, (int) bid.Suit);
 	}
 	[Command]
 	protected void CmdNotifiyBidSelected(int bidAmount, int suit) {
@@ -269,7 +269,7 @@ public class HumanPlayer : APlayer {
 			if(pochaLobbyMgr != null) {
 				pochaLobbyMgr.OnGameEnded();
 			}
-			CallCmdNotifyReadyToLeaveGame();
+			CmdNotifyReadyToLeaveGame();
 		}
 	}
 
@@ -286,13 +286,13 @@ public class HumanPlayer : APlayer {
 	//Chat
 	public void OnSendChatMessage (string playerName, string message) {
 		if(isLocalPlayer) {
-			CallCmdSendChatMessage(playerName, message);
+			CmdSendChatMessage(playerName, message);
 		}
 	}
 
 	[Command]
 	public void CmdSendChatMessage (string playerName, string message) {
-		CallRpcReceiveChatMessage(playerName, message);
+		RpcReceiveChatMessage(playerName, message);
 	}
 
 

@@ -71,16 +71,15 @@ public class MCTS
 			return null;
 		}
 		
-		public void Backpropagate()
+		public void Backpropagate(float playoutVisits, float playoutWins)
 		{
 			var parentNode = this.parent;
 			
 			while (parentNode != null)
 			{
-				// Adds this node's whole totals to every ancestor, not just one playout's result,
-				// so repeated calls on the same node count it again.
-				parentNode.numVisits += this.numVisits;
-				parentNode.numWins += this.numWins;
+				// Each ancestor receives only this playout's result.
+				parentNode.numVisits += playoutVisits;
+				parentNode.numWins += playoutWins;
 				
 				parentNode = parentNode.parent;
 			}
@@ -115,10 +114,11 @@ public class MCTS
 			var newEvaluationNode = leafNode.Expand();
 			
 			//Simulate the Node until the End of the game and a score for a selection in a turn is granted
+			float visitsBefore = newEvaluationNode.numVisits, winsBefore = newEvaluationNode.numWins;
 			newEvaluationNode.Simulate();
 			
 			//Backpropagate scores and visit from evaluation node to head node
-			newEvaluationNode.Backpropagate();
+			newEvaluationNode.Backpropagate(newEvaluationNode.numVisits - visitsBefore, newEvaluationNode.numWins - winsBefore);
 		}
 	}
 	
@@ -192,7 +192,7 @@ public class MCTS
 		//Just in some bad ending cases
 		if (searchThread != null && searchThread.IsAlive)
 		{
-			searchThread.Abort();
+			endSearch = true;
 			searchThread.Join(2500);
 			searchThread = null;
 		}

@@ -175,7 +175,7 @@ public class MCTSPocha : MCTS
 			float requiredWins = player.Play != null ? player.Play.Bet : 0;
 			int playerIdx = turn.Players.IndexOf(player);
 			float wins = wonTricks[playerIdx];
-			numWins = CalculateScore(requiredWins, wins);
+			numWins += CalculateScore(requiredWins, wins);
 			numVisits++;
 			// rawScore holds the won tricks of the latest playout only; the bid classes read it as
 			// a trick count.

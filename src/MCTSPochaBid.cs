@@ -23,7 +23,7 @@ public class MCTSPochaBid : MCTSPocha
 
 		if (round != null)
 		{
-			turn = new Turn(round.Players);
+			turn = new Turn(round.Players, null, true);
 			turn.StartingPlayerIndex = round.StartingPlayerIndex;
 			turn.Triumph = round.Triumph;
 		}

@@ -118,7 +118,7 @@ public class MasterBotPlayer : ABotPlayer
 			if (suit != ECardSuit.none)
 			{
 				List<APlayer> players = biddedRound != null ? biddedRound.Players : null;
-				Round round = new Round(players);
+				Round round = new Round(players, null, 0, 0, null);
 				round.Triumph = new Card(suit);
 
 				MCTSPochaBid mctsBid = new MCTSPochaBid(this, round);

@@ -269,10 +269,10 @@ public class Round {
                 } 
                 else 
                 {
-                    player.CallRpcClearCards();
+                    player.RpcClearCards();
                     foreach (Card c in playerCards)
                     {
-                        player.CallRpcAddCard((int)c.Suit, c.Number, c.PointValue, numCardsPerPlayer);
+                        player.RpcAddCard((int)c.Suit, c.Number, c.PointValue, numCardsPerPlayer);
                     }
                 }
             }

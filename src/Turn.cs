@@ -346,6 +346,8 @@ public class Turn {
             turnEndTimer.Reset();
             turnEndTimer.finalTime = 2.0f;
             turnEndTimer.Play();
+        } else {
+            OnTurnEnded();
         }
     }
 

@@ -2,6 +2,7 @@ using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
+using Tag.Delegates;
 
 public class UIFreeCoinsController : MonoBehaviour
 {

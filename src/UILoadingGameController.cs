@@ -86,7 +86,7 @@ public class UILoadingGameController : MonoBehaviour
 			}
            	// Runs after the callbacks are registered, so events raised during matchmaking reach
            	// this screen.
-           	manager2.FindMatch();
+           	async = manager2.FindMatch();
         }
     }
 

@@ -2,6 +2,7 @@
 // in this process; a client start to another device never comes up and reports a disconnect;
 // discovery broadcasts to no one and hears no game.
 using System;
+using UnityEngine.Networking.Match;
 
 namespace UnityEngine.Networking
 {
@@ -13,6 +14,8 @@ namespace UnityEngine.Networking
 		public int networkPort = 7777;
 		public int maxConnections = 8;
 		public GameObject playerPrefab;
+		public NetworkMatch matchMaker;
+		public bool autoCreatePlayer = true;
 
 		public bool isNetworkActive { get; private set; }
 
@@ -41,7 +44,28 @@ namespace UnityEngine.Networking
 			OnStartClient(null);
 			OnServerConnect(localConnection);
 			OnClientConnect(localConnection);
+			if (autoCreatePlayer)
+				OnServerAddPlayer(localConnection, 0);
 			return null;
+		}
+
+		/// <summary>Starts the host of a match the matchmaker created.</summary>
+		public virtual NetworkClient StartHost(MatchInfo info)
+		{
+			return StartHost();
+		}
+
+		public void StartMatchMaker()
+		{
+			if (matchMaker == null)
+				matchMaker = gameObject.AddComponent<NetworkMatch>();
+		}
+
+		public void StopMatchMaker()
+		{
+			if (matchMaker != null)
+				Destroy(matchMaker);
+			matchMaker = null;
 		}
 
 		/// <summary>A client to networkAddress: no other device is here, so it reports the disconnect on the next frame.</summary>
@@ -94,6 +118,13 @@ namespace UnityEngine.Networking
 		public virtual void OnStopClient() { }
 		public virtual void OnServerConnect(NetworkConnection conn) { }
 		public virtual void OnServerDisconnect(NetworkConnection conn) { }
+
+		/// <summary>The host's own client asks for its player: by default a copy of playerPrefab.</summary>
+		public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
+		{
+			GameObject player = Instantiate(playerPrefab);
+			NetworkServer.AddPlayerForConnection(conn, player, playerControllerId);
+		}
 		public virtual void OnClientConnect(NetworkConnection conn) { }
 		public virtual void OnClientDisconnect(NetworkConnection conn) { }
 	}

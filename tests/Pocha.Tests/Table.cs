@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The stand-in engine is one static world, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game interface of a table with no screens: the project's AGameInterfaceImpl, with the three
+/// questions for a person left unanswered (only bots sit at these tables).
+/// </summary>
+public class TableInterface : AGameInterfaceImpl {
+    public override void GetPlay(APlayer player, bool isRestrictedBet = false, int restrictedBetQuantity = 0) { }
+    public override void GetBid(APlayer player, int maxBid) { }
+    public override void GetCard(APlayer player) { }
+}
+
+/// <summary>
+/// A table in a fresh engine: the scene's "ThinkTimer" template that rounds, turns and bots copy,
+/// the game interface, and bots seated by index.
+/// </summary>
+public class Table {
+    public readonly TableInterface Interface;
+    public readonly List<APlayer> Players = new List<APlayer>();
+
+    public Table(bool withThinkTimer = true) {
+        Host.Reset();
+        if (withThinkTimer) {
+            GameObject timer = new GameObject("ThinkTimer");
+            timer.tag = "ThinkTimer";
+            timer.AddComponent<UITimer>().initialTime = 0;
+        }
+        Interface = new GameObject("GameInterface").AddComponent<TableInterface>();
+    }
+
+    public T Seat<T>() where T : ABotPlayer {
+        GameObject go = new GameObject("Player" + Players.Count);
+        go.tag = "Player";
+        T bot = go.AddComponent<T>();
+        bot.CustomId = Players.Count + 1;
+        bot.IsOnlineGame = false;
+        Players.Add(bot);
+        return bot;
+    }
+
+    /// <summary>Runs the first frame, in which the bots find their think timer.</summary>
+    public void Open() {
+        Host.Step();
+    }
+
+    public static Card C(ECardSuit suit, int number) {
+        return new Card(suit, number, Deck.GetPointValue(number));
+    }
+
+    public static List<Card> Hand(params Card[] cards) {
+        return cards.ToList();
+    }
+
+    /// <summary>Deals the round, swaps in the hands given, sets the trump and ends the deal animation.</summary>
+    public void Start(Round round, ECardSuit? trump, params List<Card>[] hands) {
+        round.PlayRound();
+        for (int i = 0; i < hands.Length; i++) {
+            Players[i].Cards = hands[i];
+        }
+        if (trump.HasValue) {
+            round.Triumph = new Card(trump.Value);
+        }
+        Interface.DealAnimationEnd();
+    }
+}
