@@ -1,0 +1,20 @@
+// The start: the host's part of Unity and no more. It registers what each scene holds, loads the
+// splash scene, runs 30 frames a second, and is the player's screen and finger: it reads the
+// player's session from standard input (see Session) and exits at its end.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		SceneRegistry.Register();
+		SceneManager.LoadScene(SceneNavigator.Scenes.splashscreen.ToString());
+		Host.Step();
+		Session session = new Session(Console.Out);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+			session.Run(line);
+	}
+}
