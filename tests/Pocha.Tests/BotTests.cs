@@ -82,39 +82,67 @@ public class BotTests {
         Assert.Equal(C(swords, 10), PlayCard(bot, TurnOnTable(table, clubs, 0, C(gold, 3))));
     }
 
-    // MasterBotPlayer itself needs GlobalState; these go through the searches it runs.
+    // The search runs on a worker thread in real time, while the frames run at once: it gets a
+    // third of a second before the think timer ends it.
+    static Play PredictAfterSearch(MasterBotPlayer bot, Round round) {
+        Play prediction = null;
+        bot.AddOnPlaySelectedDelegate(p => prediction = p);
+        bot.GetNextPlay(round);
+        Thread.Sleep(300);
+        Host.Run(4);
+        return prediction;
+    }
+
     [Fact]
-    public void MasterSearchBidsEveryTrickOfAnUnbeatableHand() {
+    public void MasterBotPredictsEveryTrickOfAnUnbeatableHand() {
         Table table = new Table();
-        APlayer master = table.Seat<SafeBotPlayer>();
+        table.UseOwnDataFolder();
+        MasterBotPlayer bot = table.Seat<MasterBotPlayer>();
         table.Seat<SafeBotPlayer>().Cards = Hand(C(cups, 2), C(swords, 4));
-        master.Cards = Hand(C(gold, 1), C(gold, 3));
+        table.Open();
+        bot.Cards = Hand(C(gold, 1), C(gold, 3));
         Round round = new Round(table.Players, null, 2, 0, null);
         round.Triumph = new Card(gold);
 
-        MCTSPochaBid search = new MCTSPochaBid(master, round);
-        search.Search();
-        Thread.Sleep(100);
-
-        Assert.Equal(2, search.GetBestBid());
+        Assert.Equal(2, PredictAfterSearch(bot, round).Bet);
     }
 
     [Theory]
     [InlineData(gold, 1, 1)] // the ace of trump beats any card
     [InlineData(cups, 2, 0)] // playing last, the lowest card of a plain suit never takes the trick
-    public void MasterOneCardSearchBidsOneOnlyOnAWinningCard(ECardSuit suit, int number, int bid) {
+    public void MasterBotPredictsAOneCardRoundByHowOftenItsCardWins(ECardSuit suit, int number, int bid) {
         Table table = new Table();
-        APlayer master = table.Seat<SafeBotPlayer>();
+        MasterBotPlayer bot = table.Seat<MasterBotPlayer>();
         table.Seat<SafeBotPlayer>();
         table.Seat<SafeBotPlayer>();
-        master.Cards = Hand(C(suit, number));
+        table.Open();
+        bot.Cards = Hand(C(suit, number));
         Round round = new Round(table.Players, null, 1, 1, null);
         round.Triumph = new Card(gold);
 
-        MCTSPochaBid search = new MCTSPochaBidOneCard(master, round);
-        search.Search();
-        Thread.Sleep(100);
+        Assert.Equal(bid, PredictAfterSearch(bot, round).Bet);
+    }
 
-        Assert.Equal(bid, search.GetBestBid());
+    [Fact]
+    public void MasterBotPlaysTheCardThatKeepsItsBet() {
+        Table table = new Table();
+        table.UseOwnDataFolder();
+        table.Seat<SafeBotPlayer>().Cards = Hand(C(swords, 2));
+        MasterBotPlayer bot = table.Seat<MasterBotPlayer>();
+        table.Seat<SafeBotPlayer>().Cards = Hand(C(cups, 10), C(cups, 2));
+        table.Open();
+        bot.Cards = Hand(C(cups, 1), C(cups, 5));
+        bot.Play = new Play(1);
+        Turn turn = TurnOnTable(table, gold, 0, C(cups, 4));
+
+        // The 5 loses to the 10 now and the ace takes the last trick: exactly one. The ace now could
+        // take both tricks.
+        Card played = null;
+        bot.AddOnCardSelectedDelegate(c => played = c);
+        bot.GetCard(turn);
+        Thread.Sleep(300);
+        Host.Run(4);
+
+        Assert.Equal(C(cups, 5), played);
     }
 }

@@ -7,21 +7,12 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The game interface of a table with no screens: the project's AGameInterfaceImpl, with the three
-/// questions for a person left unanswered (only bots sit at these tables).
-/// </summary>
-public class TableInterface : AGameInterfaceImpl {
-    public override void GetPlay(APlayer player, bool isRestrictedBet = false, int restrictedBetQuantity = 0) { }
-    public override void GetBid(APlayer player, int maxBid) { }
-    public override void GetCard(APlayer player) { }
-}
-
-/// <summary>
 /// A table in a fresh engine: the scene's "ThinkTimer" template that rounds, turns and bots copy,
-/// the game interface, and bots seated by index.
+/// the gameplay scene's game interface (with no screen behind it: only bots sit at these tables,
+/// so it is never asked to show a question), and bots seated by index.
 /// </summary>
 public class Table {
-    public readonly TableInterface Interface;
+    public readonly GameInterfaceImpl Interface;
     public readonly List<APlayer> Players = new List<APlayer>();
 
     public Table(bool withThinkTimer = true) {
@@ -31,7 +22,7 @@ public class Table {
             timer.tag = "ThinkTimer";
             timer.AddComponent<UITimer>().initialTime = 0;
         }
-        Interface = new GameObject("GameInterface").AddComponent<TableInterface>();
+        Interface = new GameObject("GameInterface").AddComponent<GameInterfaceImpl>();
     }
 
     public T Seat<T>() where T : ABotPlayer {
@@ -47,6 +38,12 @@ public class Table {
     /// <summary>Runs the first frame, in which the bots find their think timer.</summary>
     public void Open() {
         Host.Step();
+    }
+
+    /// <summary>Points the persistent data path (PlayerPrefs, saved user) at a folder of this test's own.</summary>
+    public void UseOwnDataFolder() {
+        string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "PochaTests-" + System.Guid.NewGuid().ToString("N"));
+        System.Environment.SetEnvironmentVariable("POCHA_DATA_PATH", folder);
     }
 
     public static Card C(ECardSuit suit, int number) {
