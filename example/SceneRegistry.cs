@@ -2,6 +2,7 @@
 // project's components, the inspector values the code reads, the tags it looks up, and the prefabs
 // that Resources.Load and the prefab fields name. The scenes' own files are the engine's; this
 // registry is all of the scene there is.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,6 +16,7 @@ public static partial class SceneRegistry
 		RegisterPrefabs();
 		RegisterMenuScenes();
 		RegisterGameScenes();
+		RegisterScreenScenes();
 	}
 
 	#region Prefabs
@@ -88,10 +90,32 @@ public static partial class SceneRegistry
 		Wiring.Fill(intro);
 	}
 
+	/// <summary>
+	/// The login: its buttons' controller, and the forms they open (login, register with its terms,
+	/// recovery, and the Facebook password), hidden until opened.
+	/// </summary>
 	static void Login()
 	{
 		UILoginController login = Wiring.Root<UILoginController>("Login");
+		login.customLoginPanel = Wiring.Child<UIPanelLogin>(login, "LoginPanel");
+		login.customRegisterPanel = Wiring.Child<UIPanelRegister>(login, "RegisterPanel");
+		login.customRegisterPanel.panelLogin = login.customLoginPanel;
+		login.customRegisterPanel.genderField = Wiring.Child<Dropdown>(login.customRegisterPanel, "genderField");
+		login.customRegisterPanel.genderField.AddOptions(new List<string> { "Male", "Female" });
+		login.customRegisterPanel.birthYearField = Wiring.Child<Dropdown>(login.customRegisterPanel, "birthYearField");
+		DropdownFill years = login.customRegisterPanel.birthYearField.gameObject.AddComponent<DropdownFill>();
+		years.dropdown = login.customRegisterPanel.birthYearField;
+		years.firstValue = 1920;
+		years.lastValue = 2010;
+		UIPanelTermsAndConditions terms = Wiring.Child<UIPanelTermsAndConditions>(login, "TermsPanel");
+		terms.panelRegister = login.customRegisterPanel;
+		login.customRecoveryPanel = Wiring.Child<UIPanelRecovery>(login, "RecoveryPanel");
+		login.customRecoveryPanel.panelLogin = login.customLoginPanel;
+		login.facebookPasswordPanel = Wiring.Child<UIPanelPassword>(login, "PasswordPanel");
 		Wiring.Fill(login);
+		login.messageSystem.popup.gameObject.SetActive(false);
+		foreach (UIPanel panel in login.GetComponentsInChildren<UIPanel>())
+			panel.gameObject.SetActive(false);
 	}
 	#endregion
 }

@@ -1,7 +1,9 @@
 // The player's screen and finger: one command a line.
 //   wait <seconds>                    runs frames for that long (30 a second)
 //   <Component>.<Method> [args]       calls that public method on the active component, as the
-//                                     button wired to it would
+//                                     button wired to it would; <Component>@<object>.<Method> picks
+//                                     the component on the object of that name, <Component>#<n>.<Method>
+//                                     the n-th of them on screen
 //   type <Component>.<field> <text>   types the text into that InputField of the active component
 //   show                              prints the scene's name and the texts on screen
 using System;
@@ -47,14 +49,28 @@ public class Session
 		}
 	}
 
-	/// <summary>The active component whose class has that name.</summary>
+	/// <summary>The active component whose class has that name ("Type", "Type@objectName" or "Type#n").</summary>
 	public static Component Find(string typeName)
 	{
+		string objectName = null;
+		int index = 1;
+		int at = typeName.IndexOf('@'), hash = typeName.IndexOf('#');
+		if (at >= 0)
+		{
+			objectName = typeName.Substring(at + 1);
+			typeName = typeName.Substring(0, at);
+		}
+		else if (hash >= 0)
+		{
+			index = int.Parse(typeName.Substring(hash + 1));
+			typeName = typeName.Substring(0, hash);
+		}
 		Type type = AppDomain.CurrentDomain.GetAssemblies()
 			.Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
 		if (type == null)
 			throw new ArgumentException("there is no " + typeName);
-		Component found = (Component)UnityEngine.Object.FindObjectOfType(type);
+		Component found = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
+			.Where(c => objectName == null || c.name == objectName).Skip(index - 1).FirstOrDefault();
 		if (found == null)
 			throw new ArgumentException("no " + typeName + " on screen");
 		return found;

@@ -18,6 +18,11 @@ public class TutoTextTranslator : MonoBehaviour {
 		languageManager.ChangeLanguage (GlobalState.Instance.CurrentLanguage);
 	}
 
+	void OnDestroy () {
+		// Unsubscribed, so a language change after the scene unloads finds no destroyed text.
+		LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
+
 	void OnChangeLanguage(LanguageManager thisLanguageManager)
 	{
 		Text text = GetComponent<Text> ();

@@ -94,6 +94,7 @@ public class UIBlindsController : MonoBehaviour {
 
 	void OpenBlinds(){
 		if (currentState == BlindsStates.CLOSED) {
+			currentState = BlindsStates.OPENING;
 			nextState = BlindsStates.NONE;
 			Hashtable topParameters = new Hashtable();
 			topParameters.Add("position", topOutWp.localPosition);
@@ -116,6 +117,7 @@ public class UIBlindsController : MonoBehaviour {
 
 	void CloseBlinds(){
 		if (currentState == BlindsStates.OPEN) {
+			currentState = BlindsStates.CLOSING;
 			nextState = BlindsStates.NONE;
 			Hashtable topParameters = new Hashtable();
 			topParameters.Add("position", topInWp.localPosition);

@@ -52,6 +52,7 @@ public class UIPanelMainMenu : UIPanel
 		this.leaderboardsButton.interactable = GlobalState.Instance.LoggedUser.IsPremiumAccount ();
 
 
+        balanceText.text = GlobalState.Instance.LoggedUser.Inventory.VirtualCurrencyBalance.ToString();
         quickgamePrice.text = GlobalState.Instance.quickGameCoinsAmount.ToString();
         levelIndicator.text = GlobalState.Instance.LoggedUser.Statistics.Experience.Level.ToString();
 
@@ -76,8 +77,6 @@ public class UIPanelMainMenu : UIPanel
     
     void OnDisable()
     {
-        balanceText.text = GlobalState.Instance.LoggedUser.Inventory.VirtualCurrencyBalance.ToString();
-
         // Remove delegates
         if (playfabEconomy != null)
         {

@@ -130,6 +130,10 @@ public class UIPanelProfile : UIPanel {
 		// sees no change if untouched.
 		displayNameField.gameObject.SetActive(false);
 		displayNameField.text = name;
+		// SaveChanges reads the choice of all three panels, also of one whose tab is not opened.
+		avatarsPanel.CurrentAvatarId = user.AvatarName;
+		decksPanel.CurrentDeckId = TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentDeck.ToString();
+		backgroundsPanel.CurrentBackgroundId = TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentBackground.ToString();
 		OnBalanceChanged();
 	}
 

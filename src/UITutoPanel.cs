@@ -69,9 +69,8 @@ public class UITutoPanel : UIPanel {
     /// </summary>
     public void ShowNextPage()
     {
-        // The buttons stop at the last page; this check allows one more step, which would index
-        // past the end.
-        if (panels.Length != 0 && currentPageIndex < panels.Length)
+        // The buttons stop at the last page, and so does this check.
+        if (panels.Length != 0 && currentPageIndex < panels.Length - 1)
         {
             panels[currentPageIndex].SetActive(false);
             currentPageIndex++;

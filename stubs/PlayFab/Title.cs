@@ -384,10 +384,12 @@ namespace PlayFab
 			throw new TitleError(PlayFabErrorCode.InvalidPurchaseTransactionStatus, "The order " + order.OrderId + " has not been paid.");
 		}
 
-		/// <summary>No store can be reached from here to check a receipt.</summary>
+		/// <summary>No store can be reached from here to check a receipt: only one the billing stand-in issued is valid.</summary>
 		internal static ValidateGooglePlayPurchaseResult ValidateGooglePlayPurchase(ValidateGooglePlayPurchaseRequest request)
 		{
 			Backend.RequireLogin();
+			if (OnePF.OpenIAB.IsIssuedReceipt(request.ReceiptJson, request.Signature))
+				return new ValidateGooglePlayPurchaseResult();
 			throw new TitleError(PlayFabErrorCode.InvalidReceipt, "The receipt can't be validated: no store can be reached from here.");
 		}
 

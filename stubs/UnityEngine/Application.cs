@@ -40,7 +40,7 @@ namespace UnityEngine
 
 		public static string version { get { return "1.0"; } }
 
-		public static bool isQuitting { get; private set; }
+		public static bool isQuitting { get; internal set; }
 
 		public static void Quit()
 		{

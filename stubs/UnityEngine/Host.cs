@@ -52,6 +52,7 @@ namespace UnityEngine
 			nextFrame.Clear();
 			prefabs.Clear();
 			Loop.Reset();
+			Application.isQuitting = false;
 		}
 
 		/// <summary>Calls the action at the start of the next frame (the services' answers come this way).</summary>

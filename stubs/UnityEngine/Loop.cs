@@ -332,9 +332,11 @@ namespace UnityEngine
 		/// <summary>Forgets every object and pending call: a fresh start, used between tests.</summary>
 		internal static void Reset()
 		{
-			foreach (GameObject go in live.ToList())
-				if (!go.destroyed && go.transform.parent == null)
-					DestroyNow(go);
+			// Again while the goners' OnDisable or OnDestroy made new objects (a singleton asked for).
+			while (live.Any(g => !g.destroyed && g.transform.parent == null))
+				foreach (GameObject go in live.ToList())
+					if (!go.destroyed && go.transform.parent == null)
+						DestroyNow(go);
 			live.Clear();
 			toDestroy.Clear();
 			invokes.Clear();
