@@ -65,6 +65,9 @@ public static partial class SceneRegistry
 			g.dailyLoginCoins = 50;
 			g.shareScoreCoins = 100;
 			g.shareAppCoins = 100;
+			g.googlePlayURL = "https://play.google.com/store/apps/details?id=com.example.pocha";
+			g.iTunesURL = "https://apps.apple.com/app/id0000000000";
+			g.thumbnailURL = "https://www.example.com/pocha.png";
 			g.normalColor = Color.white;
 			g.errorColor = Color.red;
 		});

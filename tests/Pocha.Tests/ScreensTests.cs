@@ -242,9 +242,6 @@ public class ScreensTests {
     [Fact]
     public void J38_FreeCoinsWithNoAdOrNoSignInShowTheirMessagesAndGiveNothing() {
         GameSession g = Guest("GoToFreeCoins");
-        // The share links of the splash's global state (inspector values the splash's builder lacks).
-        GlobalState.Instance.googlePlayURL = "https://play.google.com/store/apps/details?id=com.example.pocha";
-        GlobalState.Instance.thumbnailURL = "https://www.example.com/pocha.png";
         int balance = User.Inventory.VirtualCurrencyBalance;
         Assert.Equal(new[] { "coinsText: 200", "buttonText: Watch a video", "coinsText: 100", "buttonText: Share", "balanceText: " + balance },
             g.Texts().Where(t => !t.StartsWith("loadingText")));
