@@ -78,7 +78,6 @@ public class PochaLobbyManager : NetworkManager
 			case GlobalState.LobbyTypes.OFFLINE:
 				StartHost();
 				isStartingGame = true;
-				FillWithBots();
 				gameSceneLoad = SceneManager.LoadSceneAsync(SceneNavigator.Scenes.gameplay.ToString());
 				return gameSceneLoad;
 
@@ -177,7 +176,6 @@ public class PochaLobbyManager : NetworkManager
 			discovery.StopBroadcast();
 		}
 		isStartingGame = true;
-		FillWithBots();
 		gameSceneLoad = SceneManager.LoadSceneAsync(SceneNavigator.Scenes.gameplay.ToString());
 	}
 	#endregion
@@ -288,6 +286,7 @@ public class PochaLobbyManager : NetworkManager
 
 	/// <summary>
 	/// The game starts once the gameplay scene has started, so that its table listens to the game.
+	/// The bots sit down here, so that they start in the scene whose think timer they copy.
 	/// </summary>
 	private IEnumerator StartGameWhenReady()
 	{
@@ -325,12 +324,13 @@ public class PochaLobbyManager : NetworkManager
 	}
 
 	/// <summary>
-	/// Leaves the lobby or the game, back to the menu.
+	/// Leaves the lobby or the game, back to the menu. The table has closed the curtain already
+	/// (UIGameController.OnExitButtonClicked), and the menu opens it when it starts.
 	/// </summary>
 	public void LeaveGame()
 	{
 		CloseGame();
-		SceneNavigator.LoadScene(SceneNavigator.Scenes.menu);
+		SceneNavigator.LoadSceneNoAnimation(SceneNavigator.Scenes.menu);
 	}
 
 	private void LeaveWithError(PochaErrors.EErrorType errorType)

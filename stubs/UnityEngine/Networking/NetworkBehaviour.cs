@@ -104,9 +104,16 @@ namespace UnityEngine.Networking
 
 		internal static readonly List<GameObject> spawned = new List<GameObject>();
 
+		/// <summary>Spawns an object of the server's own, over which the host holds the authority.</summary>
 		public static void Spawn(GameObject obj)
 		{
 			NetworkIdentity id = obj.GetComponent<NetworkIdentity>() ?? obj.AddComponent<NetworkIdentity>();
+			id.hasAuthority = true;
+			SpawnObject(obj, id);
+		}
+
+		static void SpawnObject(GameObject obj, NetworkIdentity id)
+		{
 			id.Spawned();
 			spawned.Add(obj);
 			foreach (NetworkBehaviour b in obj.GetComponents<NetworkBehaviour>())
@@ -122,7 +129,7 @@ namespace UnityEngine.Networking
 			NetworkIdentity id = player.GetComponent<NetworkIdentity>() ?? player.AddComponent<NetworkIdentity>();
 			id.isLocalPlayer = conn != null && conn.isLocal;
 			id.hasAuthority = id.isLocalPlayer;
-			Spawn(player);
+			SpawnObject(player, id);
 			if (id.isLocalPlayer)
 				foreach (NetworkBehaviour b in player.GetComponents<NetworkBehaviour>())
 				{
