@@ -27,8 +27,8 @@ public static partial class SceneRegistry
 	/// <summary>
 	/// The menu: its controller with the five panels (main menu, settings, game config, profile,
 	/// friends), the close-app and tutorial popups, the messages and the news ticker. The main menu's
-	/// header shows the player's avatar, nickname and coins (the main menu's balance). Every panel
-	/// but the main menu, and every popup, is hidden until opened.
+	/// header shows the player's avatar, nickname and coins (the main menu's balance), beside the
+	/// invitations' badge. Every panel but the main menu, and every popup, is hidden until opened.
 	/// </summary>
 	static void Menu()
 	{
@@ -44,6 +44,7 @@ public static partial class SceneRegistry
 		menu.mainMenu.closePopup = menu.closePopup.gameObject;
 		UIMenuAvatar header = Wiring.Child<UIMenuAvatar>(menu.mainMenu, "MenuAvatar");
 		header.coins = menu.mainMenu.balanceText = Wiring.Child<Text>(header, "balanceText");
+		menu.mainMenu.notText = Badge(menu.mainMenu, out menu.mainMenu.notIndicator);
 
 		menu.settings = Wiring.Child<UIPanelSettings>(menu, "Settings");
 		menu.settings.languageDropdown = Wiring.Child<Dropdown>(menu.settings, "languageDropdown");
@@ -61,11 +62,11 @@ public static partial class SceneRegistry
 		Profile(menu.profile);
 
 		menu.friends = Wiring.Child<UIFriendsPanel>(menu, "Friends");
-		menu.friends.FriendListItemPrefab = Resources.Load<GameObject>("Prefabs/FriendListItem");
-		menu.friends.InvitationListItemPrefab = Resources.Load<GameObject>("Prefabs/InvitationListItem");
+		Friends(menu.friends);
 		menu.gameConfig.friendsPanel = menu.friends;
 
 		Wiring.Fill(menu, messages, notifications);
+		menu.friends.cover.SetActive(false);
 
 		foreach (UIPopup popup in menu.GetComponentsInChildren<UIPopup>(true))
 			popup.popup.SetActive(false);
@@ -74,6 +75,43 @@ public static partial class SceneRegistry
 		menu.tutorialPopup.SetActive(false);
 		foreach (UIPanel panel in new UIPanel[] { menu.settings, menu.gameConfigPanel, menu.profile, menu.friends })
 			panel.gameObject.SetActive(false);
+	}
+
+	/// <summary>The invitations' badge: the count, shown inside its indicator.</summary>
+	static Text Badge(Component parent, out GameObject indicator)
+	{
+		indicator = new GameObject("notIndicator");
+		indicator.transform.SetParent(parent.transform, false);
+		return Wiring.Child<Text>(indicator.transform, "notText");
+	}
+
+	/// <summary>
+	/// The friends: a tab for each list (friends, friend requests, game invitations) with its rows,
+	/// the invitations' badge, the add-friend and remove-friend popups, each the popup's own object,
+	/// and the cover shown while an accepted invitation is joined.
+	/// </summary>
+	static void Friends(UIFriendsPanel friends)
+	{
+		friends.FriendListItemPrefab = Resources.Load<GameObject>("Prefabs/FriendListItem");
+		friends.InvitationListItemPrefab = Resources.Load<GameObject>("Prefabs/InvitationListItem");
+		friends.myfriendsPanel = Tab(friends, "myfriendsPanel", "friendList", out friends.friendList);
+		friends.friendRequestPanel = Tab(friends, "friendRequestPanel", "friendRequestList", out friends.friendRequestList);
+		friends.playRequestPanel = Tab(friends, "playRequestPanel", "playRequestList", out friends.playRequestList);
+		friends.notText = Badge(friends, out friends.notIndicator);
+		friends.invitePopup = Wiring.Child<UIInvitePopup>(friends, "InvitePopup");
+		friends.invitePopup.popup = friends.invitePopup.gameObject;
+		friends.removePopup = Wiring.Child<UIConfirmRemovePopup>(friends, "ConfirmRemovePopup");
+		friends.removePopup.popup = friends.removePopup.gameObject;
+	}
+
+	/// <summary>A tab's panel, with its list of rows inside.</summary>
+	static GameObject Tab(Component parent, string name, string listName, out GameObject list)
+	{
+		GameObject tab = new GameObject(name);
+		tab.transform.SetParent(parent.transform, false);
+		list = new GameObject(listName);
+		list.transform.SetParent(tab.transform, false);
+		return tab;
 	}
 
 	/// <summary>A settings toggle (music or sound) with its script, which reads and writes the toggle.</summary>

@@ -54,7 +54,7 @@ public static partial class SceneRegistry
 	#endregion
 
 	#region Start and account
-	/// <summary>The splash: the global state with the title's settings, and the splash's controller.</summary>
+	/// <summary>The splash: the global state with the title's settings and the log viewer, and the splash's controller.</summary>
 	static void Splashscreen()
 	{
 		GlobalState state = Wiring.Root<GlobalState>("GlobalState", g =>
@@ -68,10 +68,13 @@ public static partial class SceneRegistry
 			g.googlePlayURL = "https://play.google.com/store/apps/details?id=com.example.pocha";
 			g.iTunesURL = "https://apps.apple.com/app/id0000000000";
 			g.thumbnailURL = "https://www.example.com/pocha.png";
+			g.googleProjectId = "000000000000";
 			g.normalColor = Color.white;
 			g.errorColor = Color.red;
 		});
 		state.playfabSync = state.gameObject.AddComponent<PlayfabSync>();
+		// The log viewer, kept with the global state: its GUI draws through the Reporter beside it.
+		Wiring.Child<Reporter>(state, "Reporter").gameObject.AddComponent<ReporterGUI>();
 		UISplashscreenController splash = Wiring.Root<UISplashscreenController>("Splashscreen");
 		Wiring.Fill(state, splash);
 	}

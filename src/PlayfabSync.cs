@@ -75,7 +75,8 @@ public class PlayfabSync : MonoBehaviour {
                     playfabLeaderboard.UpdateStatistics(stats.TotalGames, stats.WonGames, stats.TotalTime, stats.Experience.ExperiencePoints, stats.TotalPoints, stats.Top3Games);
                     break;
                 case PendingSync.UserProfileVersion:
-                    playfabUser.UpdateUserProfileVersion(user.ProfileVersion.ToString());
+                    // What failed to go up is the upgrade's target, not the version the profile was loaded with.
+                    playfabUser.UpdateUserProfileVersion(PlayfabRetrocompatibility.targetProfileVersion.ToString());
                     break;
                 case PendingSync.UserProfile:
                     playfabUser.UpdateUserProfile(user.AvatarName, user.DisplayName);

@@ -894,7 +894,11 @@ public class PlayfabUser : PlayfabManager
         PlayFabClientAPI.UpdateUserData(requestUpdateData,
             (result) =>
             {
-                TFMonoBehaviourSingleton<GlobalState>.Instance.playfabSync.FailedAchievement = AchievementTypes.None;
+                // Only the achievement's own upload clears the one kept for its retry.
+                if (syncType == PendingSync.UserAchievement)
+                {
+                    TFMonoBehaviourSingleton<GlobalState>.Instance.playfabSync.FailedAchievement = AchievementTypes.None;
+                }
 
                 HandleSuccess("USER", successMessage);
             },

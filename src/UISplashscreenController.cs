@@ -218,8 +218,12 @@ public class UISplashscreenController : MonoBehaviour, IAnimationEventManager {
 		TFUtils.TFLog("Statistics data success");
 
 		leaderboardsRequestDone = true;
-		//Initializes the user statistics with the server data
-		GlobalState.Instance.LoggedUser.Statistics.Init(totalGames, wonGames, totalTime, experience, totalPoints, totalWonCoins, totalSpentCoins, top3Games);
+		//Initializes the user statistics with the server data, for the profile versions that keep them
+		//there (the request went out before the version was known)
+		if (GlobalState.Instance.LoggedUser.ProfileVersion >= 2)
+		{
+			GlobalState.Instance.LoggedUser.Statistics.Init(totalGames, wonGames, totalTime, experience, totalPoints, totalWonCoins, totalSpentCoins, top3Games);
+		}
 
 		NextScene();
 	}

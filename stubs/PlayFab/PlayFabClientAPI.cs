@@ -9,10 +9,19 @@ namespace PlayFab
 	/// Every call queues its request; on the next frame the title serves it and the result or the
 	/// error goes to its callback, with the request and customData on the result. Only the logins,
 	/// the registration and the recovery email work without a logged-in player (else NotAuthenticated).
+	/// SetTestServiceUnavailable (a test's own call) makes every call fail as out of reach.
 	/// </summary>
 	public static class PlayFabClientAPI
 	{
 		public delegate void ProcessApiCallback<TResult>(TResult result) where TResult : PlayFabResultCommon;
+
+		static bool unavailable;
+
+		/// <summary>Test only: while set, every call is answered ServiceUnavailable, as when the device can't reach the back end.</summary>
+		public static void SetTestServiceUnavailable(bool value)
+		{
+			unavailable = value;
+		}
 
 		// Sign-in: no session needed
 
@@ -215,6 +224,8 @@ namespace PlayFab
 				{
 					try
 					{
+						if (unavailable)
+							throw new TitleError(PlayFabErrorCode.ServiceUnavailable, "The service is unavailable.");
 						if (request == null)
 							throw TitleError.InvalidParams("request", "The request is missing.");
 						result = serve(request);

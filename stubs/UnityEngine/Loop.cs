@@ -1,6 +1,6 @@
 // The engine's player loop, standing in for Unity's: the live objects, the lifecycle messages called
 // by name (Awake, OnEnable, Start before the first Update, Update, LateUpdate, OnDisable, OnDestroy),
-// Invoke, the destroy queue at the end of the frame, and scene loads.
+// OnGUI once a frame, Invoke, the destroy queue at the end of the frame, and scene loads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -165,6 +165,9 @@ namespace UnityEngine
 			foreach (Behaviour b in Behaviours())
 				if (b.started && b.isActiveAndEnabled && !b.destroyed)
 					Messages.Call(b, "LateUpdate", false, null);
+			foreach (Behaviour b in Behaviours())
+				if (b.started && b.isActiveAndEnabled && !b.destroyed)
+					Messages.Call(b, "OnGUI", false, null);
 			Coroutines.Resume(true);
 			inFrame = false;
 			EndOfFrame();
