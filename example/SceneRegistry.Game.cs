@@ -15,6 +15,7 @@ public static partial class SceneRegistry
 		Host.RegisterPrefab("Prefabs/Players/SafeBotPlayer", () => PlayerPrefab<SafeBotPlayer>("SafeBotPlayer"));
 		Host.RegisterPrefab("Prefabs/Players/RiskyBotPlayer", () => PlayerPrefab<RiskyBotPlayer>("RiskyBotPlayer"));
 		Host.RegisterPrefab("Prefabs/Game/ExternalPlayer", ExternalPlayer);
+		Host.RegisterPrefab("Prefabs/FriendToInviteListItem", () => Item<UIFriendToInviteListItem>("FriendToInviteListItem"));
 	}
 
 	#region Prefabs
@@ -47,7 +48,9 @@ public static partial class SceneRegistry
 	#region Loading
 	/// <summary>
 	/// The loading screen, and the lobby that lives on from here: the player's prefab, the offline
-	/// bot, the online bots and the Wi-Fi discovery.
+	/// bot, the online bots and the Wi-Fi discovery. A private game's host has the invite-friends
+	/// panel, with a row for each friend and its popup for a failed invitation. The test helper
+	/// _AddFalsePlayers fills a public game's seats on screen while its bar runs.
 	/// </summary>
 	static void LoadingGame()
 	{
@@ -75,11 +78,15 @@ public static partial class SceneRegistry
 		loading.playersSix = LoadingAvatars(loading.playersSixObj, 6);
 		loading.playersEightObj = RectChild(loading, "playersEight").gameObject;
 		loading.playersEight = LoadingAvatars(loading.playersEightObj, 8);
+		loading.gameObject.AddComponent<_AddFalsePlayers>().loadingGameController = loading;
 		loading.loadingPanel = Wiring.Child<UILoadingPanel>(loading, "loadingPanel");
 		loading.createLocalPanel = Wiring.Child<UIPanel>(loading, "createLocalPanel");
 		loading.joinLocalPanel = Wiring.Child<UIPanel>(loading, "joinLocalPanel");
-		loading.inviteFriendsPanel = Wiring.Child<UIPanel>(loading, "inviteFriendsPanel");
+		UIInviteFriendsPanel invite = Wiring.Child<UIInviteFriendsPanel>(loading, "inviteFriendsPanel");
+		invite.FriendToInvitePrefab = Resources.Load<GameObject>("Prefabs/FriendToInviteListItem");
+		loading.inviteFriendsPanel = invite;
 		Wiring.Fill(lobby, loading);
+		invite.messageSystem.gameObject.SetActive(false);
 		loading.loadingPanel.gameObject.SetActive(false);
 		loading.createLocalPanel.gameObject.SetActive(false);
 		loading.joinLocalPanel.gameObject.SetActive(false);
@@ -188,6 +195,11 @@ public static partial class SceneRegistry
 			game.cards.expandedWps[i] = RectChild(game.cards, "ExpandedWp" + (i + 1));
 			game.cards.expandedWps[i].localPosition = new Vector3(-280 + 80 * i, 0, 0);
 		}
+
+		// The test helper: a sprite that follows the hand's first card.
+		_TestCard follower = Wiring.Root<_TestCard>("TestCard");
+		follower.target = handCards[0].gameObject;
+		follower.cardImage = Wiring.Child<SpriteRenderer>(follower, "cardImage");
 
 		game.localPlayer = Wiring.Child<UIInternalPlayer>(game, "localPlayer");
 		game.localPlayer.cards = handCards;

@@ -36,6 +36,8 @@ public static partial class SceneRegistry
 		UIMenuMessages messages = Wiring.Root<UIMenuMessages>("MenuMessages");
 		UINotificationWindow notifications = Wiring.Root<UINotificationWindow>("NotificationWindow");
 
+		// The test menu's achievement button.
+		menu.gameObject.AddComponent<TEST>();
 		menu.closePopup = Wiring.Child<UICloseAppPopup>(menu, "CloseAppPopup");
 		menu.tutorialPopup = new GameObject("TutorialPopup");
 		menu.tutorialPopup.transform.SetParent(menu.transform, false);
