@@ -218,7 +218,9 @@ public static partial class SceneRegistry
 		}
 		game.externalPlayerPrefab = Resources.Load<GameObject>("Prefabs/Game/ExternalPlayer");
 
-		Wiring.Fill(game, gameInterface, resources);
+		UIStartCountdownPanel countdown = Wiring.Root<UIStartCountdownPanel>("StartCountdown", c => c.countdownTime = 3);
+
+		Wiring.Fill(game, gameInterface, resources, countdown);
 		game.popupRound.gameObject.SetActive(false);
 		game.popupAuction.gameObject.SetActive(false);
 		game.localPlayer.gameObject.SetActive(false);

@@ -100,6 +100,25 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
+    public void J43_TheLoadingScreenShowsATipAndTheTableCountsDownToTheStart() {
+        GameSession g = Ready(Guest());
+        Online(g, "CheckConnectionToQuickGame");
+        WaitForScene(g, "loadinggame");
+        string[] tips = Enumerable.Range(1, 20).Select(i => SmartLocalization.LanguageManager.Instance.GetTextValue("ptg.tips.tip" + i.ToString("00"))).ToArray();
+        Assert.Contains(g.Find<UILoadingPanel>().tipsText.text, tips);
+
+        WaitForScene(g, "gameplay", 60);
+        Text count = g.Find<UIStartCountdownPanel>().numTxt;
+        Assert.Equal("2", count.text);
+        g.Do("wait 2");
+        Assert.Equal("0", count.text);
+        g.Do("wait 1");
+        Assert.Equal("Good luck!", count.text);
+        g.Do("wait 1");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<UIStartCountdownPanel>());
+    }
+
+    [Fact]
     public void J25_APlayerWithoutTheFeeIsRefusedTheQuickGame() {
         GameSession g = Ready(Guest());
         User.Inventory.VirtualCurrencyBalance = GlobalState.Instance.quickGameCoinsAmount - 1;
