@@ -10,8 +10,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		static string dataPath;
-
 		/// <summary>POCHA_DATA_PATH points it elsewhere (tests use their own folder).</summary>
 		public static string persistentDataPath
 		{
@@ -19,7 +17,7 @@ namespace UnityEngine
 			{
 				string path = Environment.GetEnvironmentVariable("POCHA_DATA_PATH");
 				if (string.IsNullOrEmpty(path))
-					path = dataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Pocha");
+					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Pocha");
 				Directory.CreateDirectory(path);
 				return path;
 			}

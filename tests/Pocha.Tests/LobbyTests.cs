@@ -236,7 +236,7 @@ public class LobbyTests : IDisposable {
         g.Do("UIGameConfig.OnButtonJoinPressed");
         WaitForScene(g, "loadinggame");
 
-        g.Do("PochaNetworkDiscovery.OnReceivedBroadcast 192.168.1.20 2:5:1");
+        g.Do("PochaNetworkDiscovery.OnReceivedBroadcast 127.0.0.2 2:5:1");
         WaitForScene(g, "menu");
         AssertMessage(g, "The other players have a different version of the game.");
         Assert.False(Lobby.discovery.running);
@@ -245,10 +245,10 @@ public class LobbyTests : IDisposable {
         g.Do("UIGameConfig.ShowLocalOptionsPanel");
         g.Do("UIGameConfig.OnButtonJoinPressed");
         WaitForScene(g, "loadinggame");
-        g.Do("PochaNetworkDiscovery.OnReceivedBroadcast 192.168.1.20 3:6:2");
+        g.Do("PochaNetworkDiscovery.OnReceivedBroadcast 127.0.0.2 3:6:2");
         Assert.Equal(6, GlobalState.Instance.NumberOfPlayers);
         Assert.Equal(Game.EGameLength.Medium, GlobalState.Instance.GameLength);
-        Assert.Equal("192.168.1.20", Lobby.networkAddress);
+        Assert.Equal("127.0.0.2", Lobby.networkAddress);
         Assert.True(g.Find<UILoadingGameController>().playersSixObj.activeSelf);
 
         WaitForScene(g, "menu");
