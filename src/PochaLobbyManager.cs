@@ -32,7 +32,6 @@ public class PochaLobbyManager : NetworkManager
 
 	private List<APlayer> players = new List<APlayer>();
 	private Game game;
-	private AsyncOperation gameSceneLoad;
 	private bool isStartingGame;
 	private OnlineGameInfo onlineGameInfo;
 
@@ -78,15 +77,14 @@ public class PochaLobbyManager : NetworkManager
 			case GlobalState.LobbyTypes.OFFLINE:
 				StartHost();
 				isStartingGame = true;
-				gameSceneLoad = SceneManager.LoadSceneAsync(SceneNavigator.Scenes.gameplay.ToString());
-				return gameSceneLoad;
+				return SceneManager.LoadSceneAsync(SceneNavigator.Scenes.gameplay.ToString());
 
 			case GlobalState.LobbyTypes.PUBLIC:
 				// The gameplay scene loads while the match fills; the loading screen lets it in.
 				StartMatchMaker();
 				matchMaker.ListMatches(0, 20, string.Empty, true, 0, 0, OnPublicMatchList);
 				isStartingGame = true;
-				gameSceneLoad = SceneManager.LoadSceneAsync(SceneNavigator.Scenes.gameplay.ToString());
+				AsyncOperation gameSceneLoad = SceneManager.LoadSceneAsync(SceneNavigator.Scenes.gameplay.ToString());
 				gameSceneLoad.allowSceneActivation = false;
 				return gameSceneLoad;
 
@@ -176,7 +174,7 @@ public class PochaLobbyManager : NetworkManager
 			discovery.StopBroadcast();
 		}
 		isStartingGame = true;
-		gameSceneLoad = SceneManager.LoadSceneAsync(SceneNavigator.Scenes.gameplay.ToString());
+		SceneManager.LoadSceneAsync(SceneNavigator.Scenes.gameplay.ToString());
 	}
 	#endregion
 
