@@ -218,6 +218,11 @@ public static partial class SceneRegistry
 		}
 		game.externalPlayerPrefab = Resources.Load<GameObject>("Prefabs/Game/ExternalPlayer");
 
+		// The chat sizes itself through its RectTransform.
+		game.chat = RectChild(game, "chat").gameObject.AddComponent<UIChatController>();
+		game.chat.scrollRect = Wiring.Child<ScrollRect>(game.chat, "scrollRect");
+		game.chat.scrollRect.verticalScrollbar = Wiring.Child<Scrollbar>(game.chat.scrollRect, "verticalScrollbar");
+
 		UIStartCountdownPanel countdown = Wiring.Root<UIStartCountdownPanel>("StartCountdown", c => c.countdownTime = 3);
 
 		Wiring.Fill(game, gameInterface, resources, countdown);

@@ -119,6 +119,23 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
+    public void J30_TheChatOfAPublicTableSendsThePlayersLineToTheTable() {
+        GameSession g = Ready(Guest());
+        Online(g, "CheckConnectionToQuickGame");
+        WaitForScene(g, "gameplay", 70);
+        UIChatController chat = g.Find<UIChatController>();
+        Errors.Take();
+
+        g.Do("type UIChatController.field Good luck all");
+        g.Do("UIChatController.OnSubmit");
+        g.Do("wait 1");
+        Assert.Contains("You: Good luck all", chat.textComp.text);
+        Assert.Equal("", chat.field.text);
+        Assert.Contains("message: Good luck all", g.Texts());
+        Assert.Empty(Errors.Take());
+    }
+
+    [Fact]
     public void J25_APlayerWithoutTheFeeIsRefusedTheQuickGame() {
         GameSession g = Ready(Guest());
         User.Inventory.VirtualCurrencyBalance = GlobalState.Instance.quickGameCoinsAmount - 1;
