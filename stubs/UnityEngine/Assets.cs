@@ -56,10 +56,6 @@ namespace UnityEngine
 	{
 		readonly byte[] data;
 
-		public TextAsset() : this("") { }
-
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
-
 		internal TextAsset(string name, byte[] data)
 		{
 			this.name = name;
@@ -68,35 +64,18 @@ namespace UnityEngine
 
 		public string text { get { return Encoding.UTF8.GetString(data); } }
 
-		public byte[] bytes { get { return data; } }
-
 		public override string ToString() { return text; }
-	}
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
 	{
-		public Material(Shader shader) { this.shader = shader; }
+		public Material() { }
 
 		public Material(Material source)
 		{
-			shader = source.shader;
 			color = source.color;
-			mainTexture = source.mainTexture;
 		}
 
-		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
-		public Texture mainTexture { get; set; }
-
-		public void SetColor(string propertyName, Color color) { this.color = color; }
-
-		public Color GetColor(string propertyName) { return color; }
 	}
-
-	public class Font : Object { }
 }

@@ -22,15 +22,6 @@ namespace UnityEngine
 		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip) { }
-	}
-
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{

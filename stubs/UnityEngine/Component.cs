@@ -26,13 +26,9 @@ namespace UnityEngine
 			set { gameObject.tag = value; }
 		}
 
-		public bool CompareTag(string tag) { return gameObject.tag == tag; }
-
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
@@ -44,18 +40,11 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			gameObject.BroadcastMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -82,8 +71,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message) { Debug.Log(message); }
 
 		public void Invoke(string methodName, float time) { Loop.AddInvoke(this, methodName, time, -1f); }

@@ -19,35 +19,6 @@ namespace UnityEngine
 
 	public class WaitForEndOfFrame : YieldInstruction { }
 
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current { get { return null; } }
-
-		public bool MoveNext() { return keepWaiting; }
-
-		public void Reset() { }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-
-		public override bool keepWaiting { get { return predicate(); } }
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;

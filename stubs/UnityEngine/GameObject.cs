@@ -47,8 +47,6 @@ namespace UnityEngine
 			get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public void SetActive(bool value)
 		{
 			if (value == activeSelfValue)
@@ -83,17 +81,11 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => Matches(c, type)); }
 
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
-
 		public T[] GetComponents<T>() { return components.Where(c => Matches(c, typeof(T))).Cast<T>().ToArray(); }
-
-		public Component[] GetComponents(Type type) { return components.Where(c => Matches(c, type)).ToArray(); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
@@ -113,25 +105,6 @@ namespace UnityEngine
 			found.AddRange(components.Where(c => Matches(c, type)));
 			foreach (Transform child in transform.children)
 				child.gameObject.CollectInChildren(type, includeInactive, found);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null)
-					return c;
-			}
-			return default(T);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> found = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-				found.AddRange(t.gameObject.GetComponents<T>());
-			return found.ToArray();
 		}
 
 		#endregion
@@ -156,19 +129,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.children.ToList())
-				child.gameObject.BroadcastMessage(methodName, value, options);
-		}
-
 		#endregion
 
 		#region Find
@@ -189,8 +149,6 @@ namespace UnityEngine
 		{
 			return Loop.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -324,14 +324,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The application's pause or quit messages to every live behaviour.</summary>
-		internal static void Broadcast(string message, bool hasArg, object arg)
-		{
-			foreach (Behaviour b in Behaviours())
-				if (b is MonoBehaviour && !b.destroyed)
-					Messages.Call(b, message, hasArg, arg);
-		}
-
 		/// <summary>Forgets every object and pending call: a fresh start, used between tests.</summary>
 		internal static void Reset()
 		{

@@ -9,8 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		static int nextId = 1;
@@ -24,8 +22,6 @@ namespace UnityEngine
 			get { return objectName; }
 			set { objectName = value; }
 		}
-
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return instanceId; }
 
@@ -56,12 +52,6 @@ namespace UnityEngine
 			if (IsNull(obj))
 				return;
 			Loop.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj))
-				Loop.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

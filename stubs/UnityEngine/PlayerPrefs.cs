@@ -46,13 +46,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			string v;
-			float f;
-			return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			string v;
@@ -61,13 +54,7 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
 
-		public static void SetFloat(string key, float value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
-
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{

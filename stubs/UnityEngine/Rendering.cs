@@ -16,7 +16,7 @@ namespace UnityEngine
 			get
 			{
 				if (ownValue == null)
-					sharedValue = ownValue = sharedValue != null ? new Material(sharedValue) : new Material((Shader)null);
+					sharedValue = ownValue = sharedValue != null ? new Material(sharedValue) : new Material();
 				return ownValue;
 			}
 			set { sharedValue = ownValue = value; }

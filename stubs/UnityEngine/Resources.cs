@@ -98,7 +98,5 @@ namespace UnityEngine
 				loaded[key] = asset = make();
 			return asset;
 		}
-
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
 	}
 }

@@ -5,28 +5,14 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-
-		static float levelLoadTime;
 
 		internal static void Advance(float step)
 		{
 			frameCount++;
-			unscaledDeltaTime = step;
-			unscaledTime += step;
 			deltaTime = step * timeScale;
 			time += deltaTime;
-		}
-
-		internal static void LevelLoaded()
-		{
-			levelLoadTime = time;
 		}
 	}
 }

@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform parentValue;
@@ -107,19 +105,9 @@ namespace UnityEngine
 			return new Vector3(s.x != 0 ? p.x / s.x : 0, s.y != 0 ? p.y / s.y : 0, s.z != 0 ? p.z / s.z : 0);
 		}
 
-		public void Translate(Vector3 translation) { position = position + translation; }
-
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-				Rotate(eulers);
-			else
-				rotation = Quaternion.Euler(eulers) * rotation;
-		}
 
 		public Transform Find(string name)
 		{
@@ -135,14 +123,6 @@ namespace UnityEngine
 
 		/// <summary>Unity's older name of Find.</summary>
 		public Transform FindChild(string name) { return Find(name); }
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentValue)
-				if (t == other)
-					return true;
-			return false;
-		}
 
 		List<Transform> Siblings { get { return parentValue != null ? parentValue.children : null; } }
 
@@ -161,37 +141,16 @@ namespace UnityEngine
 
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToList())
-				child.SetParent(null);
-		}
 	}
 
 	public class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
-
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-		public Vector2 anchoredPosition
-		{
-			get { return localPosition; }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin { get; set; }
-		public Vector2 offsetMax { get; set; }
 
 		public Rect rect
 		{
 			get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
-		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
 		}
 
 		internal override void CopyLocal(Transform other)
@@ -201,11 +160,7 @@ namespace UnityEngine
 			if (r == null)
 				return;
 			sizeDelta = r.sizeDelta;
-			anchorMin = r.anchorMin;
-			anchorMax = r.anchorMax;
 			pivot = r.pivot;
-			offsetMin = r.offsetMin;
-			offsetMax = r.offsetMax;
 		}
 	}
 }

@@ -11,15 +11,11 @@ namespace UnityEngine.Networking
 		public static NetworkManager singleton;
 
 		public string networkAddress = "localhost";
-		public int networkPort = 7777;
-		public int maxConnections = 8;
 		public GameObject playerPrefab;
 		public NetworkMatch matchMaker;
 		public bool autoCreatePlayer = true;
 
 		public bool isNetworkActive { get; private set; }
-
-		internal NetworkConnection localConnection;
 
 		protected virtual void Awake()
 		{
@@ -38,14 +34,8 @@ namespace UnityEngine.Networking
 			NetworkServer.active = true;
 			NetworkClient.active = true;
 			isNetworkActive = true;
-			localConnection = new NetworkConnection { connectionId = 0, isLocal = true };
-			OnStartHost();
-			OnStartServer();
-			OnStartClient(null);
-			OnServerConnect(localConnection);
-			OnClientConnect(localConnection);
 			if (autoCreatePlayer)
-				OnServerAddPlayer(localConnection, 0);
+				OnServerAddPlayer(new NetworkConnection { isLocal = true }, 0);
 			return null;
 		}
 
@@ -73,8 +63,7 @@ namespace UnityEngine.Networking
 		{
 			NetworkClient.active = true;
 			isNetworkActive = true;
-			NetworkConnection conn = new NetworkConnection { connectionId = 1, address = networkAddress };
-			OnStartClient(null);
+			NetworkConnection conn = new NetworkConnection();
 			Host.NextFrame(() =>
 			{
 				if (!isNetworkActive)
@@ -88,14 +77,9 @@ namespace UnityEngine.Networking
 
 		public virtual void StopHost()
 		{
-			bool wasServer = NetworkServer.active;
-			OnStopClient();
-			if (wasServer)
-				OnStopServer();
 			StopClient();
-			NetworkServer.Shutdown();
-			if (wasServer)
-				OnStopHost();
+			NetworkServer.active = false;
+			isNetworkActive = false;
 		}
 
 		public virtual void StopClient()
@@ -104,36 +88,19 @@ namespace UnityEngine.Networking
 			isNetworkActive = NetworkServer.active;
 		}
 
-		public virtual void StopServer()
-		{
-			NetworkServer.Shutdown();
-			isNetworkActive = NetworkClient.active;
-		}
-
-		public virtual void OnStartHost() { }
-		public virtual void OnStartServer() { }
-		public virtual void OnStartClient(NetworkClient client) { }
-		public virtual void OnStopHost() { }
-		public virtual void OnStopServer() { }
-		public virtual void OnStopClient() { }
-		public virtual void OnServerConnect(NetworkConnection conn) { }
-		public virtual void OnServerDisconnect(NetworkConnection conn) { }
-
 		/// <summary>The host's own client asks for its player: by default a copy of playerPrefab.</summary>
 		public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
 		{
 			GameObject player = Instantiate(playerPrefab);
 			NetworkServer.AddPlayerForConnection(conn, player, playerControllerId);
 		}
-		public virtual void OnClientConnect(NetworkConnection conn) { }
+
 		public virtual void OnClientDisconnect(NetworkConnection conn) { }
 	}
 
 	public class NetworkDiscovery : MonoBehaviour
 	{
-		public int broadcastPort = 47777;
 		public string broadcastData = "HELLO";
-		public bool showGUI = true;
 
 		public bool running { get; private set; }
 		public bool isServer { get; private set; }

@@ -63,7 +63,6 @@ namespace UnityEngine.SceneManagement
 			}
 			Loop.ClearScene();
 			active = new Scene { name = sceneName, buildIndex = count++, isLoaded = true };
-			Time.LevelLoaded();
 			Loop.Build(build);
 			if (sceneLoaded != null)
 				sceneLoaded(active, LoadSceneMode.Single);
