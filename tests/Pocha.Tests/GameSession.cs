@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 /// <summary>
 /// The program started as the example starts it, on a device of its own: a fresh data folder (the
@@ -47,6 +48,14 @@ public sealed class GameSession
     public void Do(string line)
     {
         session.Run(line);
+    }
+
+    /// <summary>Runs frames, half a second at a time, until the condition holds or the seconds are up, and asserts it.</summary>
+    public void WaitFor(Func<bool> condition, float seconds = 10)
+    {
+        for (float waited = 0; waited < seconds && !condition(); waited += 0.5f)
+            Do("wait 0.5");
+        Assert.True(condition());
     }
 
     public string Scene { get { return SceneManager.GetActiveScene().name; } }

@@ -5,19 +5,11 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 // An offline game against the bots, from the menu to the end screen: the table's questions to the
 // player, leaving and stalling, the end screen (J21, J22, J24, J30, J31, J32).
 public class GameTests {
-    static LoggedUser User { get { return GlobalState.Instance.LoggedUser; } }
-
-    static GameSession Guest() {
-        GameSession g = new GameSession().StartAt(SceneNavigator.Scenes.login);
-        g.Do("UILoginController.OnGuestLoginButtonClicked");
-        WaitFor(g, () => g.Scene == "menu");
-        return g;
-    }
-
     /// <summary>
     /// A guest's offline game of that length, on its way from the loading screen to the table, with
     /// the global state that the menu sets up (UIMenuController.StartGame and SetupGameBeforeLoading).
@@ -36,15 +28,8 @@ public class GameTests {
         return g;
     }
 
-    static void WaitFor(GameSession g, Func<bool> condition, float seconds = 10) {
-        for (float waited = 0; waited < seconds && !condition(); waited += 0.5f) {
-            g.Do("wait 0.5");
-        }
-        Assert.True(condition());
-    }
-
     static T WaitForActive<T>(GameSession g, float seconds = 60) where T : Component {
-        WaitFor(g, () => UnityEngine.Object.FindObjectOfType<T>() != null, seconds);
+        g.WaitFor(() => UnityEngine.Object.FindObjectOfType<T>() != null, seconds);
         return g.Find<T>();
     }
 
@@ -72,10 +57,6 @@ public class GameTests {
             .Where(c => c.button.interactable && !c.AlreadySelected).Select(c => c.Card).ToList();
     }
 
-    static string Text(GameSession g, string name) {
-        return g.Texts().Where(t => t.StartsWith(name + ": ")).Select(t => t.Substring(name.Length + 2)).LastOrDefault();
-    }
-
     static List<string> AllTexts(GameSession g, string name) {
         return g.Texts().Where(t => t.StartsWith(name + ": ")).Select(t => t.Substring(name.Length + 2)).ToList();
     }
@@ -88,7 +69,7 @@ public class GameTests {
         g.Find<UIDifficultySlider>().GetComponent<Slider>().value = 3;
         g.Do("UIDifficultySlider.OnValueChanged 3");
         g.Do("UIMenuController.PlayNormalGame");
-        WaitFor(g, () => g.Scene == "gameplay");
+        g.WaitFor(() => g.Scene == "gameplay");
         g.Do("wait 1");
 
         GlobalState state = GlobalState.Instance;
@@ -122,7 +103,7 @@ public class GameTests {
         Assert.Equal(1, human.Play.Bet);
 
         // The player leads the trick with his only card.
-        WaitFor(g, () => human.PlayerState == EPlayerState.ThinkingCard, 20);
+        g.WaitFor(() => human.PlayerState == EPlayerState.ThinkingCard, 20);
         Assert.Equal(human.Cards, Playable(g));
         Card card = human.Cards[0];
         g.Find<UIGameController>().localPlayer.cards.Single(c => c.button.interactable).OnCardSelected();
@@ -131,12 +112,12 @@ public class GameTests {
 
         // The second round: he lets the clock run out on his prediction and on his card, and it
         // plays a legal card for him.
-        WaitFor(g, () => RoundIndex() == 1, 30);
+        g.WaitFor(() => RoundIndex() == 1, 30);
         round = CurrentGame().GetCurrentRound();
         WaitForActive<UIRoundPopup>(g);
         g.Do("wait " + ((int)APlayer.THINK_PLAY_TIME + 1));
         Assert.NotNull(human.Play);
-        WaitFor(g, () => human.PlayerState == EPlayerState.ThinkingCard, 30);
+        g.WaitFor(() => human.PlayerState == EPlayerState.ThinkingCard, 30);
         List<Card> legal = round.GetCurrentTurn().GetCardsSuitability(human.Cards).ToList();
         Assert.Equal(legal.OrderBy(c => c.GetHashCode()), Playable(g).OrderBy(c => c.GetHashCode()));
         List<Card> hand = human.Cards.ToList();
@@ -174,7 +155,7 @@ public class GameTests {
     [Fact]
     public void J22_TheLastToPredictIsNotOfferedTheBidThatMakesThePredictionsAddUpToTheTricks() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
-        WaitFor(g, () => RoundIndex() == 1, 60);
+        g.WaitFor(() => RoundIndex() == 1, 60);
         UIRoundPopup popup = WaitForActive<UIRoundPopup>(g, 30);
         Round round = CurrentGame().GetCurrentRound();
         Assert.Equal(4, round.Plays.Count);
@@ -228,14 +209,14 @@ public class GameTests {
         Assert.Equal(0, bot.CustomId);
         Assert.Equal(name, bot.Nickname);
         Assert.Same(bot, CurrentGame().GetCurrentRound().Players[0]);
-        WaitFor(g, () => RoundIndex() == 1, 60);
+        g.WaitFor(() => RoundIndex() == 1, 60);
         Assert.Empty(Errors.Take());
     }
 
     [Fact]
     public void J32_TheEndScreenShowsTheRankingTheExperienceAndTheAchievementsThenANewGameStarts() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
-        WaitFor(g, () => g.Scene == "endgame", 300);
+        g.WaitFor(() => g.Scene == "endgame", 300);
         g.Do("wait 5");
 
         List<PlayerStats> ranking = GlobalState.Instance.LastGamePlayerRanking;
@@ -253,11 +234,11 @@ public class GameTests {
         Assert.Contains(AchievementTypes.Rookie, User.Achievements);
 
         g.Do("UIEndgameController.GoToMenu");
-        WaitFor(g, () => g.Scene == "menu");
+        g.WaitFor(() => g.Scene == "menu");
         g.Do("UIMenuController.StartOffline");
         g.Do("UIMenuController.StartOffline");
         g.Do("UIMenuController.PlayNormalGame");
-        WaitFor(g, () => g.Scene == "gameplay");
+        g.WaitFor(() => g.Scene == "gameplay");
         g.Do("wait 1");
         Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Seats().Select(p => p.CustomId));
         Assert.Empty(Errors.Take());

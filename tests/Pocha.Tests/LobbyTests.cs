@@ -32,15 +32,8 @@ public class LobbyTests : IDisposable {
         }
     }
 
-    static void WaitFor(GameSession g, Func<bool> condition, float seconds) {
-        for (float waited = 0; waited < seconds && !condition(); waited += 0.5f) {
-            g.Do("wait 0.5");
-        }
-        Assert.True(condition());
-    }
-
     static void WaitForScene(GameSession g, string scene, float seconds = 10) {
-        WaitFor(g, () => g.Scene == scene, seconds);
+        g.WaitFor(() => g.Scene == scene, seconds);
         g.Do("wait 1");
     }
 

@@ -74,10 +74,7 @@ static class Player {
 
     /// <summary>Waits (a few seconds at most) until the scene is loaded and its curtain open.</summary>
     public static GameSession Reach(GameSession g, string scene) {
-        for (int i = 0; i < 20 && g.Scene != scene; i++) {
-            g.Do("wait 0.5");
-        }
-        Assert.Equal(scene, g.Scene);
+        g.WaitFor(() => g.Scene == scene);
         g.Do("wait 1");
         return g;
     }

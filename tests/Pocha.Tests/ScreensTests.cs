@@ -4,6 +4,7 @@ using OnePF;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
+using static Player;
 
 // The screens the menu opens with their own scene: tutorial, animated tutorial, credits, the
 // curtain between scenes, leaderboards, coin store and free coins.
@@ -17,9 +18,7 @@ public class ScreensTests {
 
     /// <summary>Waits for the menu, then taps its button for the screen.</summary>
     static GameSession Open(GameSession g, string menuButton) {
-        for (int i = 0; i < 10 && g.Scene != "menu"; i++) {
-            g.Do("wait 0.5");
-        }
+        g.WaitFor(() => g.Scene == "menu", 5);
         Errors.Take();
         g.Do("UIMenuController." + menuButton);
         g.Do("wait 1");
@@ -29,20 +28,6 @@ public class ScreensTests {
     /// <summary>The one of several alike buttons that the player taps, found by its object's name.</summary>
     static T Named<T>(string name) where T : Component {
         return Object.FindObjectsOfType<T>().Single(c => c.name == name);
-    }
-
-    /// <summary>Waits for the message, which may queue behind the menu's own (the daily coins).</summary>
-    static void AssertMessage(GameSession g, string message) {
-        for (int i = 0; i < 20 && Text(g, "smallTxt") != message; i++) {
-            g.Do("wait 0.5");
-        }
-        Assert.Equal(message, Text(g, "smallTxt"));
-    }
-
-    static LoggedUser User { get { return GlobalState.Instance.LoggedUser; } }
-
-    static string Text(GameSession g, string name) {
-        return g.Texts().Where(t => t.StartsWith(name + ": ")).Select(t => t.Substring(name.Length + 2)).LastOrDefault();
     }
 
     [Fact]
