@@ -42,7 +42,6 @@ public class Game {
     private List<RoundPlan> plans;
     private int currentRoundIndex;
     private Round currentRound;
-    private bool isEnded;
 
     public Game(List<APlayer> players, EGameLength gameLength, IGameInterface gameInterface, bool isOnlineGame = true) {
         this.players = players;
@@ -53,11 +52,8 @@ public class Game {
         plans = PlanRounds(gameLength, players.Count);
     }
 
-    public List<APlayer> Players { get { return players; } }
     public EGameLength GameLength { get { return gameLength; } }
-    public int NumRounds { get { return plans.Count; } }
     public int CurrentRoundIndex { get { return currentRoundIndex; } }
-    public bool IsEnded { get { return isEnded; } }
 
     public Round GetCurrentRound() {
         return currentRound;
@@ -98,7 +94,6 @@ public class Game {
 
     private void EndGame() {
         currentRound = null;
-        isEnded = true;
         gameInterface.RemoveOnRoundEndedDelegate(OnRoundEnded);
         gameInterface.GameEnded();
     }
