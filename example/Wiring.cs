@@ -56,7 +56,11 @@ public static class Wiring
 		for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!Inspected(f) || f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object && !(UnityEngine.Object)f.GetValue(c)))
+				if (!Inspected(f))
+					continue;
+				// Set already, where a destroyed object counts as empty, as Unity's "== null" has it.
+				object current = f.GetValue(c);
+				if (current is UnityEngine.Object ? (UnityEngine.Object)current : current != null)
 					continue;
 				object value = Make(f, c, shared, depth);
 				if (value != null)
