@@ -205,24 +205,22 @@ public class PlayfabLogin : PlayfabManager
 
             },
             (PlayFabError error) => {
-                // These statuses steer the Facebook flow, so only its check of an existing account
-                // sets them. An unknown email means a new Facebook account is created; a wrong
-                // password means linking is offered. Other errors leave the status unchanged.
+                // These statuses steer the Facebook flow. An unknown email means a new Facebook
+                // account is created; a wrong password means linking is offered. Other errors
+                // leave the status unchanged.
                 if (TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Status == UserStatus.PendingCheckExistingAccount)
-                {
-                    switch (error.Error) {
-                        case PlayFabErrorCode.AccountNotFound :
-                            // Writes to the existing LoggedUser, which must already be set before this
-                            // call.
-                            TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Status = UserStatus.CreateFacebookAccount;
-                            break;
-                        case PlayFabErrorCode.InvalidUsernameOrPassword :
-                        case PlayFabErrorCode.InvalidEmailOrPassword :
-                            TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Status = UserStatus.LinkFacebookAccount;
-                            break;
-                        default:
-                            break;
-                    }
+                switch (error.Error) {
+                    case PlayFabErrorCode.AccountNotFound :
+                        // Writes to the existing LoggedUser, which must already be set before this
+                        // call.
+                        TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Status = UserStatus.CreateFacebookAccount;
+                        break;
+                    case PlayFabErrorCode.InvalidUsernameOrPassword :
+                    case PlayFabErrorCode.InvalidEmailOrPassword :
+                        TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Status = UserStatus.LinkFacebookAccount;
+                        break;
+                    default:
+                        break;
                 }
                 HandleError("CUSTOM", "Error logging in player with email.", error.Error);
             }

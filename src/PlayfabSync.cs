@@ -75,7 +75,6 @@ public class PlayfabSync : MonoBehaviour {
                     playfabLeaderboard.UpdateStatistics(stats.TotalGames, stats.WonGames, stats.TotalTime, stats.Experience.ExperiencePoints, stats.TotalPoints, stats.Top3Games);
                     break;
                 case PendingSync.UserProfileVersion:
-                    // What failed to go up is the upgrade's target, not the version the profile was loaded with.
                     playfabUser.UpdateUserProfileVersion(PlayfabRetrocompatibility.targetProfileVersion.ToString());
                     break;
                 case PendingSync.UserProfile:

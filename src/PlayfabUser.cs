@@ -894,11 +894,8 @@ public class PlayfabUser : PlayfabManager
         PlayFabClientAPI.UpdateUserData(requestUpdateData,
             (result) =>
             {
-                // Only the achievement's own upload clears the one kept for its retry.
                 if (syncType == PendingSync.UserAchievement)
-                {
-                    TFMonoBehaviourSingleton<GlobalState>.Instance.playfabSync.FailedAchievement = AchievementTypes.None;
-                }
+                TFMonoBehaviourSingleton<GlobalState>.Instance.playfabSync.FailedAchievement = AchievementTypes.None;
 
                 HandleSuccess("USER", successMessage);
             },

@@ -150,8 +150,7 @@ public class UILoginController : MonoBehaviour
 
 		if (user.LoginMethod == LoginMethod.Facebook) {
 			// Facebook profiles send their avatar and display name back to PlayFab every time they
-			// log in, through a wrapper of their own: this screen's wrapper would report the update
-			// as user data again.
+			// log in.
 			new PlayfabUser (true).UpdateUserProfile (user.AvatarName, user.DisplayName);
 		}
 			
@@ -173,12 +172,8 @@ public class UILoginController : MonoBehaviour
 		TFUtils.TFLog ("Statistics data success");
 
 		leaderboardsRequestDone = true;
-		// The request went out before the profile's version was known: a version 1 profile keeps
-		// the statistics its user data gave.
-		LoggedUser user = TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser;
-		if (user.ProfileVersion >= 2) {
-			user.Statistics.Init (totalGames, wonGames, totalTime, experience, totalPoints, totalWonCoins, totalSpentCoins, top3Games);
-		}
+		if (TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.ProfileVersion >= 2)
+		TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Statistics.Init (totalGames, wonGames, totalTime, experience, totalPoints, totalWonCoins, totalSpentCoins, top3Games);
 		NextScene ();
 	}
 

@@ -218,12 +218,9 @@ public class UISplashscreenController : MonoBehaviour, IAnimationEventManager {
 		TFUtils.TFLog("Statistics data success");
 
 		leaderboardsRequestDone = true;
-		//Initializes the user statistics with the server data, for the profile versions that keep them
-		//there (the request went out before the version was known)
+		//Initializes the user statistics with the server data
 		if (GlobalState.Instance.LoggedUser.ProfileVersion >= 2)
-		{
-			GlobalState.Instance.LoggedUser.Statistics.Init(totalGames, wonGames, totalTime, experience, totalPoints, totalWonCoins, totalSpentCoins, top3Games);
-		}
+		GlobalState.Instance.LoggedUser.Statistics.Init(totalGames, wonGames, totalTime, experience, totalPoints, totalWonCoins, totalSpentCoins, top3Games);
 
 		NextScene();
 	}
