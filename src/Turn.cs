@@ -346,8 +346,6 @@ public class Turn {
             turnEndTimer.Reset();
             turnEndTimer.finalTime = 2.0f;
             turnEndTimer.Play();
-        } else {
-            OnTurnEnded();
         }
     }
 

@@ -28,16 +28,6 @@ public class BotTests {
         return played;
     }
 
-    static Turn TurnOnTable(Table table, ECardSuit trump, int leader, params Card[] cards) {
-        Turn turn = new Turn(table.Players, null, true);
-        turn.Triumph = new Card(trump);
-        turn.StartingPlayerIndex = leader;
-        foreach (Card card in cards) {
-            turn.AddCard(card);
-        }
-        return turn;
-    }
-
     [Fact]
     public void SafeBotCountsAcesAndTheirThreesThenTrumpsLow() {
         Table table = new Table();
@@ -50,7 +40,7 @@ public class BotTests {
 
         Assert.Equal(3, Predict(bot, round).Bet);
         // Unable to follow the 12 of swords, it must trump and does so with its lowest trump.
-        Assert.Equal(C(clubs, 4), PlayCard(bot, TurnOnTable(table, clubs, 0, C(swords, 12))));
+        Assert.Equal(C(clubs, 4), PlayCard(bot, TurnOnTable(table.Players, clubs, 0, C(swords, 12))));
     }
 
     [Fact]
@@ -64,7 +54,7 @@ public class BotTests {
         round.Triumph = new Card(clubs);
 
         Assert.Equal(4, Predict(bot, round).Bet);
-        Assert.Equal(C(gold, 1), PlayCard(bot, TurnOnTable(table, clubs, 0)));
+        Assert.Equal(C(gold, 1), PlayCard(bot, TurnOnTable(table.Players, clubs, 0)));
     }
 
     [Fact]
@@ -79,7 +69,7 @@ public class BotTests {
 
         Assert.Equal(0, Predict(bot, round).Bet);
         // Unable to follow the 3 of gold and holding no trump, it may play any card.
-        Assert.Equal(C(swords, 10), PlayCard(bot, TurnOnTable(table, clubs, 0, C(gold, 3))));
+        Assert.Equal(C(swords, 10), PlayCard(bot, TurnOnTable(table.Players, clubs, 0, C(gold, 3))));
     }
 
     // The search runs on a worker thread in real time, while the frames run at once: it gets a
@@ -133,7 +123,7 @@ public class BotTests {
         table.Open();
         bot.Cards = Hand(C(cups, 1), C(cups, 5));
         bot.Play = new Play(1);
-        Turn turn = TurnOnTable(table, gold, 0, C(cups, 4));
+        Turn turn = TurnOnTable(table.Players, gold, 0, C(cups, 4));
 
         // The 5 loses to the 10 now and the ace takes the last trick: exactly one. The ace now could
         // take both tricks.

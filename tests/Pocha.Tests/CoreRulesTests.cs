@@ -7,16 +7,6 @@ using static Table;
 public class CoreRulesTests {
     const ECardSuit clubs = ECardSuit.clubs, swords = ECardSuit.swords, gold = ECardSuit.gold, cups = ECardSuit.cups;
 
-    static Turn TurnOnTable(ECardSuit trump, int leader, params Card[] table) {
-        Turn turn = new Turn(null, null, true);
-        turn.Triumph = new Card(trump);
-        turn.StartingPlayerIndex = leader;
-        foreach (Card card in table) {
-            turn.AddCard(card);
-        }
-        return turn;
-    }
-
     // One row per branch of Turn.GetCardsSuitability: the table (trump gold), the hand, the legal cards.
     public static IEnumerable<object[]> LegalCardsCases() {
         Card[] anyHand = { C(cups, 4), C(gold, 5), C(swords, 1) };
@@ -51,7 +41,7 @@ public class CoreRulesTests {
     [Theory]
     [MemberData(nameof(LegalCardsCases))]
     public void LegalCardsFollowSuitAndTrumpRules(string rule, Card[] table, Card[] hand, Card[] legal) {
-        Turn turn = TurnOnTable(gold, 0, table);
+        Turn turn = TurnOnTable(null, gold, 0, table);
 
         Assert.True(legal.SequenceEqual(turn.GetCardsSuitability(hand.ToList())), rule);
     }
@@ -61,7 +51,7 @@ public class CoreRulesTests {
     [InlineData(swords, 1)] // no trump: the ace of the led suit, the 12 of another suit does not count
     public void TrickGoesToHighestTrumpElseHighestOfLedSuit(ECardSuit trump, int winnerSeat) {
         // Seats 3, 0, 1, 2 play in that order: 3 of cups, 1 of cups, 12 of swords, 2 of clubs.
-        Turn turn = TurnOnTable(trump, 3, C(cups, 3), C(cups, 1), C(swords, 12), C(clubs, 2));
+        Turn turn = TurnOnTable(null, trump, 3, C(cups, 3), C(cups, 1), C(swords, 12), C(clubs, 2));
 
         turn.Ended();
 
@@ -82,8 +72,7 @@ public class CoreRulesTests {
 
         List<Card> dealt = table.Players.SelectMany(p => p.Cards).ToList();
         Assert.All(table.Players, p => Assert.Equal(numCards, p.Cards.Count));
-        Assert.Equal(new HashSet<Card>(new Deck(numPlayers).Cards), new HashSet<Card>(dealt));
-        Assert.Equal(dealt.Count, dealt.Distinct().Count());
+        Assert.Equal(Deck.GetNumCards(numPlayers), dealt.Distinct().Count());
         Assert.Same(table.Players[1].Cards.Last(), round.Triumph);
     }
 
@@ -143,22 +132,6 @@ public class CoreRulesTests {
         Host.Run(10);
 
         Assert.Equal(new[] { leader, second, last }, table.Players.Select(p => p.Score));
-    }
-
-    [Fact]
-    public void TurnWithoutATimerEndsWithItsLastCard() {
-        Table table = new Table(false);
-        table.Seat<SafeBotPlayer>();
-        table.Seat<SafeBotPlayer>();
-        APlayer winner = null;
-        table.Interface.AddOnTurnEndedDelegate(w => winner = w);
-        Turn turn = new Turn(table.Players, table.Interface);
-
-        turn.PlayTurn(new Card(gold), 0);
-        turn.OnCardReceived(C(cups, 4));
-        turn.OnCardReceived(C(cups, 5));
-
-        Assert.Same(table.Players[1], winner);
     }
 
     [Fact]

@@ -15,13 +15,11 @@ public class Table {
     public readonly GameInterfaceImpl Interface;
     public readonly List<APlayer> Players = new List<APlayer>();
 
-    public Table(bool withThinkTimer = true) {
+    public Table() {
         Host.Reset();
-        if (withThinkTimer) {
-            GameObject timer = new GameObject("ThinkTimer");
-            timer.tag = "ThinkTimer";
-            timer.AddComponent<UITimer>().initialTime = 0;
-        }
+        GameObject timer = new GameObject("ThinkTimer");
+        timer.tag = "ThinkTimer";
+        timer.AddComponent<UITimer>().initialTime = 0;
         Interface = new GameObject("GameInterface").AddComponent<GameInterfaceImpl>();
     }
 
@@ -52,6 +50,17 @@ public class Table {
 
     public static List<Card> Hand(params Card[] cards) {
         return cards.ToList();
+    }
+
+    /// <summary>A turn of these players, led by that seat, with that trump and these cards already played.</summary>
+    public static Turn TurnOnTable(List<APlayer> players, ECardSuit trump, int leader, params Card[] cards) {
+        Turn turn = new Turn(players, null, true);
+        turn.Triumph = new Card(trump);
+        turn.StartingPlayerIndex = leader;
+        foreach (Card card in cards) {
+            turn.AddCard(card);
+        }
+        return turn;
     }
 
     /// <summary>Deals the round, swaps in the hands given, sets the trump and ends the deal animation.</summary>
