@@ -215,9 +215,6 @@ public abstract class APlayer : NetworkBehaviour {
         if (!isLocalPlayer) {
             return;
         }
-        if (cards == null || cards.Count >= numCards) {
-            cards = new List<Card>();
-        }
         cards.Add(new Card((ECardSuit)suit, number, pointValue));
         if (cards.Count >= numCards) {
             AllCardsDealt();

@@ -32,8 +32,6 @@ public class Deck {
         }
     }
 
-    public List<Card> Cards { get { return cards; } }
-
     /// <summary>
     /// The deck size for that many players: the most cards that split evenly among them.
     /// </summary>

@@ -52,9 +52,6 @@ public class Game {
         plans = PlanRounds(gameLength, players.Count);
     }
 
-    public EGameLength GameLength { get { return gameLength; } }
-    public int CurrentRoundIndex { get { return currentRoundIndex; } }
-
     public Round GetCurrentRound() {
         return currentRound;
     }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The gameplay scene's game interface: a person's prediction, bid and card are asked for on the
 /// table (UIGameController), whose answers come back through ReceivePlay, ReceiveBid and

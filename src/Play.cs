@@ -13,7 +13,7 @@ public class Play {
     }
 
     public int Bet { get { return bet; } set { bet = value; } }
-    public int WonTricks { get { return wonTricks; } set { wonTricks = value; } }
+    public int WonTricks { get { return wonTricks; } }
 
     public void WinTrick() {
         wonTricks++;

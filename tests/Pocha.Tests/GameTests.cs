@@ -33,22 +33,14 @@ public class GameTests {
         return g.Find<T>();
     }
 
-    static APlayer[] Seats() {
-        return UnityEngine.Object.FindObjectsOfType<APlayer>().OrderBy(p => p.CustomId).ToArray();
-    }
-
     static HumanPlayer Human() {
         return UnityEngine.Object.FindObjectOfType<HumanPlayer>();
     }
 
-    static Game CurrentGame() {
-        return UnityEngine.Object.FindObjectOfType<ABotPlayer>().Game;
-    }
-
-    /// <summary>The round the game is in, counted from 0; -1 before the game starts.</summary>
-    static int RoundIndex() {
+    /// <summary>The seat that leads the current round, which moves on a seat each round; -1 before the game starts.</summary>
+    static int StartingPlayerIndex() {
         ABotPlayer bot = UnityEngine.Object.FindObjectOfType<ABotPlayer>();
-        return bot != null && bot.Game != null ? bot.Game.CurrentRoundIndex : -1;
+        return bot != null && bot.Game != null && bot.Game.GetCurrentRound() != null ? bot.Game.GetCurrentRound().StartingPlayerIndex : -1;
     }
 
     /// <summary>The cards of the hand that the player can tap.</summary>
@@ -84,7 +76,7 @@ public class GameTests {
         Assert.All(seats.Skip(1), p => Assert.False(Assert.IsType<MasterBotPlayer>(p).IsOnlineGame));
         // Every seat at the table under its name, the first round under way, and no chat offline.
         Assert.Equal(seats.Select(p => p.Nickname), AllTexts(g, "tName"));
-        Assert.Equal(0, RoundIndex());
+        Assert.Equal(0, StartingPlayerIndex());
         Assert.Null(UnityEngine.Object.FindObjectOfType<UIChatController>());
         Assert.Empty(Errors.Take());
     }
@@ -112,7 +104,7 @@ public class GameTests {
 
         // The second round: he lets the clock run out on his prediction and on his card, and it
         // plays a legal card for him.
-        g.WaitFor(() => RoundIndex() == 1, 30);
+        g.WaitFor(() => StartingPlayerIndex() == 1, 30);
         round = CurrentGame().GetCurrentRound();
         WaitForActive<UIRoundPopup>(g);
         g.Do("wait " + ((int)APlayer.THINK_PLAY_TIME + 1));
@@ -155,7 +147,7 @@ public class GameTests {
     [Fact]
     public void J22_TheLastToPredictIsNotOfferedTheBidThatMakesThePredictionsAddUpToTheTricks() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
-        g.WaitFor(() => RoundIndex() == 1, 60);
+        g.WaitFor(() => StartingPlayerIndex() == 1, 60);
         UIRoundPopup popup = WaitForActive<UIRoundPopup>(g, 30);
         Round round = CurrentGame().GetCurrentRound();
         Assert.Equal(4, round.Plays.Count);
@@ -209,7 +201,7 @@ public class GameTests {
         Assert.Equal(0, bot.CustomId);
         Assert.Equal(name, bot.Nickname);
         Assert.Same(bot, CurrentGame().GetCurrentRound().Players[0]);
-        g.WaitFor(() => RoundIndex() == 1, 60);
+        g.WaitFor(() => StartingPlayerIndex() == 1, 60);
         Assert.Empty(Errors.Take());
     }
 

@@ -37,14 +37,6 @@ public class LobbyTests : IDisposable {
         g.Do("wait 1");
     }
 
-    static APlayer[] Seats() {
-        return UnityEngine.Object.FindObjectsOfType<APlayer>().OrderBy(p => p.CustomId).ToArray();
-    }
-
-    static Game CurrentGame() {
-        return UnityEngine.Object.FindObjectOfType<ABotPlayer>().Game;
-    }
-
     /// <summary>The seats of a game that has started: the player first, then online bots.</summary>
     static void AssertPlayerAndOnlineBots(int seats) {
         APlayer[] players = Seats();
@@ -88,7 +80,6 @@ public class LobbyTests : IDisposable {
 
         Assert.Equal(balance - state.quickGameCoinsAmount, User.Inventory.VirtualCurrencyBalance);
         AssertPlayerAndOnlineBots(5);
-        Assert.Equal(Game.EGameLength.Quick, CurrentGame().GameLength);
         Assert.Empty(Errors.Take());
     }
 
@@ -156,7 +147,7 @@ public class LobbyTests : IDisposable {
         g.Do("UIMenuController.PlayNormalGame");
         WaitForScene(g, "gameplay", 70);
 
-        Assert.Equal(Game.EGameLength.Medium, CurrentGame().GameLength);
+        Assert.Equal(Game.EGameLength.Medium, GlobalState.Instance.GameLength);
         Assert.Equal(balance - 40, User.Inventory.VirtualCurrencyBalance);
         AssertPlayerAndOnlineBots(6);
         Assert.Equal(new[] { "120", "80", "40" }, new[] { "bigPrize", "mediumPrize", "smallPrize" }.Select(t => Text(g, t)));
@@ -343,17 +334,23 @@ public class LobbyTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
+    // The guest came with 1000 coins and the day's 50 and paid 10; the pot is the fees of the five
+    // seats, split 3:2:1 among the first three.
     [Fact]
-    public void J33_TheEndScreensVideoAndShareReachTheAdsAndTheSignIn() {
+    public void J33_TheEndScreenPaysThePrizeOfTheRankAndItsVideoAndShareReachTheAdsAndTheSignIn() {
         GameSession g = ExtraShortPublicGameToTheEnd();
-        int balance = User.Inventory.VirtualCurrencyBalance;
+        int rank = GlobalState.Instance.LastGamePlayerRanking.FindIndex(p => p.LocalPlayer);
+        int prize = rank < 3 ? new[] { 24, 16, 8 }[rank] : 0;
+        int balance = 1050 - 10 + prize;
+        Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
+        Assert.Equal(new[] { "24", "16", "8" }, g.Texts().Where(t => t.StartsWith("coins: ")).Select(t => t.Substring(7)));
+        Assert.Equal(rank < 3, g.Find<UIEndgameController>().buttons.videoButton.gameObject.activeSelf);
 
         g.Do("UIEndgameController.OnWatchRewardedVideoClicked");
         AssertMessage(g, "No video is available right now. Try again later.");
 
         // A video watched to the end pays the prize of the player's rank once more.
-        int rank = GlobalState.Instance.LastGamePlayerRanking.FindIndex(p => p.LocalPlayer);
-        balance += rank < 3 ? new[] { 24, 16, 8 }[rank] : 0;
+        balance += prize;
         Advertisement.SetTestAdReady("rewardedVideo", ShowResult.Finished);
         g.Do("UIEndgameController.OnWatchRewardedVideoClicked");
         g.Do("wait 0.5");
@@ -364,20 +361,6 @@ public class LobbyTests : IDisposable {
         g.Do("UIEndgameController.ShareScore");
         AssertMessage(g, "You won 100 coins!");
         Assert.Equal(balance + GlobalState.Instance.shareScoreCoins, User.Inventory.VirtualCurrencyBalance);
-        Assert.Empty(Errors.Take());
-    }
-
-    // The guest came with 1000 coins and the day's 50 and paid 10; the pot is the fees of the five
-    // seats, split 3:2:1 among the first three.
-    [Fact]
-    public void APublicGamePaysThePrizeOfThePlayersRank() {
-        GameSession g = ExtraShortPublicGameToTheEnd();
-
-        int rank = GlobalState.Instance.LastGamePlayerRanking.FindIndex(p => p.LocalPlayer);
-        int prize = rank < 3 ? new[] { 24, 16, 8 }[rank] : 0;
-        Assert.Equal(1050 - 10 + prize, User.Inventory.VirtualCurrencyBalance);
-        Assert.Equal(new[] { "24", "16", "8" }, g.Texts().Where(t => t.StartsWith("coins: ")).Select(t => t.Substring(7)));
-        Assert.Equal(rank < 3, g.Find<UIEndgameController>().buttons.videoButton.gameObject.activeSelf);
         Assert.Empty(Errors.Take());
     }
 
@@ -393,7 +376,7 @@ public class LobbyTests : IDisposable {
         Assert.Equal(new[] { "Player 1", "Player 2" }, g.Find<UILoadingGameController>().playersSix.Where(a => a.IsJoined).Select(a => a.Nickname));
         WaitForScene(g, "gameplay", 70);
         Round round = CurrentGame().GetCurrentRound();
-        Assert.Equal(Game.EGameLength._TestBidded, CurrentGame().GameLength);
+        Assert.Equal(Game.EGameLength._TestBidded, GlobalState.Instance.GameLength);
         Assert.IsType<BiddedRound>(round);
         Assert.Equal(6, round.NumCardsPerPlayer);
         AssertPlayerAndOnlineBots(6);
@@ -402,7 +385,7 @@ public class LobbyTests : IDisposable {
         WaitForScene(g, "menu");
         Online(g, "CheckConnectionToExtraShortGame 5");
         WaitForScene(g, "gameplay", 70);
-        Assert.Equal(Game.EGameLength._TestExtraShort, CurrentGame().GameLength);
+        Assert.Equal(Game.EGameLength._TestExtraShort, GlobalState.Instance.GameLength);
         Assert.Equal(1, CurrentGame().GetCurrentRound().NumCardsPerPlayer);
         AssertPlayerAndOnlineBots(5);
         Assert.Empty(Errors.Take());

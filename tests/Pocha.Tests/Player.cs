@@ -72,6 +72,16 @@ static class Player {
         g.Do("UIPanelLogin.OnSubmit");
     }
 
+    /// <summary>The seats at the table, in their order.</summary>
+    public static APlayer[] Seats() {
+        return UnityEngine.Object.FindObjectsOfType<APlayer>().OrderBy(p => p.CustomId).ToArray();
+    }
+
+    /// <summary>The game that the bots at the table play.</summary>
+    public static Game CurrentGame() {
+        return UnityEngine.Object.FindObjectOfType<ABotPlayer>().Game;
+    }
+
     /// <summary>Waits (a few seconds at most) until the scene is loaded and its curtain open.</summary>
     public static GameSession Reach(GameSession g, string scene) {
         g.WaitFor(() => g.Scene == scene);
