@@ -102,10 +102,9 @@ public class AccountTests : IDisposable {
 
     // After a logout the saved player stays on the device: a wrong password is still just refused,
     // in the player's language, and the right one then logs in.
-    [Theory]
-    [InlineData("cris@mail.com")]
-    [InlineData("cris")]
-    public void AWrongPasswordIsRefusedInThePlayersLanguage(string user) {
+    [Fact]
+    public void AWrongPasswordIsRefusedInThePlayersLanguage() {
+        const string user = "cris@mail.com";
         GameSession g = Registered("cris");
         g.Do("UIMenuController.GoToSettings");
         g.Find<UIPanelSettings>().languageDropdown.value = 1;

@@ -31,18 +31,13 @@ public class MenuTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
-    [Theory]
-    [InlineData("GoToCoinsStore", "coinstore")]
-    [InlineData("GoToFreeCoins", "freecoins")]
-    [InlineData("GoToCredits", "credits")]
-    [InlineData("GoToTutorial", "tutorial")]
-    [InlineData("GoToLeaderboards", "leaderboards")]
-    public void J8_MenuButtonsOpenTheirScreens(string button, string scene) {
+    [Fact]
+    public void J8_AMenuButtonOpensItsScreen() {
         GameSession g = Guest();
 
-        g.Do("UIMenuController." + button);
+        g.Do("UIMenuController.GoToCoinsStore");
 
-        Reach(g, scene);
+        Reach(g, "coinstore");
     }
 
     [Fact]

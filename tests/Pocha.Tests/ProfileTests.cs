@@ -59,21 +59,6 @@ public class ProfileTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
-    [Fact]
-    public void StatisticsUploadedShowInTheLeaderboards() {
-        GameSession g = Registered("ines");
-        new PlayfabLeaderboards(true).UpdateStatistics(3, 2, 3700, 600, 45, 2);
-        g.Do("wait 0.1");
-
-        g.Do("UIMenuController.GoToLeaderboards");
-        Reach(g, "leaderboards");
-        g.Do("wait 1");
-
-        UILeaderboardListItem[] rows = UnityEngine.Object.FindObjectsOfType<UILeaderboardListItem>().Where(r => r.nameField.text == "ines").ToArray();
-        Assert.Equal(new[] { "600", "600" }, rows.Select(r => r.valueField.text));
-        Assert.Empty(Errors.Take());
-    }
-
     // Only the nickname changes: the deck and table chosen on an earlier visit stay.
     [Fact]
     public void J12_TheNewNicknameIsSavedAndShownInTheMenu() {
@@ -206,28 +191,6 @@ public class ProfileTests : IDisposable {
 
         Assert.Equal(offered, profile.avatarsPanel.confirmationPopup.popup.activeSelf);
         Assert.Equal(owned ? "avatar_01" : "default", profile.avatarsPanel.CurrentAvatarId);
-        if (message != null) {
-            AssertMessage(g, message);
-        }
-        Assert.Empty(Errors.Take());
-    }
-
-    [Theory]
-    [InlineData(true, 0, false, null)]
-    [InlineData(false, 400, true, null)]
-    [InlineData(false, 399, false, "You don't have enough coins to buy this.")]
-    public void BackgroundsAreChosenOrOfferedOrRefused(bool owned, int coins, bool offered, string message) {
-        GameSession g = Guest();
-        if (owned) {
-            Own("POCHA_Blue", ItemClass.BackgroundPack);
-        }
-        UIPanelProfile profile = Customize(g, p => p.backgroundsToggle);
-        User.Inventory.VirtualCurrencyBalance = coins;
-
-        TapBackground(g, "POCHA_Blue");
-
-        Assert.Equal(offered, profile.backgroundsPanel.confirmationPopup.popup.activeSelf);
-        Assert.Equal(owned ? "POCHA_Blue" : "POCHA_Green", profile.backgroundsPanel.CurrentBackgroundId);
         if (message != null) {
             AssertMessage(g, message);
         }

@@ -9,13 +9,6 @@ using static Player;
 // The screens the menu opens with their own scene: tutorial, animated tutorial, credits, the
 // curtain between scenes, leaderboards, coin store and free coins.
 public class ScreensTests {
-    /// <summary>A guest on a new device, on the screen that the menu's button opens.</summary>
-    static GameSession Guest(string menuButton) {
-        GameSession g = new GameSession().StartAt(SceneNavigator.Scenes.login);
-        g.Do("UILoginController.OnGuestLoginButtonClicked");
-        return Open(g, menuButton);
-    }
-
     /// <summary>Waits for the menu, then taps its button for the screen.</summary>
     static GameSession Open(GameSession g, string menuButton) {
         g.WaitFor(() => g.Scene == "menu", 5);
@@ -32,7 +25,7 @@ public class ScreensTests {
 
     [Fact]
     public void J41_OpeningEveryTutorialSectionGivesProfessor() {
-        GameSession g = Guest("GoToTutorial");
+        GameSession g = Open(Guest(), "GoToTutorial");
         foreach (string section in new[] { "GameConfig", "GameRules", "AvatarInfo", "Cards", "QuickPlay", "PrivateGame", "SpecialRounds", "GameTerminology" }) {
             g.Do("UITutotialController.Show" + section + "Panel");
             g.Do("UITutoPanel.Hide");
@@ -53,7 +46,7 @@ public class ScreensTests {
 
     [Fact]
     public void NextPageOnATutorialSectionsLastPageStaysThere() {
-        GameSession g = Guest("GoToTutorial");
+        GameSession g = Open(Guest(), "GoToTutorial");
         g.Do("UITutotialController.ShowCardsPanel");
         g.Do("UITutoPanel.ShowNextPage");
         g.Do("UITutoPanel.ShowNextPage");
@@ -66,7 +59,7 @@ public class ScreensTests {
 
     [Fact]
     public void J41_AnimatedTutorialWalksItsStagesBackToTheTutorial() {
-        GameSession g = Guest("GoToTutorial");
+        GameSession g = Open(Guest(), "GoToTutorial");
         g.Do("UITutotialController.ShowInteractiveTutorial");
         g.Do("wait 1");
         Assert.Equal("animtutorial", g.Scene);
@@ -89,7 +82,7 @@ public class ScreensTests {
 
     [Fact]
     public void J42_CreditsGiveTheCreation() {
-        GameSession g = Guest("GoToCredits");
+        GameSession g = Open(Guest(), "GoToCredits");
 
         Assert.Contains(AchievementTypes.TheCreation, User.Achievements);
         Assert.Equal("Achievement unlocked: The Creation", Text(g, "label"));
@@ -161,7 +154,7 @@ public class ScreensTests {
 
     [Fact]
     public void J37_CoinStoreListsThePacksAndUnpaidBillingGivesNoCoins() {
-        GameSession g = Guest("GoToCoinsStore");
+        GameSession g = Open(Guest(), "GoToCoinsStore");
         int balance = User.Inventory.VirtualCurrencyBalance;
 
         UICoinStoreController store = g.Find<UICoinStoreController>();
@@ -182,7 +175,7 @@ public class ScreensTests {
 
     [Fact]
     public void PaidCoinPackIsCreditedAndConsumedSoItCanBeBoughtAgain() {
-        GameSession g = Guest("GoToCoinsStore");
+        GameSession g = Open(Guest(), "GoToCoinsStore");
         int balance = User.Inventory.VirtualCurrencyBalance;
         OpenIAB.SetTestPaymentsAccepted(true);
         try {
@@ -203,7 +196,7 @@ public class ScreensTests {
 
     [Fact]
     public void NoAdsBoughtOnOneDeviceIsRestoredOnAnother() {
-        GameSession g = Guest("GoToCoinsStore");
+        GameSession g = Open(Guest(), "GoToCoinsStore");
         int balance = User.Inventory.VirtualCurrencyBalance;
         OpenIAB.SetTestPaymentsAccepted(true);
         try {
@@ -216,7 +209,7 @@ public class ScreensTests {
         Assert.False(g.Find<UICoinStoreController>().adsStoreItem.Enabled);
         Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
 
-        g = Guest("GoToCoinsStore");
+        g = Open(Guest(), "GoToCoinsStore");
         Assert.False(User.AdFree);
         g.Do("UICoinStoreController.OnRestorePurchasesClicked");
         g.Do("wait 1");
@@ -226,7 +219,7 @@ public class ScreensTests {
 
     [Fact]
     public void J38_FreeCoinsWithNoAdOrNoSignInShowTheirMessagesAndGiveNothing() {
-        GameSession g = Guest("GoToFreeCoins");
+        GameSession g = Open(Guest(), "GoToFreeCoins");
         int balance = User.Inventory.VirtualCurrencyBalance;
         Assert.Equal(new[] { "coinsText: 200", "buttonText: Watch a video", "coinsText: 100", "buttonText: Share", "balanceText: " + balance },
             g.Texts().Where(t => !t.StartsWith("loadingText")));
@@ -243,7 +236,7 @@ public class ScreensTests {
 
     [Fact]
     public void FinishedVideoPaysItsRewardAndSkippedPaysNothing() {
-        GameSession g = Guest("GoToFreeCoins");
+        GameSession g = Open(Guest(), "GoToFreeCoins");
         int balance = User.Inventory.VirtualCurrencyBalance;
 
         Advertisement.SetTestAdReady("rewardedVideo", ShowResult.Skipped);
