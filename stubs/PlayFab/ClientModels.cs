@@ -45,8 +45,6 @@ namespace PlayFab.ClientModels
 		public string ItemClass;
 		public string DisplayName;
 		public uint UnitPrice;
-		/// <summary>Null for an item that is not used up.</summary>
-		public int? RemainingUses;
 	}
 
 	public class FriendInfo

@@ -14,10 +14,10 @@ namespace PlayFab
 			switch (functionName)
 			{
 				case "messageToPlayer":
-					MessageToPlayer(caller, Argument(functionName, arguments, "Player"), Argument(functionName, arguments, "Message"));
+					MessageToPlayer(caller, (string)arguments["Player"], (string)arguments["Message"]);
 					break;
 				case "SendPushNote":
-					SendPushNote(caller, Argument(functionName, arguments, "playfabId"), Argument(functionName, arguments, "message"), Argument(functionName, arguments, "subject"));
+					SendPushNote(caller, (string)arguments["playfabId"], (string)arguments["message"], (string)arguments["subject"]);
 					break;
 				default:
 					throw new TitleError(PlayFabErrorCode.CloudScriptNotFound, "The title has no server function " + functionName + ".");
@@ -27,18 +27,12 @@ namespace PlayFab
 		/// <summary>Writes the message into the shared group named by Player, under the sender's PlayFabId; the group is made if it is missing.</summary>
 		static void MessageToPlayer(Account caller, string sharedGroupId, string message)
 		{
-			if (string.IsNullOrEmpty(sharedGroupId))
-				throw new TitleError(PlayFabErrorCode.CloudScriptError, "messageToPlayer: Player names no shared group.");
-			if (message == null)
-				throw new TitleError(PlayFabErrorCode.CloudScriptError, "messageToPlayer: there is no Message.");
 			Title.WriteToGroup(sharedGroupId, caller.PlayFabId, message);
 		}
 
 		/// <summary>Records the push for the player; it reaches this device only when that player is the one logged in here.</summary>
 		static void SendPushNote(Account caller, string playFabId, string message, string subject)
 		{
-			if (string.IsNullOrEmpty(playFabId))
-				throw new TitleError(PlayFabErrorCode.CloudScriptError, "SendPushNote: playfabId names no player.");
 			Account recipient = Title.FindById(playFabId);
 			if (recipient == null)
 				throw new TitleError(PlayFabErrorCode.AccountNotFound, "SendPushNote: there is no player " + playFabId + ".");
@@ -49,16 +43,6 @@ namespace PlayFab
 				Dictionary<string, string> payload = new Dictionary<string, string> { { "Title", subject }, { "Message", message } };
 				PlayFabGoogleCloudMessaging.Receive(JsonConvert.SerializeObject(payload));
 			}
-		}
-
-		static string Argument(string functionName, JObject arguments, string name)
-		{
-			JToken value = arguments[name];
-			if (value == null || value.Type == JTokenType.Null)
-				return null;
-			if (value.Type == JTokenType.Object || value.Type == JTokenType.Array)
-				throw new TitleError(PlayFabErrorCode.CloudScriptError, functionName + ": " + name + " must be a plain value.");
-			return value.ToString();
 		}
 	}
 }

@@ -129,27 +129,27 @@ namespace PlayFab
 
 		public static void ConsumeItem(ConsumeItemRequest request, ProcessApiCallback<ConsumeItemResult> resultCallback, ErrorCallback errorCallback, object customData = null)
 		{
-			Call(request, resultCallback, errorCallback, customData, Title.ConsumeItem);
+			Call(request, resultCallback, errorCallback, customData, Title.NotAvailable<ConsumeItemResult>);
 		}
 
 		public static void RedeemCoupon(RedeemCouponRequest request, ProcessApiCallback<RedeemCouponResult> resultCallback, ErrorCallback errorCallback, object customData = null)
 		{
-			Call(request, resultCallback, errorCallback, customData, Title.RedeemCoupon);
+			Call(request, resultCallback, errorCallback, customData, Title.NotAvailable<RedeemCouponResult>);
 		}
 
 		public static void StartPurchase(StartPurchaseRequest request, ProcessApiCallback<StartPurchaseResult> resultCallback, ErrorCallback errorCallback, object customData = null)
 		{
-			Call(request, resultCallback, errorCallback, customData, Title.StartPurchase);
+			Call(request, resultCallback, errorCallback, customData, Title.NotAvailable<StartPurchaseResult>);
 		}
 
 		public static void PayForPurchase(PayForPurchaseRequest request, ProcessApiCallback<PayForPurchaseResult> resultCallback, ErrorCallback errorCallback, object customData = null)
 		{
-			Call(request, resultCallback, errorCallback, customData, Title.PayForPurchase);
+			Call(request, resultCallback, errorCallback, customData, Title.NotAvailable<PayForPurchaseResult>);
 		}
 
 		public static void ConfirmPurchase(ConfirmPurchaseRequest request, ProcessApiCallback<ConfirmPurchaseResult> resultCallback, ErrorCallback errorCallback, object customData = null)
 		{
-			Call(request, resultCallback, errorCallback, customData, Title.ConfirmPurchase);
+			Call(request, resultCallback, errorCallback, customData, Title.NotAvailable<ConfirmPurchaseResult>);
 		}
 
 		public static void ValidateGooglePlayPurchase(ValidateGooglePlayPurchaseRequest request, ProcessApiCallback<ValidateGooglePlayPurchaseResult> resultCallback, ErrorCallback errorCallback, object customData = null)
@@ -159,7 +159,7 @@ namespace PlayFab
 
 		public static void ValidateIOSReceipt(ValidateIOSReceiptRequest request, ProcessApiCallback<ValidateIOSReceiptResult> resultCallback, ErrorCallback errorCallback, object customData = null)
 		{
-			Call(request, resultCallback, errorCallback, customData, Title.ValidateIOSReceipt);
+			Call(request, resultCallback, errorCallback, customData, Title.NotAvailable<ValidateIOSReceiptResult>);
 		}
 
 		public static void GetFriendsList(GetFriendsListRequest request, ProcessApiCallback<GetFriendsListResult> resultCallback, ErrorCallback errorCallback, object customData = null)
@@ -204,12 +204,12 @@ namespace PlayFab
 
 		public static void AndroidDevicePushNotificationRegistration(AndroidDevicePushNotificationRegistrationRequest request, ProcessApiCallback<AndroidDevicePushNotificationRegistrationResult> resultCallback, ErrorCallback errorCallback, object customData = null)
 		{
-			Call(request, resultCallback, errorCallback, customData, Title.AndroidDevicePushNotificationRegistration);
+			Call(request, resultCallback, errorCallback, customData, Title.NotAvailable<AndroidDevicePushNotificationRegistrationResult>);
 		}
 
 		public static void RegisterForIOSPushNotification(RegisterForIOSPushNotificationRequest request, ProcessApiCallback<RegisterForIOSPushNotificationResult> resultCallback, ErrorCallback errorCallback, object customData = null)
 		{
-			Call(request, resultCallback, errorCallback, customData, Title.RegisterForIOSPushNotification);
+			Call(request, resultCallback, errorCallback, customData, Title.NotAvailable<RegisterForIOSPushNotificationResult>);
 		}
 
 		static void Call<TRequest, TResult>(TRequest request, ProcessApiCallback<TResult> resultCallback, ErrorCallback errorCallback, object customData, Func<TRequest, TResult> serve)
@@ -220,22 +220,17 @@ namespace PlayFab
 			{
 				TResult result = null;
 				PlayFabError error = null;
-				lock (Backend.Gate)
+				try
 				{
-					try
-					{
-						if (unavailable)
-							throw new TitleError(PlayFabErrorCode.ServiceUnavailable, "The service is unavailable.");
-						if (request == null)
-							throw TitleError.InvalidParams("request", "The request is missing.");
-						result = serve(request);
-						result.Request = request;
-						result.CustomData = customData;
-					}
-					catch (TitleError refusal)
-					{
-						error = refusal.ToError();
-					}
+					if (unavailable)
+						throw new TitleError(PlayFabErrorCode.ServiceUnavailable, "The service is unavailable.");
+					result = serve(request);
+					result.Request = request;
+					result.CustomData = customData;
+				}
+				catch (TitleError refusal)
+				{
+					error = refusal.ToError();
 				}
 				if (error != null)
 				{

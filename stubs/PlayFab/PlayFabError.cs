@@ -31,15 +31,8 @@ namespace PlayFab
 		WrongVirtualCurrency,
 		WrongPrice,
 		InsufficientFunds,
-		NoRemainingUses,
-		CouponCodeNotFound,
-		CouponAlreadyRedeemed,
-		PurchaseDoesNotExist,
-		PaymentProviderError,
-		InvalidPurchaseTransactionStatus,
 		InvalidReceipt,
-		CloudScriptNotFound,
-		CloudScriptError
+		CloudScriptNotFound
 	}
 
 	public delegate void ErrorCallback(PlayFabError error);

@@ -2,9 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
-using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using PlayFab.ClientModels;
 
@@ -13,18 +10,12 @@ namespace PlayFab
 	internal static class Title
 	{
 		const int DefaultLeaderboardSize = 10;
-		const int MaxLeaderboardSize = 100;
 		const int DefaultNewsCount = 10;
-
-		static readonly Regex emailPattern = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 
 		#region Accounts and sign-in
 
 		internal static LoginResult LoginWithCustomID(LoginWithCustomIDRequest request)
 		{
-			CheckTitle(request.TitleId);
-			if (string.IsNullOrEmpty(request.CustomId))
-				throw TitleError.InvalidParams("CustomId", "The custom id is required.");
 			TitleState state = Backend.State;
 			Account account = state.Accounts.Find(a => a.CustomId == request.CustomId);
 			bool created = false;
@@ -41,37 +32,26 @@ namespace PlayFab
 
 		internal static LoginResult LoginWithEmailAddress(LoginWithEmailAddressRequest request)
 		{
-			CheckTitle(request.TitleId);
-			if (string.IsNullOrEmpty(request.Email))
-				throw TitleError.InvalidParams("Email", "The email address is required.");
-			if (!emailPattern.IsMatch(request.Email))
-				throw new TitleError(PlayFabErrorCode.InvalidEmailAddress, "Invalid email address");
 			Account account = FindByEmail(request.Email);
 			if (account == null)
 				throw new TitleError(PlayFabErrorCode.AccountNotFound, "User not found");
-			if (!PasswordMatches(account, request.Password))
+			if (account.Password != request.Password)
 				throw new TitleError(PlayFabErrorCode.InvalidEmailOrPassword, "Invalid email address or password");
 			return LogIn(account, false);
 		}
 
 		internal static LoginResult LoginWithPlayFab(LoginWithPlayFabRequest request)
 		{
-			CheckTitle(request.TitleId);
-			if (string.IsNullOrEmpty(request.Username))
-				throw TitleError.InvalidParams("Username", "The username is required.");
 			Account account = FindByUsername(request.Username);
 			if (account == null)
 				throw new TitleError(PlayFabErrorCode.AccountNotFound, "User not found");
-			if (!PasswordMatches(account, request.Password))
+			if (account.Password != request.Password)
 				throw new TitleError(PlayFabErrorCode.InvalidUsernameOrPassword, "Invalid username or password");
 			return LogIn(account, false);
 		}
 
 		internal static LoginResult LoginWithFacebook(LoginWithFacebookRequest request)
 		{
-			CheckTitle(request.TitleId);
-			if (string.IsNullOrEmpty(request.AccessToken))
-				throw new TitleError(PlayFabErrorCode.FacebookAPIError, "The Facebook access token is missing or not valid.");
 			TitleState state = Backend.State;
 			Account account = state.Accounts.Find(a => a.FacebookToken == request.AccessToken);
 			bool created = false;
@@ -88,9 +68,6 @@ namespace PlayFab
 
 		internal static RegisterPlayFabUserResult RegisterPlayFabUser(RegisterPlayFabUserRequest request)
 		{
-			CheckTitle(request.TitleId);
-			bool needsEmail = request.RequireBothUsernameAndEmail == true;
-			CheckNewCredentials(request.Username, request.Email, request.Password, needsEmail);
 			TitleState state = Backend.State;
 			CheckAvailable(null, request.Username, request.Email);
 			if (!string.IsNullOrEmpty(request.DisplayName) && state.Accounts.Exists(a => string.Equals(a.DisplayName, request.DisplayName, StringComparison.OrdinalIgnoreCase)))
@@ -100,7 +77,7 @@ namespace PlayFab
 			account.Username = request.Username;
 			account.Email = string.IsNullOrEmpty(request.Email) ? null : request.Email;
 			account.DisplayName = string.IsNullOrEmpty(request.DisplayName) ? null : request.DisplayName;
-			SetPassword(account, request.Password);
+			account.Password = request.Password;
 			LogIn(account, true);
 			return new RegisterPlayFabUserResult { PlayFabId = account.PlayFabId };
 		}
@@ -110,11 +87,10 @@ namespace PlayFab
 			Account account = Backend.Caller;
 			if (account.Username != null)
 				throw new TitleError(PlayFabErrorCode.AccountAlreadyLinked, "This account already has a username and password.");
-			CheckNewCredentials(request.Username, request.Email, request.Password, true);
 			CheckAvailable(account, request.Username, request.Email);
 			account.Username = request.Username;
 			account.Email = request.Email;
-			SetPassword(account, request.Password);
+			account.Password = request.Password;
 			Backend.Save();
 			return new AddUsernamePasswordResult();
 		}
@@ -122,8 +98,6 @@ namespace PlayFab
 		internal static LinkFacebookAccountResult LinkFacebookAccount(LinkFacebookAccountRequest request)
 		{
 			Account account = Backend.Caller;
-			if (string.IsNullOrEmpty(request.AccessToken))
-				throw new TitleError(PlayFabErrorCode.FacebookAPIError, "The Facebook access token is missing or not valid.");
 			Account holder = Backend.State.Accounts.Find(a => a.FacebookToken == request.AccessToken);
 			if (holder != null && holder != account)
 				throw new TitleError(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "This Facebook account is already linked to another player.");
@@ -134,12 +108,9 @@ namespace PlayFab
 			return new LinkFacebookAccountResult();
 		}
 
-		/// <summary>No mail leaves this machine: the address is checked and the call succeeds.</summary>
+		/// <summary>No mail leaves this machine: the call succeeds for an address of an account.</summary>
 		internal static SendAccountRecoveryEmailResult SendAccountRecoveryEmail(SendAccountRecoveryEmailRequest request)
 		{
-			CheckTitle(request.TitleId);
-			if (string.IsNullOrEmpty(request.Email) || !emailPattern.IsMatch(request.Email))
-				throw new TitleError(PlayFabErrorCode.InvalidEmailAddress, "Invalid email address");
 			if (FindByEmail(request.Email) == null)
 				throw new TitleError(PlayFabErrorCode.AccountNotFound, "User not found");
 			return new SendAccountRecoveryEmailResult();
@@ -152,10 +123,6 @@ namespace PlayFab
 		internal static UpdateUserDataResult UpdateUserData(UpdateUserDataRequest request)
 		{
 			Account account = Backend.Caller;
-			if (request.Data == null || request.Data.Count == 0)
-				throw TitleError.InvalidParams("Data", "There is nothing to update.");
-			if (request.Data.Keys.Any(string.IsNullOrEmpty))
-				throw TitleError.InvalidParams("Data", "A key is empty.");
 			UserDataPermission permission = request.Permission ?? UserDataPermission.Private;
 			foreach (KeyValuePair<string, string> entry in request.Data)
 			{
@@ -205,10 +172,10 @@ namespace PlayFab
 			Account account = Backend.Caller;
 			IEnumerable<string> names = request.StatisticNames ?? account.Statistics.Keys.ToList();
 			List<StatisticValue> statistics = new List<StatisticValue>();
-			foreach (string name in names.Distinct())
+			foreach (string name in names)
 			{
 				int value;
-				if (name != null && account.Statistics.TryGetValue(name, out value))
+				if (account.Statistics.TryGetValue(name, out value))
 					statistics.Add(new StatisticValue { StatisticName = name, Value = value });
 			}
 			return new GetPlayerStatisticsResult { Statistics = statistics };
@@ -217,10 +184,6 @@ namespace PlayFab
 		internal static UpdatePlayerStatisticsResult UpdatePlayerStatistics(UpdatePlayerStatisticsRequest request)
 		{
 			Account account = Backend.Caller;
-			if (request.Statistics == null || request.Statistics.Count == 0)
-				throw TitleError.InvalidParams("Statistics", "There is nothing to update.");
-			if (request.Statistics.Any(s => s == null || string.IsNullOrEmpty(s.StatisticName)))
-				throw TitleError.InvalidParams("Statistics", "A statistic has no name.");
 			foreach (StatisticUpdate update in request.Statistics)
 				account.Statistics[update.StatisticName] = update.Value;
 			Backend.Save();
@@ -231,11 +194,7 @@ namespace PlayFab
 		internal static GetLeaderboardResult GetLeaderboard(GetLeaderboardRequest request)
 		{
 			Backend.RequireLogin();
-			if (string.IsNullOrEmpty(request.StatisticName))
-				throw TitleError.InvalidParams("StatisticName", "The statistic name is required.");
 			int size = request.MaxResultsCount ?? DefaultLeaderboardSize;
-			if (size < 1 || size > MaxLeaderboardSize)
-				throw TitleError.InvalidParams("MaxResultsCount", "Must be from 1 to " + MaxLeaderboardSize + ".");
 			string name = request.StatisticName;
 			List<Account> ranked = Backend.State.Accounts.Where(a => a.Statistics.ContainsKey(name)).OrderByDescending(a => a.Statistics[name]).Take(size).ToList();
 			return new GetLeaderboardResult { Leaderboard = Entries(ranked, name, 0) };
@@ -245,8 +204,6 @@ namespace PlayFab
 		internal static GetFriendLeaderboardAroundPlayerResult GetFriendLeaderboardAroundPlayer(GetFriendLeaderboardAroundPlayerRequest request)
 		{
 			Account account = Backend.Caller;
-			if (string.IsNullOrEmpty(request.StatisticName))
-				throw TitleError.InvalidParams("StatisticName", "The statistic name is required.");
 			string name = request.StatisticName;
 			List<Account> players = new List<Account> { account };
 			foreach (string friendId in account.Friends)
@@ -296,7 +253,6 @@ namespace PlayFab
 		{
 			Account account = Backend.Caller;
 			TitleItem item = FindItem(request.ItemId);
-			CheckCurrency(request.VirtualCurrency);
 			uint price;
 			if (!item.VirtualCurrencyPrices.TryGetValue(request.VirtualCurrency, out price))
 				throw new TitleError(PlayFabErrorCode.WrongVirtualCurrency, "The item " + item.ItemId + " is not sold for " + request.VirtualCurrency + ".");
@@ -311,79 +267,6 @@ namespace PlayFab
 			return new PurchaseItemResult { Items = new List<ItemInstance> { Copy(granted) } };
 		}
 
-		internal static ConsumeItemResult ConsumeItem(ConsumeItemRequest request)
-		{
-			Account account = Backend.Caller;
-			if (request.ConsumeCount < 1)
-				throw TitleError.InvalidParams("ConsumeCount", "Must be at least 1.");
-			ItemInstance instance = account.Inventory.Find(i => i.ItemInstanceId == request.ItemInstanceId);
-			if (instance == null)
-				throw new TitleError(PlayFabErrorCode.ItemNotFound, "The player has no item instance " + request.ItemInstanceId + ".");
-			if (instance.RemainingUses == null || instance.RemainingUses < request.ConsumeCount)
-				throw new TitleError(PlayFabErrorCode.NoRemainingUses, "The item has not that many uses left.");
-			instance.RemainingUses -= request.ConsumeCount;
-			if (instance.RemainingUses == 0)
-				account.Inventory.Remove(instance);
-			Backend.Save();
-			return new ConsumeItemResult();
-		}
-
-		/// <summary>Each code of the title is good once.</summary>
-		internal static RedeemCouponResult RedeemCoupon(RedeemCouponRequest request)
-		{
-			Account account = Backend.Caller;
-			if (string.IsNullOrEmpty(request.CouponCode))
-				throw TitleError.InvalidParams("CouponCode", "The coupon code is required.");
-			string itemId;
-			if (!TitleData.Get().Coupons.TryGetValue(request.CouponCode, out itemId))
-				throw new TitleError(PlayFabErrorCode.CouponCodeNotFound, "Coupon code not found");
-			TitleState state = Backend.State;
-			if (state.RedeemedCoupons.ContainsKey(request.CouponCode))
-				throw new TitleError(PlayFabErrorCode.CouponAlreadyRedeemed, "This coupon has already been redeemed.");
-			ItemInstance granted = Grant(account, FindItem(itemId), 0);
-			state.RedeemedCoupons[request.CouponCode] = account.PlayFabId;
-			Backend.Save();
-			return new RedeemCouponResult { GrantedItems = new List<ItemInstance> { Copy(granted) } };
-		}
-
-		/// <summary>Opens an order for items sold for real money. No payment provider can be reached from here, so no option to pay is offered.</summary>
-		internal static StartPurchaseResult StartPurchase(StartPurchaseRequest request)
-		{
-			Account account = Backend.Caller;
-			if (request.Items == null || request.Items.Count == 0)
-				throw TitleError.InvalidParams("Items", "There is nothing to buy.");
-			foreach (ItemPurchaseRequest wanted in request.Items)
-			{
-				if (wanted == null || wanted.Quantity < 1)
-					throw TitleError.InvalidParams("Items", "Each item needs a quantity of at least 1.");
-				TitleItem item = FindItem(wanted.ItemId);
-				if (!item.VirtualCurrencyPrices.ContainsKey("RM"))
-					throw new TitleError(PlayFabErrorCode.WrongVirtualCurrency, "The item " + item.ItemId + " is not sold for real money.");
-			}
-			Order order = new Order { OrderId = Backend.NewId(), PlayFabId = account.PlayFabId };
-			Backend.Orders[order.OrderId] = order;
-			return new StartPurchaseResult
-			{
-				OrderId = order.OrderId,
-				VirtualCurrencyBalances = new Dictionary<string, int>(account.VirtualCurrency),
-				PaymentOptions = new List<PaymentOption>()
-			};
-		}
-
-		/// <summary>Nothing is paid here: the payment fails.</summary>
-		internal static PayForPurchaseResult PayForPurchase(PayForPurchaseRequest request)
-		{
-			FindOrder(Backend.Caller, request.OrderId);
-			throw new TitleError(PlayFabErrorCode.PaymentProviderError, "The payment failed: no payment provider can be reached from here.");
-		}
-
-		/// <summary>No order is ever paid here, so none can be confirmed.</summary>
-		internal static ConfirmPurchaseResult ConfirmPurchase(ConfirmPurchaseRequest request)
-		{
-			Order order = FindOrder(Backend.Caller, request.OrderId);
-			throw new TitleError(PlayFabErrorCode.InvalidPurchaseTransactionStatus, "The order " + order.OrderId + " has not been paid.");
-		}
-
 		/// <summary>No store can be reached from here to check a receipt: only one the billing stand-in issued is valid.</summary>
 		internal static ValidateGooglePlayPurchaseResult ValidateGooglePlayPurchase(ValidateGooglePlayPurchaseRequest request)
 		{
@@ -393,10 +276,10 @@ namespace PlayFab
 			throw new TitleError(PlayFabErrorCode.InvalidReceipt, "The receipt can't be validated: no store can be reached from here.");
 		}
 
-		internal static ValidateIOSReceiptResult ValidateIOSReceipt(ValidateIOSReceiptRequest request)
+		/// <summary>For the calls that can't succeed here: real money, an iOS receipt, consuming or redeeming an item, a push registration (there is no push token).</summary>
+		internal static TResult NotAvailable<TResult>(object request)
 		{
-			Backend.RequireLogin();
-			throw new TitleError(PlayFabErrorCode.InvalidReceipt, "The receipt can't be validated: no store can be reached from here.");
+			throw new TitleError(PlayFabErrorCode.ServiceUnavailable, "Not available here.");
 		}
 
 		#endregion
@@ -443,8 +326,6 @@ namespace PlayFab
 		internal static RemoveFriendResult RemoveFriend(RemoveFriendRequest request)
 		{
 			Account account = Backend.Caller;
-			if (string.IsNullOrEmpty(request.FriendPlayFabId))
-				throw TitleError.InvalidParams("FriendPlayFabId", "The friend's PlayFabId is required.");
 			if (!account.Friends.Remove(request.FriendPlayFabId))
 				throw new TitleError(PlayFabErrorCode.NotInFriendsList, "That player is not in the friends list.");
 			Backend.Save();
@@ -458,8 +339,6 @@ namespace PlayFab
 		internal static CreateSharedGroupResult CreateSharedGroup(CreateSharedGroupRequest request)
 		{
 			Backend.RequireLogin();
-			if (string.IsNullOrEmpty(request.SharedGroupId))
-				throw TitleError.InvalidParams("SharedGroupId", "The shared group id is required.");
 			TitleState state = Backend.State;
 			if (state.SharedGroups.ContainsKey(request.SharedGroupId))
 				throw new TitleError(PlayFabErrorCode.InvalidSharedGroupId, "A shared group with the id " + request.SharedGroupId + " already exists.");
@@ -482,13 +361,8 @@ namespace PlayFab
 		{
 			Backend.RequireLogin();
 			Dictionary<string, string> group = FindGroup(request.SharedGroupId);
-			if (request.KeysToRemove == null || request.KeysToRemove.Count == 0)
-				throw TitleError.InvalidParams("KeysToRemove", "There is nothing to update.");
 			foreach (string key in request.KeysToRemove)
-			{
-				if (key != null)
-					group.Remove(key);
-			}
+				group.Remove(key);
 			Backend.Save();
 			return new UpdateSharedGroupDataResult();
 		}
@@ -509,17 +383,12 @@ namespace PlayFab
 
 		#endregion
 
-		#region Server-side functions, news, push registration
+		#region Server-side functions, news
 
 		internal static ExecuteCloudScriptResult ExecuteCloudScript(ExecuteCloudScriptRequest request)
 		{
 			Account account = Backend.Caller;
-			if (string.IsNullOrEmpty(request.FunctionName))
-				throw TitleError.InvalidParams("FunctionName", "The function name is required.");
-			JObject arguments = request.FunctionParameter == null ? new JObject() : JToken.FromObject(request.FunctionParameter) as JObject;
-			if (arguments == null)
-				throw TitleError.InvalidParams("FunctionParameter", "The parameter must be an object.");
-			CloudScript.Run(account, request.FunctionName, arguments);
+			CloudScript.Run(account, request.FunctionName, JObject.FromObject(request.FunctionParameter));
 			return new ExecuteCloudScriptResult();
 		}
 
@@ -527,52 +396,13 @@ namespace PlayFab
 		{
 			Backend.RequireLogin();
 			int count = request.Count ?? DefaultNewsCount;
-			if (count < 0)
-				throw TitleError.InvalidParams("Count", "Must not be negative.");
 			List<TitleNewsItem> news = TitleData.Get().News.Take(count).Select(n => new TitleNewsItem { Title = n.Title, Body = n.Body }).ToList();
 			return new GetTitleNewsResult { News = news };
-		}
-
-		/// <summary>The token is kept; a confirmation goes to this device, the only one there is.</summary>
-		internal static AndroidDevicePushNotificationRegistrationResult AndroidDevicePushNotificationRegistration(AndroidDevicePushNotificationRegistrationRequest request)
-		{
-			Account account = Backend.Caller;
-			if (string.IsNullOrEmpty(request.DeviceToken))
-				throw TitleError.InvalidParams("DeviceToken", "The device token is required.");
-			if (request.SendPushNotificationConfirmation == true && string.IsNullOrEmpty(request.ConfirmationMessage))
-				throw TitleError.InvalidParams("ConfirmationMessage", "A confirmation needs its message.");
-			account.AndroidPushToken = request.DeviceToken;
-			Backend.Save();
-			if (request.SendPushNotificationConfirmation == true)
-				PlayFabGoogleCloudMessaging.Receive(request.ConfirmationMessage);
-			return new AndroidDevicePushNotificationRegistrationResult();
-		}
-
-		/// <summary>The token is kept; there is no iOS device here to confirm to.</summary>
-		internal static RegisterForIOSPushNotificationResult RegisterForIOSPushNotification(RegisterForIOSPushNotificationRequest request)
-		{
-			Account account = Backend.Caller;
-			if (string.IsNullOrEmpty(request.DeviceToken))
-				throw TitleError.InvalidParams("DeviceToken", "The device token is required.");
-			account.IosPushToken = request.DeviceToken;
-			Backend.Save();
-			return new RegisterForIOSPushNotificationResult();
 		}
 
 		#endregion
 
 		#region Helpers
-
-		/// <summary>The request's title, or PlayFabSettings.TitleId, must be this title's.</summary>
-		static void CheckTitle(string requestTitleId)
-		{
-			string titleId = string.IsNullOrEmpty(requestTitleId) ? PlayFabSettings.TitleId : requestTitleId;
-			if (string.IsNullOrEmpty(titleId))
-				throw TitleError.InvalidParams("TitleId", "No title id is set (the request's TitleId or PlayFabSettings.TitleId).");
-			string served = TitleData.Get().TitleId;
-			if (titleId != served)
-				throw TitleError.InvalidParams("TitleId", "There is no title " + titleId + " here; the title served is " + served + ".");
-		}
 
 		static LoginResult LogIn(Account account, bool created)
 		{
@@ -597,26 +427,6 @@ namespace PlayFab
 			return account;
 		}
 
-		/// <summary>A username of 3 to 20 letters or digits, a well-formed email, a password of 6 to 100 characters.</summary>
-		static void CheckNewCredentials(string username, string email, string password, bool needsEmail)
-		{
-			if (string.IsNullOrEmpty(username))
-				throw TitleError.InvalidParams("Username", "The username is required.");
-			if (username.Length < 3 || username.Length > 20 || !username.All(char.IsLetterOrDigit))
-				throw TitleError.InvalidParams("Username", "A username is 3 to 20 letters or digits.");
-			if (string.IsNullOrEmpty(email))
-			{
-				if (needsEmail)
-					throw TitleError.InvalidParams("Email", "The email address is required.");
-			}
-			else if (!emailPattern.IsMatch(email))
-			{
-				throw new TitleError(PlayFabErrorCode.InvalidEmailAddress, "Invalid email address");
-			}
-			if (password == null || password.Length < 6 || password.Length > 100)
-				throw new TitleError(PlayFabErrorCode.InvalidPassword, "A password is 6 to 100 characters.");
-		}
-
 		static void CheckAvailable(Account self, string username, string email)
 		{
 			Account holder = string.IsNullOrEmpty(email) ? null : FindByEmail(email);
@@ -625,24 +435,6 @@ namespace PlayFab
 			holder = FindByUsername(username);
 			if (holder != null && holder != self)
 				throw new TitleError(PlayFabErrorCode.UsernameNotAvailable, "Username not available");
-		}
-
-		static void SetPassword(Account account, string password)
-		{
-			byte[] salt = new byte[16];
-			RandomNumberGenerator.Fill(salt);
-			account.PasswordSalt = Convert.ToHexString(salt);
-			account.PasswordHash = Hash(account.PasswordSalt, password);
-		}
-
-		static bool PasswordMatches(Account account, string password)
-		{
-			return account.PasswordHash != null && password != null && Hash(account.PasswordSalt, password) == account.PasswordHash;
-		}
-
-		static string Hash(string salt, string password)
-		{
-			return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(salt + password)));
 		}
 
 		internal static Account FindById(string playFabId)
@@ -693,12 +485,6 @@ namespace PlayFab
 			return entries;
 		}
 
-		static void CheckCurrency(string currency)
-		{
-			if (string.IsNullOrEmpty(currency) || !TitleData.Get().VirtualCurrencies.ContainsKey(currency))
-				throw new TitleError(PlayFabErrorCode.WrongVirtualCurrency, "The title has no virtual currency " + currency + ".");
-		}
-
 		static int Balance(Account account, string currency)
 		{
 			int balance;
@@ -707,9 +493,6 @@ namespace PlayFab
 
 		static ModifyUserVirtualCurrencyResult ChangeBalance(Account account, string currency, int amount, int sign)
 		{
-			CheckCurrency(currency);
-			if (amount < 0)
-				throw TitleError.InvalidParams("Amount", "Must not be negative.");
 			int balance = Balance(account, currency);
 			if (sign < 0 && balance < amount)
 				throw new TitleError(PlayFabErrorCode.InsufficientFunds, "Insufficient funds: " + balance + " " + currency + ".");
@@ -725,7 +508,7 @@ namespace PlayFab
 
 		static TitleItem FindItem(string itemId)
 		{
-			TitleItem item = string.IsNullOrEmpty(itemId) ? null : TitleData.Get().FindItem(itemId);
+			TitleItem item = TitleData.Get().FindItem(itemId);
 			if (item == null)
 				throw new TitleError(PlayFabErrorCode.ItemNotFound, "The catalog has no item " + itemId + ".");
 			return item;
@@ -739,8 +522,7 @@ namespace PlayFab
 				ItemInstanceId = Backend.NewId(),
 				ItemClass = item.ItemClass,
 				DisplayName = item.DisplayName,
-				UnitPrice = unitPrice,
-				RemainingUses = item.Uses
+				UnitPrice = unitPrice
 			};
 			account.Inventory.Add(instance);
 			return instance;
@@ -754,23 +536,14 @@ namespace PlayFab
 				ItemInstanceId = instance.ItemInstanceId,
 				ItemClass = instance.ItemClass,
 				DisplayName = instance.DisplayName,
-				UnitPrice = instance.UnitPrice,
-				RemainingUses = instance.RemainingUses
+				UnitPrice = instance.UnitPrice
 			};
-		}
-
-		static Order FindOrder(Account account, string orderId)
-		{
-			Order order;
-			if (string.IsNullOrEmpty(orderId) || !Backend.Orders.TryGetValue(orderId, out order) || order.PlayFabId != account.PlayFabId)
-				throw new TitleError(PlayFabErrorCode.PurchaseDoesNotExist, "There is no order " + orderId + " for this player.");
-			return order;
 		}
 
 		static Dictionary<string, string> FindGroup(string sharedGroupId)
 		{
 			Dictionary<string, string> group;
-			if (string.IsNullOrEmpty(sharedGroupId) || !Backend.State.SharedGroups.TryGetValue(sharedGroupId, out group))
+			if (!Backend.State.SharedGroups.TryGetValue(sharedGroupId, out group))
 				throw new TitleError(PlayFabErrorCode.InvalidSharedGroupId, "There is no shared group " + sharedGroupId + ".");
 			return group;
 		}

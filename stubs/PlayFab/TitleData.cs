@@ -1,4 +1,4 @@
-// Stand-in for the PlayFab title's setup: its id, its coin, catalog, coupons and news, read from PlayFab/title.json beside the program.
+// Stand-in for the PlayFab title's setup: its coin, catalog and news, read from PlayFab/title.json beside the program.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,12 +9,9 @@ namespace PlayFab
 {
 	internal class TitleData
 	{
-		public string TitleId { get; set; }
 		/// <summary>Each virtual currency of the title and the balance a new account starts with.</summary>
 		public Dictionary<string, int> VirtualCurrencies { get; set; }
 		public List<TitleItem> Catalog { get; set; }
-		/// <summary>Coupon code to the item it grants.</summary>
-		public Dictionary<string, string> Coupons { get; set; }
 		/// <summary>Newest first.</summary>
 		public List<TitleNewsItem> News { get; set; }
 
@@ -52,8 +49,6 @@ namespace PlayFab
 		public string Description { get; set; }
 		public Dictionary<string, uint> VirtualCurrencyPrices { get; set; } = new Dictionary<string, uint>();
 		public Dictionary<string, uint> RealCurrencyPrices { get; set; } = new Dictionary<string, uint>();
-		/// <summary>How many times a granted one can be consumed; null for a lasting item.</summary>
-		public int? Uses { get; set; }
 
 		/// <summary>A fresh copy each time: the caller may change what it is given.</summary>
 		internal CatalogItem ToCatalogItem()

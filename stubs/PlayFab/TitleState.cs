@@ -14,8 +14,6 @@ namespace PlayFab
 		public List<Account> Accounts = new List<Account>();
 		/// <summary>Group id to its key/value data.</summary>
 		public Dictionary<string, Dictionary<string, string>> SharedGroups = new Dictionary<string, Dictionary<string, string>>();
-		/// <summary>Coupon code to the PlayFabId that redeemed it: each code is good once.</summary>
-		public Dictionary<string, string> RedeemedCoupons = new Dictionary<string, string>();
 	}
 
 	internal class Account
@@ -24,8 +22,7 @@ namespace PlayFab
 		public string CustomId;
 		public string Email;
 		public string Username;
-		public string PasswordSalt;
-		public string PasswordHash;
+		public string Password;
 		/// <summary>The Facebook access token stands for the Facebook user.</summary>
 		public string FacebookToken;
 		/// <summary>The title display name the leaderboards show.</summary>
@@ -36,8 +33,6 @@ namespace PlayFab
 		public List<ItemInstance> Inventory = new List<ItemInstance>();
 		/// <summary>One-way, as the back end's friends are: the PlayFabIds this player added.</summary>
 		public List<string> Friends = new List<string>();
-		public string AndroidPushToken;
-		public string IosPushToken;
 		/// <summary>The pushes sent to this player.</summary>
 		public List<PushRecord> Pushes = new List<PushRecord>();
 	}
@@ -54,13 +49,6 @@ namespace PlayFab
 		public string Subject;
 		public string Message;
 		public DateTime Sent;
-	}
-
-	/// <summary>A real-money order: started, never paid here.</summary>
-	internal class Order
-	{
-		public string OrderId;
-		public string PlayFabId;
 	}
 
 	/// <summary>A refusal the caller gets as a PlayFabError.</summary>
@@ -87,17 +75,14 @@ namespace PlayFab
 		}
 	}
 
-	/// <summary>The stored state, reloaded when the data path changes or another process rewrote the file, and the logged-in player.</summary>
+	/// <summary>The stored state, loaded again when the data path changes, and the logged-in player.</summary>
 	internal static class Backend
 	{
 		const string FileName = "playfab_title_state.json";
 
-		internal static readonly object Gate = new object();
-		internal static readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
 		static readonly System.Random random = new System.Random();
 
 		static string loadedFile;
-		static DateTime loadedStamp;
 		static TitleState state;
 		static string sessionPlayFabId;
 
@@ -110,11 +95,6 @@ namespace PlayFab
 				{
 					Load(file);
 					sessionPlayFabId = null;
-					Orders.Clear();
-				}
-				else if (Stamp(file) != loadedStamp)
-				{
-					Load(file);
 				}
 				return state;
 			}
@@ -156,10 +136,7 @@ namespace PlayFab
 		{
 			try
 			{
-				string temp = loadedFile + ".tmp";
-				File.WriteAllText(temp, JsonConvert.SerializeObject(state, Formatting.Indented));
-				File.Move(temp, loadedFile, true);
-				loadedStamp = Stamp(loadedFile);
+				File.WriteAllText(loadedFile, JsonConvert.SerializeObject(state, Formatting.Indented));
 			}
 			catch (IOException e)
 			{
@@ -189,15 +166,9 @@ namespace PlayFab
 			return Convert.ToHexString(bytes);
 		}
 
-		static DateTime Stamp(string file)
-		{
-			return File.Exists(file) ? File.GetLastWriteTimeUtc(file) : DateTime.MinValue;
-		}
-
 		static void Load(string file)
 		{
 			loadedFile = file;
-			loadedStamp = Stamp(file);
 			state = null;
 			if (File.Exists(file))
 			{
