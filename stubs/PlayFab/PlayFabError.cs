@@ -59,7 +59,6 @@ namespace PlayFab
 
 	public static class PlayFabSettings
 	{
-		/// <summary>The title the logins go to when their request names none.</summary>
 		public static string TitleId;
 	}
 }
