@@ -31,15 +31,8 @@ namespace PlayFab
 		WrongVirtualCurrency,
 		WrongPrice,
 		InsufficientFunds,
-		NoRemainingUses,
-		CouponCodeNotFound,
-		CouponAlreadyRedeemed,
-		PurchaseDoesNotExist,
-		PaymentProviderError,
-		InvalidPurchaseTransactionStatus,
 		InvalidReceipt,
-		CloudScriptNotFound,
-		CloudScriptError
+		CloudScriptNotFound
 	}
 
 	public delegate void ErrorCallback(PlayFabError error);
@@ -66,7 +59,6 @@ namespace PlayFab
 
 	public static class PlayFabSettings
 	{
-		/// <summary>The title the logins go to when their request names none.</summary>
 		public static string TitleId;
 	}
 }
