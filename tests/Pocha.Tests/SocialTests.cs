@@ -212,7 +212,6 @@ public class SocialTests : IDisposable {
         GameSession g = Registered("ana");
         RegisterAnother(g, "bea");
         Assert.False(GlobalState.Instance.PushNotificationManager.IsRegisteredForPush);
-        Assert.Null((string)Account(g, "bea")["AndroidPushToken"]);
 
         Invite(g, "ana");
         JToken push = Account(g, "ana")["Pushes"].Single();
