@@ -62,6 +62,7 @@ public static partial class SceneRegistry
 
 		menu.profile = Wiring.Child<UIPanelProfile>(menu, "Profile");
 		Profile(menu.profile);
+		menu.profile.menuAvatar = header;
 
 		menu.friends = Wiring.Child<UIFriendsPanel>(menu, "Friends");
 		Friends(menu.friends);

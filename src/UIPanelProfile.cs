@@ -22,6 +22,7 @@ public class UIPanelProfile : UIPanel {
 	public Toggle statsToggle;
 	public Toggle customizeToggle;
 	public Toggle	achievementsToggle;
+	public UIMenuAvatar menuAvatar;
 
 	[Header("Right bar")]
 	public UIPanelStatistics statisticsPanel;
@@ -232,6 +233,7 @@ public class UIPanelProfile : UIPanel {
 			avatarImage.sprite = currentUser.SpritePicture;
 			nicknameText.text = newDisplayName;
 			nicknameButtonText.text = newDisplayName;
+			menuAvatar.reload();
 			avatarsPanel.Refresh();
 			decksPanel.Refresh();
 			backgroundsPanel.Refresh();

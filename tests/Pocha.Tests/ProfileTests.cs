@@ -92,6 +92,8 @@ public class ProfileTests : IDisposable {
         AssertMessage(g, "Profile saved.");
         Assert.Equal(CardsResources.Decks.Sleepy_French, GlobalState.Instance.CurrentDeck);
         Assert.Equal(GlobalState.Backgrounds.POCHA_Red, GlobalState.Instance.CurrentBackground);
+        g.Do("UIMenuController.GoToMainMenu");
+        Assert.Equal("Juanito", Text(g, "nickname"));
         g.Do("UIMenuController.LogOut");
         Reach(g, "login");
         LogIn(g, "juan", "secret1");
