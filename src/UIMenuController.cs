@@ -652,6 +652,7 @@ public class UIMenuController : MonoBehaviour
     {
         currentPanel = MenuPanel.MainMenu;
         TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Logout();
+        TFMonoBehaviourSingleton<GlobalState>.Instance.Catalog = null;
         GoToLogin();
 
     }

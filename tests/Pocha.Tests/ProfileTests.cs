@@ -102,9 +102,15 @@ public class ProfileTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
+    // The guest comes after a registered player who opened the shop on this device and logged out.
     [Fact]
     public void J13_ADeckIsBoughtThenChosen() {
-        GameSession g = Guest();
+        GameSession g = Registered("ana");
+        Customize(g, p => p.decksToggle);
+        g.Do("UIMenuController.LogOut");
+        Reach(g, "login");
+        g.Do("UILoginController.OnGuestLoginButtonClicked");
+        Reach(g, "menu");
         UIPanelProfile profile = Customize(g, p => p.decksToggle);
         Assert.Equal(new[] { "POCHA", "POCHA_Big", "Sleepy_French", "Sleepy_French_Big" }, UnityEngine.Object.FindObjectsOfType<UIDeckItem>().Select(d => d.Id));
 
@@ -120,6 +126,12 @@ public class ProfileTests : IDisposable {
         g.Do("UIMenuController.GoToMainMenu");
         g.Do("wait 0.5");
         Assert.Equal("750", Text(g, "balanceText"));
+        g.Do("UIMenuController.LogOut");
+        Reach(g, "login");
+        LogIn(g, "ana", "secret1");
+        Reach(g, "menu");
+        Assert.Equal(1000, User.Inventory.VirtualCurrencyBalance);
+        Assert.Empty(User.Inventory.InventoryItems);
         Assert.Empty(Errors.Take());
     }
 
