@@ -429,12 +429,12 @@ public class PlayfabEconomy : PlayfabManager
 
         InventoryItem invItem = PlayfabCatalog.ConvertInventoryItem(item);
         GlobalState.Instance.LoggedUser.Inventory.InventoryItems.Add(invItem);
-        PersistenceManager.SaveLoggedUser(GlobalState.Instance.LoggedUser);
         
         if (this.OnItemPurchaseWithVirtualCurrencySuccess != null)
         {
             this.OnItemPurchaseWithVirtualCurrencySuccess();
         }
+        PersistenceManager.SaveLoggedUser(GlobalState.Instance.LoggedUser);
     }
 
     private void HandlePurchaseItemWithVirtualCurrencyError(string hashtag, string action, PlayFabErrorCode errorCode)

@@ -135,7 +135,8 @@ public class ProfileTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
-    // A guest's coins are the device's, the purchase the back end's: what it refuses is not bought.
+    // A guest's coins are the device's, the purchase the back end's: what it refuses is not bought,
+    // what it sells is still paid for at the next start.
     [Fact]
     public void ADeckTheBackEndRefusesStaysOnSale() {
         GameSession g = Guest();
@@ -153,6 +154,11 @@ public class ProfileTests : IDisposable {
         Assert.Equal(1400, User.Inventory.VirtualCurrencyBalance);
         Assert.True(UnityEngine.Object.FindObjectsOfType<UIDeckItem>().Single(d => d.Id == "Sleepy_French").isOnSale);
         Assert.DoesNotContain(User.Inventory.InventoryItems, i => i.Id == "Sleepy_French");
+
+        GameSession again = new GameSession(g.DataFolder).StartAt(SceneNavigator.Scenes.login);
+        again.Do("UILoginController.OnGuestLoginButtonClicked");
+        Reach(again, "menu");
+        Assert.Equal(1400, User.Inventory.VirtualCurrencyBalance);
         Assert.Empty(Errors.Take());
     }
 
