@@ -77,6 +77,8 @@ public class ProfileTests : IDisposable {
         AssertMessage(g, "Profile saved.");
         Assert.Equal(CardsResources.Decks.Sleepy_French, GlobalState.Instance.CurrentDeck);
         Assert.Equal(GlobalState.Backgrounds.POCHA_Red, GlobalState.Instance.CurrentBackground);
+        g.Do("UIMenuController.GoToMainMenu");
+        Assert.Equal("Juanito", Text(g, "nickname"));
         g.Do("UIMenuController.LogOut");
         Reach(g, "login");
         LogIn(g, "juan", "secret1");
@@ -85,9 +87,15 @@ public class ProfileTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
+    // The guest comes after a registered player who opened the shop on this device and logged out.
     [Fact]
     public void J13_ADeckIsBoughtThenChosen() {
-        GameSession g = Guest();
+        GameSession g = Registered("ana");
+        Customize(g, p => p.decksToggle);
+        g.Do("UIMenuController.LogOut");
+        Reach(g, "login");
+        g.Do("UILoginController.OnGuestLoginButtonClicked");
+        Reach(g, "menu");
         UIPanelProfile profile = Customize(g, p => p.decksToggle);
         Assert.Equal(new[] { "POCHA", "POCHA_Big", "Sleepy_French", "Sleepy_French_Big" }, UnityEngine.Object.FindObjectsOfType<UIDeckItem>().Select(d => d.Id));
 
@@ -103,10 +111,17 @@ public class ProfileTests : IDisposable {
         g.Do("UIMenuController.GoToMainMenu");
         g.Do("wait 0.5");
         Assert.Equal("750", Text(g, "balanceText"));
+        g.Do("UIMenuController.LogOut");
+        Reach(g, "login");
+        LogIn(g, "ana", "secret1");
+        Reach(g, "menu");
+        Assert.Equal(1000, User.Inventory.VirtualCurrencyBalance);
+        Assert.Empty(User.Inventory.InventoryItems);
         Assert.Empty(Errors.Take());
     }
 
-    // A guest's coins are the device's, the purchase the back end's: what it refuses is not bought.
+    // A guest's coins are the device's, the purchase the back end's: what it refuses is not bought,
+    // what it sells is still paid for at the next start.
     [Fact]
     public void ADeckTheBackEndRefusesStaysOnSale() {
         GameSession g = Guest();
@@ -124,6 +139,11 @@ public class ProfileTests : IDisposable {
         Assert.Equal(1400, User.Inventory.VirtualCurrencyBalance);
         Assert.True(UnityEngine.Object.FindObjectsOfType<UIDeckItem>().Single(d => d.Id == "Sleepy_French").isOnSale);
         Assert.DoesNotContain(User.Inventory.InventoryItems, i => i.Id == "Sleepy_French");
+
+        GameSession again = new GameSession(g.DataFolder).StartAt(SceneNavigator.Scenes.login);
+        again.Do("UILoginController.OnGuestLoginButtonClicked");
+        Reach(again, "menu");
+        Assert.Equal(1400, User.Inventory.VirtualCurrencyBalance);
         Assert.Empty(Errors.Take());
     }
 
