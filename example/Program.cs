@@ -1,6 +1,7 @@
 // The start: the host's part of Unity and no more. It registers what each scene holds, loads the
 // splash scene, runs 30 frames a second, and is the player's screen and finger: it reads the
-// player's session from standard input (see Session) and exits at its end.
+// player's session from standard input (see Session) and exits at its end, or when the game quits,
+// whatever threads the game still runs (a bot's search), as Unity ends the app.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,7 +15,8 @@ public static class Program
 		Host.Step();
 		Session session = new Session(Console.Out);
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (!Application.isQuitting && (line = Console.ReadLine()) != null)
 			session.Run(line);
+		Environment.Exit(0);
 	}
 }

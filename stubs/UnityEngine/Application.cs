@@ -40,6 +40,7 @@ namespace UnityEngine
 
 		public static bool isQuitting { get; internal set; }
 
+		/// <summary>Ends the app, as Unity does: no frame runs after it, and the host ends the program.</summary>
 		public static void Quit()
 		{
 			isQuitting = true;

@@ -28,9 +28,11 @@ namespace UnityEngine
 			prefabs.Remove(path);
 		}
 
-		/// <summary>Runs one frame.</summary>
+		/// <summary>Runs one frame; none once the game has quit.</summary>
 		public static void Step()
 		{
+			if (Application.isQuitting)
+				return;
 			List<Action> due = nextFrame;
 			nextFrame = new List<Action>();
 			foreach (Action action in due)
