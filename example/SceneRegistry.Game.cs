@@ -126,14 +126,21 @@ public static partial class SceneRegistry
 		thinkTimer.tag = "ThinkTimer";
 		thinkTimer.AddComponent<UITimer>().initialTime = 0f;
 
-		// The game's info panel and the deal come first in the scene: they start before the game
-		// controller, which hides them until the game starts.
+		// The game's info panel, the round's popup and the deal come first in the scene: they start
+		// before the game controller, which hides them until the game starts. The popup reads its
+		// texts when it starts, so it is open in the scene.
 		UIGameInfo gameInfo = Wiring.Root<UIGameInfo>("gameInfo");
 		gameInfo.prizes = new GameObject("prizes");
 		gameInfo.prizes.transform.SetParent(gameInfo.transform, false);
 		gameInfo.bigPrize = Wiring.Child<Text>(gameInfo.prizes.transform, "bigPrize");
 		gameInfo.mediumPrize = Wiring.Child<Text>(gameInfo.prizes.transform, "mediumPrize");
 		gameInfo.smallPrize = Wiring.Child<Text>(gameInfo.prizes.transform, "smallPrize");
+
+		UIRoundPopup popupRound = Wiring.Root<UIRoundPopup>("popupRound");
+		popupRound.popup = popupRound.gameObject;
+		popupRound.playersBets = new UIPlayerBet[8];
+		for (int i = 0; i < popupRound.playersBets.Length; i++)
+			popupRound.playersBets[i] = Wiring.Child<UIPlayerBet>(popupRound, "PlayerBet" + (i + 1));
 
 		// The deal: one card for the local player and one for each seat; when it ends, it calls
 		// HandCardsRise on the object two levels up, the game controller.
@@ -155,18 +162,15 @@ public static partial class SceneRegistry
 			g.gameInterface = gameInterface;
 			g.cardResources = resources;
 			g.gameInfo = gameInfo;
+			g.popupRound = popupRound;
 			g.dealAnimationCards = dealing.gameObject;
 		});
 		gameInterface.uiGameController = game;
 		game.gameObject.AddComponent<AnimationsLauncher>();
 		gameInfo.transform.SetParent(game.transform, false);
+		popupRound.transform.SetParent(game.transform, false);
 		deal.transform.SetParent(game.transform, false);
 
-		game.popupRound = Wiring.Child<UIRoundPopup>(game, "popupRound");
-		game.popupRound.popup = game.popupRound.gameObject;
-		game.popupRound.playersBets = new UIPlayerBet[8];
-		for (int i = 0; i < game.popupRound.playersBets.Length; i++)
-			game.popupRound.playersBets[i] = Wiring.Child<UIPlayerBet>(game.popupRound, "PlayerBet" + (i + 1));
 		game.popupAuction = Wiring.Child<UIAuctionPopup>(game, "popupAuction");
 		game.popupAuction.popup = game.popupAuction.gameObject;
 		game.popupAuction.suitsToggleGroup = Wiring.Child<ToggleGroup>(game.popupAuction, "suitsToggleGroup");
@@ -222,11 +226,14 @@ public static partial class SceneRegistry
 		game.chat = RectChild(game, "chat").gameObject.AddComponent<UIChatController>();
 		game.chat.scrollRect = Wiring.Child<ScrollRect>(game.chat, "scrollRect");
 		game.chat.scrollRect.verticalScrollbar = Wiring.Child<Scrollbar>(game.chat.scrollRect, "verticalScrollbar");
+		game.chat.collapseIcon = BlankSprite("collapseIcon");
+		game.chat.expandIcon = BlankSprite("expandIcon");
+		game.chat.muteIcon = BlankSprite("muteIcon");
+		game.chat.unmuteIcon = BlankSprite("unmuteIcon");
 
 		UIStartCountdownPanel countdown = Wiring.Root<UIStartCountdownPanel>("StartCountdown", c => c.countdownTime = 3);
 
 		Wiring.Fill(game, gameInterface, resources, countdown);
-		game.popupRound.gameObject.SetActive(false);
 		game.popupAuction.gameObject.SetActive(false);
 		game.localPlayer.gameObject.SetActive(false);
 		foreach (UIPlayerBet bet in game.popupRound.playersBets)
@@ -245,6 +252,14 @@ public static partial class SceneRegistry
 		GameObject rect = new GameObject(name, typeof(RectTransform));
 		rect.transform.SetParent(parent.transform, false);
 		return (RectTransform)rect.transform;
+	}
+
+	/// <summary>A blank sprite of that name: the scene's art is not here.</summary>
+	static Sprite BlankSprite(string name)
+	{
+		Sprite sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+		sprite.name = name;
+		return sprite;
 	}
 
 	/// <summary>A player's timer: it counts up from 0 to the time each question sets.</summary>

@@ -8,19 +8,23 @@ public static partial class SceneRegistry
 	static void RegisterMenuScenes()
 	{
 		Host.RegisterScene(SceneNavigator.Scenes.menu.ToString(), Menu);
-		Host.RegisterPrefab("Prefabs/DeckItem", () => Item<UIDeckItem>("DeckItem"));
-		Host.RegisterPrefab("Prefabs/AvatarItem", () => Item<UIAvatar>("AvatarItem"));
-		Host.RegisterPrefab("Prefabs/BackgroundItem", () => Item<UIBackgroundItem>("BackgroundItem"));
+		// A price shows on its buy button, which the panels hide for what the player owns.
+		Host.RegisterPrefab("Prefabs/DeckItem", () => Item<UIDeckItem>("DeckItem", d => d.priceLabel.transform.SetParent(d.buyButton.transform, false)));
+		Host.RegisterPrefab("Prefabs/AvatarItem", () => Item<UIAvatar>("AvatarItem", a => a.prize.transform.SetParent(a.buyButton.transform, false)));
+		Host.RegisterPrefab("Prefabs/BackgroundItem", () => Item<UIBackgroundItem>("BackgroundItem", b => b.priceLabel.transform.SetParent(b.buyButton.transform, false)));
 		Host.RegisterPrefab("Prefabs/AchievementItem", () => Item<UIAchievement>("AchievementItem"));
-		Host.RegisterPrefab("Prefabs/FriendListItem", () => Item<UIFriendListItem>("FriendListItem"));
+		// A friend's row shows the name: the list has no level or coins to give (UIFriendsPanel passes 0 and 0).
+		Host.RegisterPrefab("Prefabs/FriendListItem", () => Item<UIFriendListItem>("FriendListItem", f => f.friendLevelText = f.friendCoinsText = null));
 		Host.RegisterPrefab("Prefabs/InvitationListItem", () => Item<UIRequestItem>("InvitationListItem"));
 	}
 
-	/// <summary>A list item prefab: the component with its widgets.</summary>
-	static GameObject Item<T>(string name) where T : Component
+	/// <summary>A list item prefab: the component with its widgets, then what the setup changes.</summary>
+	static GameObject Item<T>(string name, System.Action<T> setup = null) where T : Component
 	{
 		T item = Wiring.Root<T>(name);
 		Wiring.Fill(item);
+		if (setup != null)
+			setup(item);
 		return item.gameObject;
 	}
 
@@ -39,6 +43,7 @@ public static partial class SceneRegistry
 		// The test menu's achievement button.
 		menu.gameObject.AddComponent<TEST>();
 		menu.closePopup = Wiring.Child<UICloseAppPopup>(menu, "CloseAppPopup");
+		menu.closePopup.popup = menu.closePopup.gameObject;
 		menu.tutorialPopup = new GameObject("TutorialPopup");
 		menu.tutorialPopup.transform.SetParent(menu.transform, false);
 
@@ -73,7 +78,6 @@ public static partial class SceneRegistry
 		foreach (UIPopup popup in menu.GetComponentsInChildren<UIPopup>(true))
 			popup.popup.SetActive(false);
 		messages.popup.gameObject.SetActive(false);
-		menu.closePopup.gameObject.SetActive(false);
 		menu.tutorialPopup.SetActive(false);
 		foreach (UIPanel panel in new UIPanel[] { menu.settings, menu.gameConfigPanel, menu.profile, menu.friends })
 			panel.gameObject.SetActive(false);

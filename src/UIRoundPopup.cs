@@ -45,6 +45,7 @@ public class UIRoundPopup : UIPopup {
 	
 	void OnEnable() 
 	{
+		if (avalibleBids == null) return; // open in the scene, before the table asks for a prediction
 		currentAvalibleBid = 0;
 		writeBid ();
 

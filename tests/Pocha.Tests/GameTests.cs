@@ -93,6 +93,7 @@ public class GameTests {
     public void J24_ThePlayerPredictsAndPlaysFromTheTableAndTheTimerPlaysWhenHeWaits() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
         UIRoundPopup popup = WaitForActive<UIRoundPopup>(g);
+        Assert.EndsWith(" is trump", popup.suitText.text);
         HumanPlayer human = Human();
         Round round = CurrentGame().GetCurrentRound();
         Assert.Equal(0, round.StartingPlayerIndex);
