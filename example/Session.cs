@@ -3,7 +3,9 @@
 //   <Component>.<Method> [args]       calls that public method on the active component, as the
 //                                     button wired to it would; <Component>@<object>.<Method> picks
 //                                     the component on the object of that name, <Component>#<n>.<Method>
-//                                     the n-th of them on screen
+//                                     the n-th of them on screen; when the component's object holds
+//                                     one button (a card) that is not interactable, the tap does
+//                                     nothing and says so, as Unity's Button ignores it
 //   type <Component>.<field> <text>   types the text into that InputField of the active component
 //   show                              prints the scene's name and the texts on screen
 using System;
@@ -86,6 +88,9 @@ public class Session
 			.FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !p.IsOptional) <= values.Length && m.GetParameters().Length >= values.Length);
 		if (method == null)
 			throw new ArgumentException("no " + target + " taking " + values.Length + " arguments");
+		Button[] buttons = component.GetComponentsInChildren<Button>();
+		if (buttons.Length == 1 && !buttons[0].interactable)
+			throw new ArgumentException(target.Substring(0, dot) + "'s button is not interactable");
 		ParameterInfo[] parameters = method.GetParameters();
 		object[] arguments = new object[parameters.Length];
 		for (int i = 0; i < parameters.Length; i++)
