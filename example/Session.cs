@@ -115,7 +115,6 @@ public class Session
 		if (input == null)
 			throw new ArgumentException("no input field " + words[0]);
 		input.text = words.Length > 1 ? words[1] : "";
-		input.onEndEdit.Invoke(input.text);
 	}
 
 	/// <summary>The texts of the active screen, in the order of the hierarchy.</summary>

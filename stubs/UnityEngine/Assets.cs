@@ -47,10 +47,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioClip : Object
-	{
-		public float length { get; internal set; }
-	}
+	public class AudioClip : Object { }
 
 	public class TextAsset : Object
 	{

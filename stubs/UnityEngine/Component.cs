@@ -20,31 +20,15 @@ namespace UnityEngine
 			set { if (gameObjectValue != null) gameObjectValue.name = value; else base.name = value; }
 		}
 
-		public string tag
-		{
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -81,15 +65,11 @@ namespace UnityEngine
 
 		public void CancelInvoke(string methodName) { Loop.CancelInvoke(this, methodName); }
 
-		public bool IsInvoking() { return Loop.IsInvoking(this, null); }
-
-		public bool IsInvoking(string methodName) { return Loop.IsInvoking(this, methodName); }
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null)
 				throw new NullReferenceException("routine is null");
-			return Coroutines.Start(this, routine, null);
+			return Coroutines.Start(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -102,14 +82,8 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return Coroutines.Start(this, routine, methodName);
+			return Coroutines.Start(this, routine);
 		}
-
-		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
-
-		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.routine == routine); }
-
-		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
 
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 	}

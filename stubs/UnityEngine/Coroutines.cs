@@ -23,7 +23,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 		internal float resumeAt;
 		internal bool endOfFrame;
@@ -35,9 +34,9 @@ namespace UnityEngine
 	{
 		static readonly List<Coroutine> running = new List<Coroutine>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -122,7 +121,7 @@ namespace UnityEngine
 			}
 			else if (current is IEnumerator)
 			{
-				Coroutine inner = Start(c.owner, (IEnumerator)current, null);
+				Coroutine inner = Start(c.owner, (IEnumerator)current);
 				c.waiting = () => !inner.done;
 			}
 		}

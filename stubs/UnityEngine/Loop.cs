@@ -216,11 +216,6 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => i.target == target && (method == null || i.method == method));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invokes.Where(i => i.due <= Time.time + 1e-4f).ToList())

@@ -23,8 +23,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID() { return instanceId; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
@@ -189,8 +187,6 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in SerializedFields(from.GetType(), false))
 			{
-				if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(f.FieldType))
-					continue;
 				object value = f.GetValue(from);
 				if (value != null && f.FieldType.IsGenericType && !(value is IList))
 					continue;

@@ -15,7 +15,6 @@ namespace UnityEngine
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		static readonly string[] Images = { ".png", ".jpg", ".jpeg", ".psd", ".tga" };
-		static readonly string[] Sounds = { ".wav", ".mp3", ".ogg" };
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
@@ -71,21 +70,14 @@ namespace UnityEngine
 				.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta"));
 		}
 
-		/// <summary>The asset of that file as the type asked for (an image is a Texture2D or a Sprite).</summary>
+		/// <summary>The asset of that file as the type asked for (an image is a Texture2D).</summary>
 		static Object Asset(string file, Type type)
 		{
 			string ext = Path.GetExtension(file).ToLowerInvariant();
 			string name = Path.GetFileNameWithoutExtension(file);
 			Object asset;
 			if (Images.Contains(ext))
-			{
-				Texture2D texture = (Texture2D)Cached(file, () => new Texture2D(name, File.ReadAllBytes(file)));
-				asset = type == typeof(Sprite)
-					? Cached(file + "#sprite", () => Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)))
-					: texture;
-			}
-			else if (Sounds.Contains(ext))
-				asset = Cached(file, () => new AudioClip { name = name });
+				asset = Cached(file, () => new Texture2D(name, File.ReadAllBytes(file)));
 			else
 				asset = Cached(file, () => new TextAsset(name, File.ReadAllBytes(file)));
 			return type.IsInstanceOfType(asset) ? asset : null;

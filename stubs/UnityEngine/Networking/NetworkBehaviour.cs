@@ -12,10 +12,7 @@ namespace UnityEngine.Networking
 	public class CommandAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public class SyncVarAttribute : Attribute
-	{
-		public string hook;
-	}
+	public class SyncVarAttribute : Attribute { }
 
 	/// <summary>The network identity of an object: whether it is this client's own player, and its authority.</summary>
 	public sealed class NetworkIdentity : MonoBehaviour
@@ -29,7 +26,6 @@ namespace UnityEngine.Networking
 		NetworkIdentity Identity { get { return GetComponent<NetworkIdentity>(); } }
 
 		public bool isServer { get { return NetworkServer.active; } }
-		public bool isClient { get { return NetworkClient.active; } }
 		public bool isLocalPlayer { get { NetworkIdentity id = Identity; return id != null && id.isLocalPlayer; } }
 		public bool hasAuthority { get { NetworkIdentity id = Identity; return id != null && id.hasAuthority; } }
 

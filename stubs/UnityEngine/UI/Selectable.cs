@@ -1,7 +1,6 @@
 // Stand-in for Unity's UI controls (Selectable, Button, Toggle, ToggleGroup, Slider, Scrollbar, InputField, Dropdown, ScrollRect).
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -12,10 +11,7 @@ namespace UnityEngine.UI
 		public Color disabledColor { get; set; }
 	}
 
-	/// <summary>
-	/// The controls hold their state and raise their events when it changes. Nothing is drawn and no
-	/// pointer reaches them: a click is their event's Invoke.
-	/// </summary>
+	/// <summary>The controls hold their state. Nothing is drawn and no pointer reaches them.</summary>
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
@@ -26,10 +22,7 @@ namespace UnityEngine.UI
 		public virtual void Select() { }
 	}
 
-	public class Button : Selectable
-	{
-		public UnityEvent onClick { get; set; } = new UnityEvent();
-	}
+	public class Button : Selectable { }
 
 	public class ToggleGroup : UIBehaviour
 	{
@@ -68,11 +61,9 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public UnityEvent<bool> onValueChanged { get; set; } = new UnityEvent<bool>();
-
 		/// <summary>
-		/// Raises onValueChanged when it changes. In an active group, turning one on turns the others
-		/// off, and the last one on stays on unless the group allows switching off.
+		/// In an active group, turning one on turns the others off, and the last one on stays on
+		/// unless the group allows switching off.
 		/// </summary>
 		public bool isOn
 		{
@@ -89,8 +80,6 @@ namespace UnityEngine.UI
 					else if (!groupValue.allowSwitchOff && !groupValue.AnyTogglesOn())
 						isOnValue = true;
 				}
-				if (isOnValue == value)
-					onValueChanged.Invoke(isOnValue);
 			}
 		}
 	}
@@ -102,8 +91,6 @@ namespace UnityEngine.UI
 		float valueField;
 
 		public bool wholeNumbers { get; set; }
-
-		public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
 
 		public float minValue
 		{
@@ -117,7 +104,7 @@ namespace UnityEngine.UI
 			set { maxValueField = value; Set(valueField); }
 		}
 
-		/// <summary>Kept between minValue and maxValue (rounded if wholeNumbers); raises onValueChanged when it changes.</summary>
+		/// <summary>Kept between minValue and maxValue (rounded if wholeNumbers).</summary>
 		public float value
 		{
 			get { return valueField; }
@@ -129,10 +116,7 @@ namespace UnityEngine.UI
 			float v = Mathf.Clamp(input, minValueField, maxValueField);
 			if (wholeNumbers)
 				v = Mathf.Round(v);
-			if (v == valueField)
-				return;
 			valueField = v;
-			onValueChanged.Invoke(v);
 		}
 	}
 
@@ -140,20 +124,11 @@ namespace UnityEngine.UI
 	{
 		float valueField;
 
-		public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
-
 		/// <summary>The scroll position, from 0 to 1.</summary>
 		public float value
 		{
 			get { return valueField; }
-			set
-			{
-				float v = Mathf.Clamp01(value);
-				if (v == valueField)
-					return;
-				valueField = v;
-				onValueChanged.Invoke(v);
-			}
+			set { valueField = Mathf.Clamp01(value); }
 		}
 	}
 
@@ -169,11 +144,6 @@ namespace UnityEngine.UI
 		/// <summary>The most characters the text keeps; 0 is no limit.</summary>
 		public int characterLimit { get; set; }
 
-		public UnityEvent<string> onValueChanged { get; set; } = new UnityEvent<string>();
-
-		/// <summary>Raised when the user ends the edit (the host or a test invokes it).</summary>
-		public UnityEvent<string> onEndEdit { get; set; } = new UnityEvent<string>();
-
 		public string text
 		{
 			get { return textValue; }
@@ -182,10 +152,7 @@ namespace UnityEngine.UI
 				string v = value ?? "";
 				if (characterLimit > 0 && v.Length > characterLimit)
 					v = v.Substring(0, characterLimit);
-				if (v == textValue)
-					return;
 				textValue = v;
-				onValueChanged.Invoke(v);
 			}
 		}
 	}
@@ -205,9 +172,7 @@ namespace UnityEngine.UI
 
 		public List<OptionData> options { get; set; } = new List<OptionData>();
 
-		public UnityEvent<int> onValueChanged { get; set; } = new UnityEvent<int>();
-
-		/// <summary>The index of the chosen option, kept within the options; raises onValueChanged when it changes.</summary>
+		/// <summary>The index of the chosen option, kept within the options.</summary>
 		public int value
 		{
 			get { return valueField; }
@@ -215,11 +180,7 @@ namespace UnityEngine.UI
 			{
 				if (options.Count == 0)
 					return;
-				int v = Mathf.Clamp(value, 0, options.Count - 1);
-				if (v == valueField)
-					return;
-				valueField = v;
-				onValueChanged.Invoke(v);
+				valueField = Mathf.Clamp(value, 0, options.Count - 1);
 			}
 		}
 
