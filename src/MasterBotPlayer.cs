@@ -221,6 +221,11 @@ public class MasterBotPlayer : ABotPlayer
 		{
 			mctsBid.Clear();
 		}
+
+		if (mctsAuctionBids != null)
+		{
+			mctsAuctionBids.ForEach(search => search.Clear());
+		}
 	}
 
     #region UNET Stuff

@@ -358,7 +358,7 @@ public class PochaLobbyManager : NetworkManager
 				Destroy(p.gameObject);
 			}
 		}
-		players.Clear();
+		players = new List<APlayer>();
 	}
 
 	/// <summary>

@@ -179,10 +179,16 @@ public class GameTests {
         Assert.Empty(Errors.Take());
     }
 
+    // He leaves half a second after his card, while the next bot searches for its own.
     [Fact]
-    public void J31_LeavingTheTableGoesBackToTheMenu() {
+    public void J31_LeavingTheTableGoesBackToTheMenuAndANewGameStarts() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
         WaitForActive<UIRoundPopup>(g);
+        g.Do("UIRoundPopup.addBid");
+        g.Do("UIGameController.OnRoundSetUp");
+        g.WaitFor(() => Human().PlayerState == EPlayerState.ThinkingCard, 20);
+        g.Do("UICard.OnCardSelected");
+        g.Do("wait 0.5");
 
         g.Do("UIGameController.OnExitButtonClicked");
         g.Do("wait 2");
@@ -190,6 +196,10 @@ public class GameTests {
         Assert.Equal("menu", g.Scene);
         Assert.Empty(Seats());
         Assert.False(NetworkServer.active);
+        g.Do("UIMenuController.StartOffline");
+        g.Do("UIMenuController.StartOffline");
+        g.Do("UIMenuController.PlayNormalGame");
+        g.WaitFor(() => RoundIndex() == 0);
         Assert.Empty(Errors.Take());
     }
 
