@@ -46,12 +46,35 @@ public class PochaLobbyManager : NetworkManager
 	}
 
 	#region Delegates
-	public void AddOnReceivedPlayerInfoDelegate(OnReceivedPlayerInfoDelegate d) { onReceivedPlayerInfoDelegates += d; }
-	public void RemoveOnReceivedPlayerInfoDelegate(OnReceivedPlayerInfoDelegate d) { onReceivedPlayerInfoDelegates -= d; }
-	public void AddOnClientDisconnectedDelegate(OnClientDisconnectedDelegate d) { onClientDisconnectedDelegates += d; }
-	public void RemoveOnClientDisconnectedDelegate(OnClientDisconnectedDelegate d) { onClientDisconnectedDelegates -= d; }
-	public void AddOnNumPlayersDeterminedDelegate(OnNumPlayersDeterminedDelegate d) { onNumPlayersDeterminedDelegates += d; }
-	public void RemoveOnNumPlayersDeterminedDelegate(OnNumPlayersDeterminedDelegate d) { onNumPlayersDeterminedDelegates -= d; }
+	public void AddOnReceivedPlayerInfoDelegate(OnReceivedPlayerInfoDelegate onReceivedPlayerInfoDelegate)
+	{
+		onReceivedPlayerInfoDelegates += onReceivedPlayerInfoDelegate;
+	}
+
+	public void RemoveOnReceivedPlayerInfoDelegate(OnReceivedPlayerInfoDelegate onReceivedPlayerInfoDelegate)
+	{
+		onReceivedPlayerInfoDelegates -= onReceivedPlayerInfoDelegate;
+	}
+
+	public void AddOnClientDisconnectedDelegate(OnClientDisconnectedDelegate onClientDisconnectedDelegate)
+	{
+		onClientDisconnectedDelegates += onClientDisconnectedDelegate;
+	}
+
+	public void RemoveOnClientDisconnectedDelegate(OnClientDisconnectedDelegate onClientDisconnectedDelegate)
+	{
+		onClientDisconnectedDelegates -= onClientDisconnectedDelegate;
+	}
+
+	public void AddOnNumPlayersDeterminedDelegate(OnNumPlayersDeterminedDelegate onNumPlayersDeterminedDelegate)
+	{
+		onNumPlayersDeterminedDelegates += onNumPlayersDeterminedDelegate;
+	}
+
+	public void RemoveOnNumPlayersDeterminedDelegate(OnNumPlayersDeterminedDelegate onNumPlayersDeterminedDelegate)
+	{
+		onNumPlayersDeterminedDelegates -= onNumPlayersDeterminedDelegate;
+	}
 
 	public void NotifyNumPlayersDetermined(int numPlayers)
 	{
