@@ -145,8 +145,40 @@ public class PochaLobbyManager : NetworkManager
 
 	private void OnPublicMatchList(bool success, string extendedInfo, List<MatchInfoSnapshot> matches)
 	{
+		MatchInfoSnapshot match = success ? matches.Find(m => m.currentSize < m.maxSize) : null;
+		if (match != null)
+		{
+			matchMaker.JoinMatch(match.networkId, string.Empty, string.Empty, string.Empty, 0, 0, OnMatchJoin);
+			return;
+		}
+		CreatePublicMatch();
+	}
+
+	private void CreatePublicMatch()
+	{
 		// No open game to join: this player makes one and waits for others.
 		matchMaker.CreateMatch(State.GetLoggedUserName(), (uint)State.NumberOfPlayers, true, string.Empty, string.Empty, string.Empty, 0, 0, OnPublicMatchCreate);
+	}
+
+	/// <summary>
+	/// A listed game was joined: this device is its client, and the host runs the game. A public
+	/// game that can't be joined is made instead; a friend's is gone.
+	/// </summary>
+	private void OnMatchJoin(bool success, string extendedInfo, MatchInfo matchInfo)
+	{
+		if (success)
+		{
+			isStartingGame = false;
+			StartClient(matchInfo);
+		}
+		else if (State.IsOnlinePublicGame())
+		{
+			CreatePublicMatch();
+		}
+		else
+		{
+			LeaveWithError(PochaErrors.EErrorType.FriendGameNotFound);
+		}
 	}
 
 	private void OnPublicMatchCreate(bool success, string extendedInfo, MatchInfo matchInfo)
@@ -180,7 +212,9 @@ public class PochaLobbyManager : NetworkManager
 		if (matches[0].currentSize >= matches[0].maxSize)
 		{
 			LeaveWithError(PochaErrors.EErrorType.FriendGameFull);
+			return;
 		}
+		matchMaker.JoinMatch(matches[0].networkId, string.Empty, string.Empty, string.Empty, 0, 0, OnMatchJoin);
 	}
 
 	/// <summary>

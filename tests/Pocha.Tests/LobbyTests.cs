@@ -4,6 +4,7 @@ using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
 using UnityEngine.UI;
 using Xunit;
 using static Player;
@@ -15,6 +16,7 @@ public class LobbyTests : IDisposable {
     public void Dispose() {
         ForgetMenuPanel();
         FB.SetTestIdentity(null, null, null, null, null);
+        NetworkMatch.SetTestMatch(null, 0, 0);
     }
 
     static PochaLobbyManager Lobby { get { return NetworkManager.singleton as PochaLobbyManager; } }
@@ -329,8 +331,9 @@ public class LobbyTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
+    // Listed with room, the friend's game is joined, and its host never answers here.
     [Fact]
-    public void J29_JoiningAFriendsGameThatIsNotFoundGoesBackToTheMenuWithItsMessage() {
+    public void J29_JoiningAFriendsGameThatIsNotFoundOrDoesNotAnswerGoesBackToTheMenuWithItsMessage() {
         GameSession g = Ready(Registered("cai"));
 
         g.Do("UIMenuController.OnFriendGameInviteAccepted 5E1A0C2B3D4F");
@@ -339,6 +342,12 @@ public class LobbyTests : IDisposable {
         AssertMessage(g, "Your friend's game is no longer available.");
         Assert.Equal(GlobalState.LobbyTypes.JOIN_PRIVATE_ONLINE, GlobalState.Instance.LobbyType);
         Assert.Equal("5E1A0C2B3D4F", GlobalState.Instance.FriendGameName);
+        Assert.False(Lobby.isNetworkActive);
+
+        NetworkMatch.SetTestMatch("5E1A0C2B3D4F", 1, 5);
+        g.Do("UIMenuController.OnFriendGameInviteAccepted 5E1A0C2B3D4F");
+        AssertMessage(g, "The host has closed the game.");
+        Assert.Equal("menu", g.Scene);
         Assert.False(Lobby.isNetworkActive);
         Assert.Empty(Errors.Take());
     }

@@ -1,6 +1,13 @@
 // Stand-in for UNet's matchmaker (UnityEngine.Networking.Match): nothing else is on the network, so a
-// match list is always empty and a match can't be joined; a created match is this host's own.
+// match list is empty unless a test lists a match, and the client of a joined match never comes up; a
+// created match is this host's own.
 using System.Collections.Generic;
+using UnityEngine.Networking.Types;
+
+namespace UnityEngine.Networking.Types
+{
+	public enum NetworkID : ulong { }
+}
 
 namespace UnityEngine.Networking.Match
 {
@@ -17,14 +24,34 @@ namespace UnityEngine.Networking.Match
 		public string name { get; internal set; }
 		public int currentSize { get; internal set; }
 		public int maxSize { get; internal set; }
+		public NetworkID networkId { get; internal set; }
 	}
 
 	public class NetworkMatch : MonoBehaviour
 	{
+		static MatchInfoSnapshot listed;
+
+		/// <summary>Test only: another device's match that ListMatches finds by its name from now on; a null name lists none again.</summary>
+		public static void SetTestMatch(string name, int currentSize, int maxSize)
+		{
+			listed = name == null ? null : new MatchInfoSnapshot { name = name, currentSize = currentSize, maxSize = maxSize };
+		}
+
 		public Coroutine ListMatches(int startPageNumber, int resultPageSize, string matchNameFilter, bool filterOutPrivateMatchesFromResults,
 			int eloScoreTarget, int requestDomain, DataResponseDelegate<List<MatchInfoSnapshot>> callback)
 		{
-			Host.NextFrame(() => callback(true, "", new List<MatchInfoSnapshot>()));
+			List<MatchInfoSnapshot> matches = new List<MatchInfoSnapshot>();
+			if (listed != null && listed.name.Contains(matchNameFilter))
+				matches.Add(listed);
+			Host.NextFrame(() => callback(true, "", matches));
+			return null;
+		}
+
+		/// <summary>Joins a listed match: the answer is its info, for the client that never comes up here.</summary>
+		public Coroutine JoinMatch(NetworkID netId, string matchPassword, string publicClientAddress, string privateClientAddress,
+			int eloScoreForClient, int requestDomain, DataResponseDelegate<MatchInfo> callback)
+		{
+			Host.NextFrame(() => callback(true, "", new MatchInfo()));
 			return null;
 		}
 

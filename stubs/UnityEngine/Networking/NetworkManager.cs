@@ -58,6 +58,12 @@ namespace UnityEngine.Networking
 			matchMaker = null;
 		}
 
+		/// <summary>A client to the match the matchmaker joined: as any client here, it never comes up.</summary>
+		public virtual NetworkClient StartClient(MatchInfo info)
+		{
+			return StartClient();
+		}
+
 		/// <summary>A client to networkAddress: no other device is here, so it reports the disconnect on the next frame.</summary>
 		public virtual NetworkClient StartClient()
 		{
