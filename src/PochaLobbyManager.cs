@@ -40,6 +40,9 @@ public class PochaLobbyManager : NetworkManager
 		get { return onlineGameInfo; }
 	}
 
+	/// <summary>The gameplay scene has taken a public game's fee (UIGameController.Start).</summary>
+	public bool IsFeeTaken { get; set; }
+
 	private GlobalState State
 	{
 		get { return TFMonoBehaviourSingleton<GlobalState>.Instance; }
@@ -95,6 +98,7 @@ public class PochaLobbyManager : NetworkManager
 		players.Clear();
 		game = null;
 		onlineGameInfo = null;
+		IsFeeTaken = false;
 		switch (State.LobbyType)
 		{
 			case GlobalState.LobbyTypes.OFFLINE:
@@ -419,11 +423,12 @@ public class PochaLobbyManager : NetworkManager
 	}
 
 	/// <summary>
-	/// The connection to the game broke: a public game's fee is returned in the menu.
+	/// The connection to the game broke: a public game's fee, once taken, is returned in the menu.
 	/// </summary>
 	public override void OnClientDisconnect(NetworkConnection conn)
 	{
-		LeaveWithError(State.IsOnlinePublicGame() ? PochaErrors.EErrorType.ServerClosedConnectionToClient : PochaErrors.EErrorType.HostClosedLobby);
+		PochaErrors.EErrorType publicGameError = IsFeeTaken ? PochaErrors.EErrorType.ServerClosedConnectionToClient : PochaErrors.EErrorType.MatchmakingStall;
+		LeaveWithError(State.IsOnlinePublicGame() ? publicGameError : PochaErrors.EErrorType.HostClosedLobby);
 	}
 	#endregion
 }

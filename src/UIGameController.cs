@@ -168,9 +168,11 @@ public class UIGameController : MonoBehaviour {
 			int paidAmount = GlobalState.Instance.PaidAmount;
 			if (loggedUser.IsPremiumAccount()) {
 				playfabEconomy.SubtractUserVirtualCurrency(paidAmount);
+			} else {
+				loggedUser.Inventory.VirtualCurrencyBalance -= paidAmount;
 			}
-			loggedUser.Inventory.VirtualCurrencyBalance -= paidAmount;
 			PersistenceManager.SaveLoggedUser(loggedUser);
+			((PochaLobbyManager)NetworkManager.singleton).IsFeeTaken = true;
 		}
 
 		popupRound.Close();

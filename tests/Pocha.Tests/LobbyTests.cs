@@ -165,15 +165,23 @@ public class LobbyTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
-    // A player's fee is taken on the back end and from the balance he sees; the network layer
-    // reports the broken connection to the lobby as it would to any client.
+    // A listed game is joined, and its host never answers here: that break comes before the fee and
+    // returns nothing. A registered player's fee is taken on the back end, not from the balance he
+    // sees; the network layer reports the broken connection to the lobby as it would to any client.
     [Fact]
     public void J10_APublicGameWhoseConnectionBreaksReturnsTheFeeInTheMenu() {
         GameSession g = Ready(Registered("eva"));
         int balance = User.Inventory.VirtualCurrencyBalance;
+        NetworkMatch.SetTestMatch("ana", 1, 5);
+        Online(g, "CheckConnectionToQuickGame");
+        AssertMessage(g, "No game could be found. Please try again.");
+        Assert.Equal("menu", g.Scene);
+        Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
+
+        NetworkMatch.SetTestMatch(null, 0, 0);
         Online(g, "CheckConnectionToQuickGame");
         WaitForScene(g, "gameplay", 70);
-        Assert.Equal(balance - 10, User.Inventory.VirtualCurrencyBalance);
+        Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
 
         Lobby.OnClientDisconnect(new NetworkConnection());
         WaitForScene(g, "menu");
