@@ -31,6 +31,7 @@ public class PochaLobbyManager : NetworkManager
 	private OnNumPlayersDeterminedDelegate onNumPlayersDeterminedDelegates;
 
 	private List<APlayer> players = new List<APlayer>();
+	private List<APlayer> playersReadyToLeave = new List<APlayer>();
 	private Game game;
 	private bool isStartingGame;
 	private OnlineGameInfo onlineGameInfo;
@@ -96,6 +97,7 @@ public class PochaLobbyManager : NetworkManager
 	public AsyncOperation FindMatch()
 	{
 		players.Clear();
+		playersReadyToLeave.Clear();
 		game = null;
 		onlineGameInfo = null;
 		IsFeeTaken = false;
@@ -241,24 +243,45 @@ public class PochaLobbyManager : NetworkManager
 
 	#region Players
 	/// <summary>
-	/// Seats the player of a client that joined, the host's own included, as the logged user.
+	/// What a client tells the host of its player when it adds it.
 	/// </summary>
-	public override void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
+	public class PlayerInfoMessage : MessageBase
 	{
+		public string nickname;
+		public string avatarName;
+		public string username;
+		public int level;
+	}
+
+	/// <summary>
+	/// This device's client reached the host, its own or another device's: it adds its player with
+	/// the logged user's details.
+	/// </summary>
+	public override void OnClientConnect(NetworkConnection conn)
+	{
+		LoggedUser user = State.LoggedUser;
+		ClientScene.AddPlayer(conn, 0, new PlayerInfoMessage { nickname = State.GetLoggedUserName(), avatarName = user.AvatarName, username = user.Username, level = user.Statistics.Experience.Level });
+	}
+
+	/// <summary>
+	/// Seats the player of a client that joined, the host's own included, with the details it sent.
+	/// </summary>
+	public override void OnServerAddPlayer(NetworkConnection conn, short playerControllerId, NetworkReader extraMessageReader)
+	{
+		PlayerInfoMessage info = extraMessageReader.ReadMessage<PlayerInfoMessage>();
 		GameObject playerObject = Instantiate(playerPrefab);
 		DontDestroyOnLoad(playerObject);
 		APlayer player = playerObject.GetComponent<APlayer>();
-		LoggedUser user = State.LoggedUser;
 		player.CustomId = players.Count;
-		player.Nickname = State.GetLoggedUserName();
-		player.AvatarName = user.AvatarName;
-		player.Level = user.Statistics.Experience.Level;
+		player.Nickname = info.nickname;
+		player.AvatarName = info.avatarName;
+		player.Level = info.level;
 		players.Add(player);
 		NetworkServer.AddPlayerForConnection(conn, playerObject, playerControllerId);
 
 		if (onReceivedPlayerInfoDelegates != null)
 		{
-			onReceivedPlayerInfoDelegates(player.Nickname, player.AvatarName, user.Username, player.Level);
+			onReceivedPlayerInfoDelegates(player.Nickname, player.AvatarName, info.username, player.Level);
 		}
 	}
 
@@ -370,10 +393,10 @@ public class PochaLobbyManager : NetworkManager
 	/// </summary>
 	public void OnPlayerReadyToLeaveGame(APlayer player)
 	{
-		player.PlayerState = EPlayerState.Idle;
+		playersReadyToLeave.Add(player);
 		foreach (APlayer p in players)
 		{
-			if (p is HumanPlayer && p != player && p.PlayerState != EPlayerState.Idle)
+			if (p is HumanPlayer && !playersReadyToLeave.Contains(p))
 			{
 				return;
 			}

@@ -217,12 +217,25 @@ public class LobbyTests : IDisposable {
         Assert.True(Lobby.discovery.running && Lobby.discovery.isServer);
         Assert.Equal("3:5:" + (int)Game.EGameLength.Short, Lobby.discovery.broadcastData);
 
+        // Another device's client adds its player with its own details, as the network layer hands them to the host.
+        ClientScene.AddPlayer(new NetworkConnection(), 0, new PochaLobbyManager.PlayerInfoMessage { nickname = "bea", avatarName = "default", username = "bea", level = 3 });
+        Assert.Equal("bea", loading.playersFive[1].Nickname);
+
         g.Do("UILoadingGameController.OnButtonStartPressed");
         WaitForScene(g, "gameplay");
 
         Assert.False(Lobby.discovery.running);
-        AssertPlayerAndOnlineBots(5);
+        APlayer[] seats = Seats();
+        Assert.Equal(Enumerable.Range(0, 5), seats.Select(p => p.CustomId));
+        Assert.Equal(new[] { User.DisplayName, "bea" }, seats.Take(2).Select(p => p.Nickname));
+        Assert.Equal(3, seats[1].Level);
+        Assert.False(Assert.IsType<HumanPlayer>(seats[1]).isLocalPlayer);
+        Assert.All(seats.Skip(2), p => Assert.IsAssignableFrom<ABotPlayer>(p));
         Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
+
+        // The host is ready to leave the table; it waits for bea.
+        Lobby.OnPlayerReadyToLeaveGame(seats[0]);
+        Assert.True(NetworkServer.active);
         Assert.Empty(Errors.Take());
     }
 

@@ -41,8 +41,19 @@ namespace UnityEngine.Networking
 	/// <summary>What a NetworkBehaviour's state is written to: nothing crosses a network here.</summary>
 	public class NetworkWriter { }
 
-	/// <summary>What a NetworkBehaviour's state is read from: nothing crosses a network here.</summary>
-	public class NetworkReader { }
+	/// <summary>What a NetworkBehaviour's state is read from: nothing crosses a network here, so a message is handed on as it is.</summary>
+	public class NetworkReader
+	{
+		internal MessageBase message;
+
+		public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new()
+		{
+			return (TMsg)message;
+		}
+	}
+
+	/// <summary>A message a client sends to the server.</summary>
+	public abstract class MessageBase { }
 
 	/// <summary>The server side of the host: active while a host runs; Spawn gives an object its identity.</summary>
 	public static class NetworkServer
@@ -69,6 +80,16 @@ namespace UnityEngine.Networking
 	public class NetworkClient
 	{
 		public static bool active { get; internal set; }
+	}
+
+	/// <summary>The client's side of its players: the server is in this process, so it hears of a player at once.</summary>
+	public static class ClientScene
+	{
+		public static bool AddPlayer(NetworkConnection readyConn, short playerControllerId, MessageBase extraMessage)
+		{
+			NetworkManager.singleton.OnServerAddPlayer(readyConn, playerControllerId, new NetworkReader { message = extraMessage });
+			return true;
+		}
 	}
 
 	/// <summary>A connection: the host's own client is the only one that ever comes up.</summary>

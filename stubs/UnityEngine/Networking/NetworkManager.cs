@@ -34,9 +34,15 @@ namespace UnityEngine.Networking
 			NetworkServer.active = true;
 			NetworkClient.active = true;
 			isNetworkActive = true;
-			if (autoCreatePlayer)
-				OnServerAddPlayer(new NetworkConnection { isLocal = true }, 0);
+			OnClientConnect(new NetworkConnection { isLocal = true });
 			return null;
+		}
+
+		/// <summary>The client reached the server: by default it adds its player.</summary>
+		public virtual void OnClientConnect(NetworkConnection conn)
+		{
+			if (autoCreatePlayer)
+				ClientScene.AddPlayer(conn, 0, null);
 		}
 
 		/// <summary>Starts the host of a match the matchmaker created.</summary>
@@ -92,6 +98,12 @@ namespace UnityEngine.Networking
 		{
 			NetworkClient.active = false;
 			isNetworkActive = NetworkServer.active;
+		}
+
+		/// <summary>A client asks for its player with a message of its own: by default as without one.</summary>
+		public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId, NetworkReader extraMessageReader)
+		{
+			OnServerAddPlayer(conn, playerControllerId);
 		}
 
 		/// <summary>The host's own client asks for its player: by default a copy of playerPrefab.</summary>
