@@ -144,6 +144,17 @@ public class PochaLobbyManager : NetworkManager
 				{
 					LeaveWithError(PochaErrors.EErrorType.NoBluetoothDiscoverabilityEnabled);
 				}
+				else if (State.LobbyType == GlobalState.LobbyTypes.CREATE_PRIVATE_BLUETOOTH)
+				{
+					// The plug-in hands the other devices' connections on to this host's port.
+					AndroidBluetoothMultiplayer.StartServer((ushort)networkPort);
+					StartHost();
+				}
+				else
+				{
+					// The player picks the host among the paired devices; the client starts once connected.
+					AndroidBluetoothMultiplayer.ShowDeviceList();
+				}
 				return null;
 		}
 		return null;
@@ -350,11 +361,29 @@ public class PochaLobbyManager : NetworkManager
 	void Start()
 	{
 		SceneManager.sceneLoaded += OnSceneLoaded;
+		AndroidBluetoothMultiplayer.DevicePicked += OnBluetoothDevicePicked;
+		AndroidBluetoothMultiplayer.ConnectedToServer += OnBluetoothConnectedToServer;
 	}
 
 	void OnDestroy()
 	{
 		SceneManager.sceneLoaded -= OnSceneLoaded;
+		AndroidBluetoothMultiplayer.DevicePicked -= OnBluetoothDevicePicked;
+		AndroidBluetoothMultiplayer.ConnectedToServer -= OnBluetoothConnectedToServer;
+	}
+
+	private void OnBluetoothDevicePicked(BluetoothDevice device)
+	{
+		AndroidBluetoothMultiplayer.Connect(device.Address, (ushort)networkPort);
+	}
+
+	/// <summary>
+	/// The plug-in carries this device's connections to its own port on to the host.
+	/// </summary>
+	private void OnBluetoothConnectedToServer(BluetoothDevice device)
+	{
+		networkAddress = "localhost";
+		StartClient();
 	}
 
 	private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -435,6 +464,10 @@ public class PochaLobbyManager : NetworkManager
 			StopHost();
 		}
 		StopMatchMaker();
+		if (State.IsLocalBluetoothGame())
+		{
+			AndroidBluetoothMultiplayer.Stop();
+		}
 		foreach (APlayer p in players)
 		{
 			if (p != null)

@@ -11,6 +11,7 @@ namespace UnityEngine.Networking
 		public static NetworkManager singleton;
 
 		public string networkAddress = "localhost";
+		public int networkPort = 7777;
 		public GameObject playerPrefab;
 		public NetworkMatch matchMaker;
 		public bool autoCreatePlayer = true;
