@@ -31,6 +31,7 @@ public class PochaLobbyManager : NetworkManager
 	private OnNumPlayersDeterminedDelegate onNumPlayersDeterminedDelegates;
 
 	private List<APlayer> players = new List<APlayer>();
+	private List<APlayer> playersReadyToLeave = new List<APlayer>();
 	private Game game;
 	private bool isStartingGame;
 	private OnlineGameInfo onlineGameInfo;
@@ -40,18 +41,44 @@ public class PochaLobbyManager : NetworkManager
 		get { return onlineGameInfo; }
 	}
 
+	/// <summary>The gameplay scene has taken a public game's fee (UIGameController.Start).</summary>
+	public bool IsFeeTaken { get; set; }
+
 	private GlobalState State
 	{
 		get { return TFMonoBehaviourSingleton<GlobalState>.Instance; }
 	}
 
 	#region Delegates
-	public void AddOnReceivedPlayerInfoDelegate(OnReceivedPlayerInfoDelegate d) { onReceivedPlayerInfoDelegates += d; }
-	public void RemoveOnReceivedPlayerInfoDelegate(OnReceivedPlayerInfoDelegate d) { onReceivedPlayerInfoDelegates -= d; }
-	public void AddOnClientDisconnectedDelegate(OnClientDisconnectedDelegate d) { onClientDisconnectedDelegates += d; }
-	public void RemoveOnClientDisconnectedDelegate(OnClientDisconnectedDelegate d) { onClientDisconnectedDelegates -= d; }
-	public void AddOnNumPlayersDeterminedDelegate(OnNumPlayersDeterminedDelegate d) { onNumPlayersDeterminedDelegates += d; }
-	public void RemoveOnNumPlayersDeterminedDelegate(OnNumPlayersDeterminedDelegate d) { onNumPlayersDeterminedDelegates -= d; }
+	public void AddOnReceivedPlayerInfoDelegate(OnReceivedPlayerInfoDelegate onReceivedPlayerInfoDelegate)
+	{
+		onReceivedPlayerInfoDelegates += onReceivedPlayerInfoDelegate;
+	}
+
+	public void RemoveOnReceivedPlayerInfoDelegate(OnReceivedPlayerInfoDelegate onReceivedPlayerInfoDelegate)
+	{
+		onReceivedPlayerInfoDelegates -= onReceivedPlayerInfoDelegate;
+	}
+
+	public void AddOnClientDisconnectedDelegate(OnClientDisconnectedDelegate onClientDisconnectedDelegate)
+	{
+		onClientDisconnectedDelegates += onClientDisconnectedDelegate;
+	}
+
+	public void RemoveOnClientDisconnectedDelegate(OnClientDisconnectedDelegate onClientDisconnectedDelegate)
+	{
+		onClientDisconnectedDelegates -= onClientDisconnectedDelegate;
+	}
+
+	public void AddOnNumPlayersDeterminedDelegate(OnNumPlayersDeterminedDelegate onNumPlayersDeterminedDelegate)
+	{
+		onNumPlayersDeterminedDelegates += onNumPlayersDeterminedDelegate;
+	}
+
+	public void RemoveOnNumPlayersDeterminedDelegate(OnNumPlayersDeterminedDelegate onNumPlayersDeterminedDelegate)
+	{
+		onNumPlayersDeterminedDelegates -= onNumPlayersDeterminedDelegate;
+	}
 
 	public void NotifyNumPlayersDetermined(int numPlayers)
 	{
@@ -70,8 +97,10 @@ public class PochaLobbyManager : NetworkManager
 	public AsyncOperation FindMatch()
 	{
 		players.Clear();
+		playersReadyToLeave.Clear();
 		game = null;
 		onlineGameInfo = null;
+		IsFeeTaken = false;
 		switch (State.LobbyType)
 		{
 			case GlobalState.LobbyTypes.OFFLINE:
@@ -115,6 +144,17 @@ public class PochaLobbyManager : NetworkManager
 				{
 					LeaveWithError(PochaErrors.EErrorType.NoBluetoothDiscoverabilityEnabled);
 				}
+				else if (State.LobbyType == GlobalState.LobbyTypes.CREATE_PRIVATE_BLUETOOTH)
+				{
+					// The plug-in hands the other devices' connections on to this host's port.
+					AndroidBluetoothMultiplayer.StartServer((ushort)networkPort);
+					StartHost();
+				}
+				else
+				{
+					// The player picks the host among the paired devices; the client starts once connected.
+					AndroidBluetoothMultiplayer.ShowDeviceList();
+				}
 				return null;
 		}
 		return null;
@@ -122,8 +162,40 @@ public class PochaLobbyManager : NetworkManager
 
 	private void OnPublicMatchList(bool success, string extendedInfo, List<MatchInfoSnapshot> matches)
 	{
+		MatchInfoSnapshot match = success ? matches.Find(m => m.currentSize < m.maxSize) : null;
+		if (match != null)
+		{
+			matchMaker.JoinMatch(match.networkId, string.Empty, string.Empty, string.Empty, 0, 0, OnMatchJoin);
+			return;
+		}
+		CreatePublicMatch();
+	}
+
+	private void CreatePublicMatch()
+	{
 		// No open game to join: this player makes one and waits for others.
 		matchMaker.CreateMatch(State.GetLoggedUserName(), (uint)State.NumberOfPlayers, true, string.Empty, string.Empty, string.Empty, 0, 0, OnPublicMatchCreate);
+	}
+
+	/// <summary>
+	/// A listed game was joined: this device is its client, and the host runs the game. A public
+	/// game that can't be joined is made instead; a friend's is gone.
+	/// </summary>
+	private void OnMatchJoin(bool success, string extendedInfo, MatchInfo matchInfo)
+	{
+		if (success)
+		{
+			isStartingGame = false;
+			StartClient(matchInfo);
+		}
+		else if (State.IsOnlinePublicGame())
+		{
+			CreatePublicMatch();
+		}
+		else
+		{
+			LeaveWithError(PochaErrors.EErrorType.FriendGameNotFound);
+		}
 	}
 
 	private void OnPublicMatchCreate(bool success, string extendedInfo, MatchInfo matchInfo)
@@ -157,7 +229,9 @@ public class PochaLobbyManager : NetworkManager
 		if (matches[0].currentSize >= matches[0].maxSize)
 		{
 			LeaveWithError(PochaErrors.EErrorType.FriendGameFull);
+			return;
 		}
+		matchMaker.JoinMatch(matches[0].networkId, string.Empty, string.Empty, string.Empty, 0, 0, OnMatchJoin);
 	}
 
 	/// <summary>
@@ -180,24 +254,45 @@ public class PochaLobbyManager : NetworkManager
 
 	#region Players
 	/// <summary>
-	/// Seats the player of a client that joined, the host's own included, as the logged user.
+	/// What a client tells the host of its player when it adds it.
 	/// </summary>
-	public override void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
+	public class PlayerInfoMessage : MessageBase
 	{
+		public string nickname;
+		public string avatarName;
+		public string username;
+		public int level;
+	}
+
+	/// <summary>
+	/// This device's client reached the host, its own or another device's: it adds its player with
+	/// the logged user's details.
+	/// </summary>
+	public override void OnClientConnect(NetworkConnection conn)
+	{
+		LoggedUser user = State.LoggedUser;
+		ClientScene.AddPlayer(conn, 0, new PlayerInfoMessage { nickname = State.GetLoggedUserName(), avatarName = user.AvatarName, username = user.Username, level = user.Statistics.Experience.Level });
+	}
+
+	/// <summary>
+	/// Seats the player of a client that joined, the host's own included, with the details it sent.
+	/// </summary>
+	public override void OnServerAddPlayer(NetworkConnection conn, short playerControllerId, NetworkReader extraMessageReader)
+	{
+		PlayerInfoMessage info = extraMessageReader.ReadMessage<PlayerInfoMessage>();
 		GameObject playerObject = Instantiate(playerPrefab);
 		DontDestroyOnLoad(playerObject);
 		APlayer player = playerObject.GetComponent<APlayer>();
-		LoggedUser user = State.LoggedUser;
 		player.CustomId = players.Count;
-		player.Nickname = State.GetLoggedUserName();
-		player.AvatarName = user.AvatarName;
-		player.Level = user.Statistics.Experience.Level;
+		player.Nickname = info.nickname;
+		player.AvatarName = info.avatarName;
+		player.Level = info.level;
 		players.Add(player);
 		NetworkServer.AddPlayerForConnection(conn, playerObject, playerControllerId);
 
 		if (onReceivedPlayerInfoDelegates != null)
 		{
-			onReceivedPlayerInfoDelegates(player.Nickname, player.AvatarName, user.Username, player.Level);
+			onReceivedPlayerInfoDelegates(player.Nickname, player.AvatarName, info.username, player.Level);
 		}
 	}
 
@@ -266,11 +361,29 @@ public class PochaLobbyManager : NetworkManager
 	void Start()
 	{
 		SceneManager.sceneLoaded += OnSceneLoaded;
+		AndroidBluetoothMultiplayer.DevicePicked += OnBluetoothDevicePicked;
+		AndroidBluetoothMultiplayer.ConnectedToServer += OnBluetoothConnectedToServer;
 	}
 
 	void OnDestroy()
 	{
 		SceneManager.sceneLoaded -= OnSceneLoaded;
+		AndroidBluetoothMultiplayer.DevicePicked -= OnBluetoothDevicePicked;
+		AndroidBluetoothMultiplayer.ConnectedToServer -= OnBluetoothConnectedToServer;
+	}
+
+	private void OnBluetoothDevicePicked(BluetoothDevice device)
+	{
+		AndroidBluetoothMultiplayer.Connect(device.Address, (ushort)networkPort);
+	}
+
+	/// <summary>
+	/// The plug-in carries this device's connections to its own port on to the host.
+	/// </summary>
+	private void OnBluetoothConnectedToServer(BluetoothDevice device)
+	{
+		networkAddress = "localhost";
+		StartClient();
 	}
 
 	private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -309,10 +422,10 @@ public class PochaLobbyManager : NetworkManager
 	/// </summary>
 	public void OnPlayerReadyToLeaveGame(APlayer player)
 	{
-		player.PlayerState = EPlayerState.Idle;
+		playersReadyToLeave.Add(player);
 		foreach (APlayer p in players)
 		{
-			if (p is HumanPlayer && p != player && p.PlayerState != EPlayerState.Idle)
+			if (p is HumanPlayer && !playersReadyToLeave.Contains(p))
 			{
 				return;
 			}
@@ -351,6 +464,10 @@ public class PochaLobbyManager : NetworkManager
 			StopHost();
 		}
 		StopMatchMaker();
+		if (State.IsLocalBluetoothGame())
+		{
+			AndroidBluetoothMultiplayer.Stop();
+		}
 		foreach (APlayer p in players)
 		{
 			if (p != null)
@@ -358,15 +475,16 @@ public class PochaLobbyManager : NetworkManager
 				Destroy(p.gameObject);
 			}
 		}
-		players.Clear();
+		players = new List<APlayer>();
 	}
 
 	/// <summary>
-	/// The connection to the game broke: a public game's fee is returned in the menu.
+	/// The connection to the game broke: a public game's fee, once taken, is returned in the menu.
 	/// </summary>
 	public override void OnClientDisconnect(NetworkConnection conn)
 	{
-		LeaveWithError(State.IsOnlinePublicGame() ? PochaErrors.EErrorType.ServerClosedConnectionToClient : PochaErrors.EErrorType.HostClosedLobby);
+		PochaErrors.EErrorType publicGameError = IsFeeTaken ? PochaErrors.EErrorType.ServerClosedConnectionToClient : PochaErrors.EErrorType.MatchmakingStall;
+		LeaveWithError(State.IsOnlinePublicGame() ? publicGameError : PochaErrors.EErrorType.HostClosedLobby);
 	}
 	#endregion
 }

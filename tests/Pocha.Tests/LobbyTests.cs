@@ -4,6 +4,7 @@ using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
 using UnityEngine.UI;
 using Xunit;
 using static Player;
@@ -15,6 +16,7 @@ public class LobbyTests : IDisposable {
     public void Dispose() {
         ForgetMenuPanel();
         FB.SetTestIdentity(null, null, null, null, null);
+        NetworkMatch.SetTestMatch(null, 0, 0);
     }
 
     static PochaLobbyManager Lobby { get { return NetworkManager.singleton as PochaLobbyManager; } }
@@ -154,15 +156,23 @@ public class LobbyTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
-    // A player's fee is taken on the back end and from the balance he sees; the network layer
-    // reports the broken connection to the lobby as it would to any client.
+    // A listed game is joined, and its host never answers here: that break comes before the fee and
+    // returns nothing. A registered player's fee is taken on the back end, not from the balance he
+    // sees; the network layer reports the broken connection to the lobby as it would to any client.
     [Fact]
     public void J10_APublicGameWhoseConnectionBreaksReturnsTheFeeInTheMenu() {
         GameSession g = Ready(Registered("eva"));
         int balance = User.Inventory.VirtualCurrencyBalance;
+        NetworkMatch.SetTestMatch("ana", 1, 5);
+        Online(g, "CheckConnectionToQuickGame");
+        AssertMessage(g, "No game could be found. Please try again.");
+        Assert.Equal("menu", g.Scene);
+        Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
+
+        NetworkMatch.SetTestMatch(null, 0, 0);
         Online(g, "CheckConnectionToQuickGame");
         WaitForScene(g, "gameplay", 70);
-        Assert.Equal(balance - 10, User.Inventory.VirtualCurrencyBalance);
+        Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
 
         Lobby.OnClientDisconnect(new NetworkConnection());
         WaitForScene(g, "menu");
@@ -198,12 +208,25 @@ public class LobbyTests : IDisposable {
         Assert.True(Lobby.discovery.running && Lobby.discovery.isServer);
         Assert.Equal("3:5:" + (int)Game.EGameLength.Short, Lobby.discovery.broadcastData);
 
+        // Another device's client adds its player with its own details, as the network layer hands them to the host.
+        ClientScene.AddPlayer(new NetworkConnection(), 0, new PochaLobbyManager.PlayerInfoMessage { nickname = "bea", avatarName = "default", username = "bea", level = 3 });
+        Assert.Equal("bea", loading.playersFive[1].Nickname);
+
         g.Do("UILoadingGameController.OnButtonStartPressed");
         WaitForScene(g, "gameplay");
 
         Assert.False(Lobby.discovery.running);
-        AssertPlayerAndOnlineBots(5);
+        APlayer[] seats = Seats();
+        Assert.Equal(Enumerable.Range(0, 5), seats.Select(p => p.CustomId));
+        Assert.Equal(new[] { User.DisplayName, "bea" }, seats.Take(2).Select(p => p.Nickname));
+        Assert.Equal(3, seats[1].Level);
+        Assert.False(Assert.IsType<HumanPlayer>(seats[1]).isLocalPlayer);
+        Assert.All(seats.Skip(2), p => Assert.IsAssignableFrom<ABotPlayer>(p));
         Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
+
+        // The host is ready to leave the table; it waits for bea.
+        Lobby.OnPlayerReadyToLeaveGame(seats[0]);
+        Assert.True(NetworkServer.active);
         Assert.Empty(Errors.Take());
     }
 
@@ -320,8 +343,9 @@ public class LobbyTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
+    // Listed with room, the friend's game is joined, and its host never answers here.
     [Fact]
-    public void J29_JoiningAFriendsGameThatIsNotFoundGoesBackToTheMenuWithItsMessage() {
+    public void J29_JoiningAFriendsGameThatIsNotFoundOrDoesNotAnswerGoesBackToTheMenuWithItsMessage() {
         GameSession g = Ready(Registered("cai"));
 
         g.Do("UIMenuController.OnFriendGameInviteAccepted 5E1A0C2B3D4F");
@@ -330,6 +354,12 @@ public class LobbyTests : IDisposable {
         AssertMessage(g, "Your friend's game is no longer available.");
         Assert.Equal(GlobalState.LobbyTypes.JOIN_PRIVATE_ONLINE, GlobalState.Instance.LobbyType);
         Assert.Equal("5E1A0C2B3D4F", GlobalState.Instance.FriendGameName);
+        Assert.False(Lobby.isNetworkActive);
+
+        NetworkMatch.SetTestMatch("5E1A0C2B3D4F", 1, 5);
+        g.Do("UIMenuController.OnFriendGameInviteAccepted 5E1A0C2B3D4F");
+        AssertMessage(g, "The host has closed the game.");
+        Assert.Equal("menu", g.Scene);
         Assert.False(Lobby.isNetworkActive);
         Assert.Empty(Errors.Take());
     }

@@ -11,6 +11,7 @@ namespace UnityEngine.Networking
 		public static NetworkManager singleton;
 
 		public string networkAddress = "localhost";
+		public int networkPort = 7777;
 		public GameObject playerPrefab;
 		public NetworkMatch matchMaker;
 		public bool autoCreatePlayer = true;
@@ -34,9 +35,15 @@ namespace UnityEngine.Networking
 			NetworkServer.active = true;
 			NetworkClient.active = true;
 			isNetworkActive = true;
-			if (autoCreatePlayer)
-				OnServerAddPlayer(new NetworkConnection { isLocal = true }, 0);
+			OnClientConnect(new NetworkConnection { isLocal = true });
 			return null;
+		}
+
+		/// <summary>The client reached the server: by default it adds its player.</summary>
+		public virtual void OnClientConnect(NetworkConnection conn)
+		{
+			if (autoCreatePlayer)
+				ClientScene.AddPlayer(conn, 0, null);
 		}
 
 		/// <summary>Starts the host of a match the matchmaker created.</summary>
@@ -56,6 +63,12 @@ namespace UnityEngine.Networking
 			if (matchMaker != null)
 				Destroy(matchMaker);
 			matchMaker = null;
+		}
+
+		/// <summary>A client to the match the matchmaker joined: as any client here, it never comes up.</summary>
+		public virtual NetworkClient StartClient(MatchInfo info)
+		{
+			return StartClient();
 		}
 
 		/// <summary>A client to networkAddress: no other device is here, so it reports the disconnect on the next frame.</summary>
@@ -86,6 +99,12 @@ namespace UnityEngine.Networking
 		{
 			NetworkClient.active = false;
 			isNetworkActive = NetworkServer.active;
+		}
+
+		/// <summary>A client asks for its player with a message of its own: by default as without one.</summary>
+		public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId, NetworkReader extraMessageReader)
+		{
+			OnServerAddPlayer(conn, playerControllerId);
 		}
 
 		/// <summary>The host's own client asks for its player: by default a copy of playerPrefab.</summary>
