@@ -14,7 +14,6 @@ namespace UnityEngine.Networking
 		public int networkPort = 7777;
 		public GameObject playerPrefab;
 		public NetworkMatch matchMaker;
-		public bool autoCreatePlayer = true;
 
 		public bool isNetworkActive { get; private set; }
 
@@ -39,12 +38,8 @@ namespace UnityEngine.Networking
 			return null;
 		}
 
-		/// <summary>The client reached the server: by default it adds its player.</summary>
-		public virtual void OnClientConnect(NetworkConnection conn)
-		{
-			if (autoCreatePlayer)
-				ClientScene.AddPlayer(conn, 0, null);
-		}
+		/// <summary>The client reached the server: the lobby adds its player.</summary>
+		public virtual void OnClientConnect(NetworkConnection conn) { }
 
 		/// <summary>Starts the host of a match the matchmaker created.</summary>
 		public virtual NetworkClient StartHost(MatchInfo info)
@@ -101,18 +96,8 @@ namespace UnityEngine.Networking
 			isNetworkActive = NetworkServer.active;
 		}
 
-		/// <summary>A client asks for its player with a message of its own: by default as without one.</summary>
-		public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId, NetworkReader extraMessageReader)
-		{
-			OnServerAddPlayer(conn, playerControllerId);
-		}
-
-		/// <summary>The host's own client asks for its player: by default a copy of playerPrefab.</summary>
-		public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
-		{
-			GameObject player = Instantiate(playerPrefab);
-			NetworkServer.AddPlayerForConnection(conn, player, playerControllerId);
-		}
+		/// <summary>A client asks for its player, with a message of its own: the lobby seats it.</summary>
+		public virtual void OnServerAddPlayer(NetworkConnection conn, short playerControllerId, NetworkReader extraMessageReader) { }
 
 		public virtual void OnClientDisconnect(NetworkConnection conn) { }
 	}
