@@ -41,9 +41,6 @@ public class PochaLobbyManager : NetworkManager
 		get { return onlineGameInfo; }
 	}
 
-	/// <summary>The gameplay scene has taken a public game's fee (UIGameController.Start).</summary>
-	public bool IsFeeTaken { get; set; }
-
 	private GlobalState State
 	{
 		get { return TFMonoBehaviourSingleton<GlobalState>.Instance; }
@@ -100,7 +97,6 @@ public class PochaLobbyManager : NetworkManager
 		playersReadyToLeave.Clear();
 		game = null;
 		onlineGameInfo = null;
-		IsFeeTaken = false;
 		switch (State.LobbyType)
 		{
 			case GlobalState.LobbyTypes.OFFLINE:
@@ -479,11 +475,13 @@ public class PochaLobbyManager : NetworkManager
 	}
 
 	/// <summary>
-	/// The connection to the game broke: a public game's fee, once taken, is returned in the menu.
+	/// The connection to the game broke: a public game's fee, once the gameplay scene has taken it
+	/// (UIGameController.Start), is returned in the menu.
 	/// </summary>
 	public override void OnClientDisconnect(NetworkConnection conn)
 	{
-		PochaErrors.EErrorType publicGameError = IsFeeTaken ? PochaErrors.EErrorType.ServerClosedConnectionToClient : PochaErrors.EErrorType.MatchmakingStall;
+		bool isFeeTaken = SceneManager.GetActiveScene().name == SceneNavigator.Scenes.gameplay.ToString();
+		PochaErrors.EErrorType publicGameError = isFeeTaken ? PochaErrors.EErrorType.ServerClosedConnectionToClient : PochaErrors.EErrorType.MatchmakingStall;
 		LeaveWithError(State.IsOnlinePublicGame() ? publicGameError : PochaErrors.EErrorType.HostClosedLobby);
 	}
 	#endregion

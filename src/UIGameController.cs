@@ -172,7 +172,6 @@ public class UIGameController : MonoBehaviour {
 				loggedUser.Inventory.VirtualCurrencyBalance -= paidAmount;
 			}
 			PersistenceManager.SaveLoggedUser(loggedUser);
-			((PochaLobbyManager)NetworkManager.singleton).IsFeeTaken = true;
 		}
 
 		popupRound.Close();
