@@ -1,4 +1,4 @@
-// Stand-in for the Android Bluetooth Multiplayer plug-in: Bluetooth is off, and asking to turn it on does not.
+// Stand-in for the Android Bluetooth Multiplayer plug-in: Bluetooth is on, and no other device is near.
 using System;
 
 namespace IxdaRen.AndroidBluetoothMultiplayer
@@ -11,36 +11,36 @@ namespace IxdaRen.AndroidBluetoothMultiplayer
 
 	public static class AndroidBluetoothMultiplayer
 	{
-		/// <summary>The player picked a device from the list; with Bluetooth off no list shows.</summary>
+		/// <summary>The player picked a device from the list; with no device near the list is empty.</summary>
 		public static event Action<BluetoothDevice> DevicePicked;
 
-		/// <summary>The connection to the host's device came up; with Bluetooth off it never does.</summary>
+		/// <summary>The connection to the host's device came up; with no device near it never does.</summary>
 		public static event Action<BluetoothDevice> ConnectedToServer;
 
 		public static bool GetIsBluetoothEnabled()
 		{
-			return false;
+			return true;
 		}
 
-		/// <summary>The system's request to turn Bluetooth on; here the answer is always no.</summary>
+		/// <summary>The system's request to turn Bluetooth on; the answer is no.</summary>
 		public static bool RequestEnableBluetooth()
 		{
 			return false;
 		}
 
-		/// <summary>Takes other devices' connections to that port; off, it can't.</summary>
+		/// <summary>Takes other devices' connections to that port; none comes.</summary>
 		public static bool StartServer(ushort port)
 		{
-			return false;
+			return true;
 		}
 
-		/// <summary>Shows the paired devices to pick the host from; off, none shows.</summary>
+		/// <summary>Shows the paired devices to pick the host from; the list is empty, so none is picked.</summary>
 		public static bool ShowDeviceList()
 		{
-			return false;
+			return true;
 		}
 
-		/// <summary>Connects to the host's device on that port; off, it can't.</summary>
+		/// <summary>Connects to the host's device on that port; no device is near.</summary>
 		public static bool Connect(string hostDeviceAddress, ushort port)
 		{
 			return false;
@@ -49,7 +49,7 @@ namespace IxdaRen.AndroidBluetoothMultiplayer
 		/// <summary>Stops the server or the connection.</summary>
 		public static bool Stop()
 		{
-			return false;
+			return true;
 		}
 	}
 }

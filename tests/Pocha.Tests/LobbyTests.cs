@@ -281,21 +281,41 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J28_BluetoothIsOffSoItsGamesNeverStart() {
+    public void J28_ABluetoothGameSeatsFiveAndItsHostStartsWithBotsAndAJoinWaitsUntilCancelled() {
         GameSession g = Ready(Guest());
         PrivateGame(g);
         UIGameConfig config = g.Find<UIGameConfig>();
-
-        // Asked to turn Bluetooth on, the phone leaves it off: the Bluetooth options stay hidden.
         g.Do("UIGameConfig.ShowBluetootOptionsPanel");
-        Assert.False(config.localOptionsPanel.activeSelf);
-        Assert.True(config.toggleSix.gameObject.activeSelf && config.toggleEight.gameObject.activeSelf);
-        Assert.Equal(GlobalState.LobbyTypes.PRIVATE, GlobalState.Instance.LobbyType);
+        Assert.True(config.localOptionsPanel.activeSelf);
+        Assert.False(config.toggleSix.gameObject.activeSelf || config.toggleEight.gameObject.activeSelf);
 
-        // The lobby of a Bluetooth game finds it off too, and goes back with its message.
-        g.Do("UIMenuController.OnJoinPrivateBluetoothGame");
+        g.Do("UIGameConfig.OnButtonCreatePressed");
+        g.Do("UIMenuController.PlayNormalGame");
+        WaitForScene(g, "loadinggame");
+        Assert.Equal(GlobalState.LobbyTypes.CREATE_PRIVATE_BLUETOOTH, GlobalState.Instance.LobbyType);
+        Assert.Equal(5, GlobalState.Instance.NumberOfPlayers);
+        Assert.Equal(User.DisplayName, g.Find<UILoadingGameController>().playersFive[0].Nickname);
+        Assert.True(NetworkServer.active);
+
+        g.Do("UILoadingGameController.OnButtonStartPressed");
+        WaitForScene(g, "gameplay");
+        APlayer[] seats = Seats();
+        Assert.Equal(Enumerable.Range(0, 5), seats.Select(p => p.CustomId));
+        Assert.True(Assert.IsType<HumanPlayer>(seats[0]).isLocalPlayer);
+        Assert.All(seats.Skip(1), p => Assert.IsAssignableFrom<ABotPlayer>(p));
+        g.Do("UIGameController.OnExitButtonClicked");
         WaitForScene(g, "menu");
-        AssertMessage(g, "Bluetooth discoverability needs to be enabled in order to create a bluetooth game");
+        Assert.False(Lobby.isNetworkActive);
+
+        // No other device is near: the join waits on the device list until the player cancels.
+        PrivateGame(g);
+        g.Do("UIGameConfig.ShowBluetootOptionsPanel");
+        g.Do("UIGameConfig.OnButtonJoinPressed");
+        WaitForScene(g, "loadinggame", 5);
+        g.Do("wait 10");
+        Assert.Equal("loadinggame", g.Scene);
+        g.Do("UILoadingGameController.OnButtonCancelPressed");
+        WaitForScene(g, "menu");
         Assert.False(Lobby.isNetworkActive);
         Assert.Empty(Errors.Take());
     }
