@@ -299,10 +299,7 @@ public class LobbyTests : IDisposable {
 
         g.Do("UILoadingGameController.OnButtonStartPressed");
         WaitForScene(g, "gameplay");
-        APlayer[] seats = Seats();
-        Assert.Equal(Enumerable.Range(0, 5), seats.Select(p => p.CustomId));
-        Assert.True(Assert.IsType<HumanPlayer>(seats[0]).isLocalPlayer);
-        Assert.All(seats.Skip(1), p => Assert.IsAssignableFrom<ABotPlayer>(p));
+        AssertPlayerAndOnlineBots(5);
         g.Do("UIGameController.OnExitButtonClicked");
         WaitForScene(g, "menu");
         Assert.False(Lobby.isNetworkActive);
