@@ -156,8 +156,8 @@ public class UIBlindsController : MonoBehaviour {
 
     public void Close(string nextScene = "")
     {
-        // Repeated close requests keep the first scene name.
-        if (currentState != BlindsStates.CLOSED && nextState != BlindsStates.CLOSING)
+        // Repeated close requests keep the first scene name, also while the curtain is closing.
+        if (currentState != BlindsStates.CLOSED && currentState != BlindsStates.CLOSING && nextState != BlindsStates.CLOSING)
         {
             scene = nextScene;
             nextState = BlindsStates.CLOSING;

@@ -27,17 +27,21 @@ public class UIMessagePopup : MonoBehaviour {
 		// always turned off.
 		if(bigtext) {
 			bigTxt.text = mssg;
+			bigTxt.gameObject.SetActive(true);
 			smallTxt.gameObject.SetActive(false);
 			bgLong.SetActive(background);
 			bgShort.SetActive(false);
 		}else {
 			smallTxt.text = mssg;
+			smallTxt.gameObject.SetActive(true);
 			bigTxt.gameObject.SetActive(false);
 			bgShort.SetActive(background);
 			bgLong.SetActive(false);
 		}
 
-		// Invoke finds hide by its name, so renaming that method stops the timed close.
+		// Invoke finds hide by its name, so renaming that method stops the timed close. An earlier
+		// message's close is cancelled, so it does not cut this one short.
+		this.CancelInvoke("hide");
 		this.Invoke("hide", time);
 	}
 

@@ -16,7 +16,7 @@ public class UISpinner : MonoBehaviour
 
 	public void Play()
 	{
-		gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+		gameObject.transform.rotation = Quaternion.identity;
 		gameObject.SetActive(true);
 	}
 

@@ -97,6 +97,8 @@ public class ScreensTests {
         g.Do("wait 0.3");
         Assert.Equal("credits", g.Scene);
         Assert.Equal("Loading...", Text(g, "loadingText"));
+        // Asked for another scene while it closes, the curtain keeps the first.
+        SceneNavigator.LoadScene(SceneNavigator.Scenes.credits);
         g.Do("wait 2");
         Assert.Equal("tutorial", g.Scene);
 
@@ -116,6 +118,29 @@ public class ScreensTests {
             arrived = g.Scene == "tutorial";
         }
         Assert.True(arrived);
+    }
+
+    [Fact]
+    public void TheSpinnerTurnsOncePlayed() {
+        GameSession g = Guest();
+        g.Do("UIMenuController.GoToProfile");
+        g.Do("UIPanelProfile.ShowSpinner");
+        g.Do("wait 0.2");
+
+        Assert.InRange(Named<UISpinner>("Wheel").transform.rotation.eulerAngles.z, 1f, 359f);
+    }
+
+    [Fact]
+    public void AMessageShownAgainStaysItsWholeTimeInItsOwnText() {
+        GameSession g = Open(Guest(), "GoToFreeCoins");
+        UIMessagePopup popup = g.Find<UIFreeCoinsMessages>().popup;
+        popup.show(true, true, "first", false, 2f);
+        g.Do("wait 1");
+        popup.show(true, true, "second", true, 2f);
+        g.Do("wait 1.5");
+
+        Assert.Equal("second", Text(g, "bigTxt"));
+        Assert.Null(Text(g, "smallTxt"));
     }
 
     [Fact]
