@@ -29,9 +29,12 @@ public class FadeMaterial : MonoBehaviour{
     public void FadeIn()
     {
 
+        // An earlier fade still running is stopped, so it no longer writes the alpha.
+        StopAllCoroutines();
         StartCoroutine(FadeTo(1.0f, 0.5f));
     }
     public void FadeOut(){
+        StopAllCoroutines();
         StartCoroutine(FadeTo(0f, 1.0f));
 	}
 }

@@ -9,8 +9,9 @@ public class PlayerSettings : TFMonoBehaviourSingleton<PlayerSettings>
 
 	private const string MUSIC_ENABLED = "music";
 
-	public PlayerSettings()
+	protected override void Awake()
 	{
+		base.Awake();
 		// Defaults are written only when missing, so a player's saved choice is never overwritten.
 		if (!PlayerPrefs.HasKey(SOUND_ENABLED))
 		{

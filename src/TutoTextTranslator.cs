@@ -20,7 +20,8 @@ public class TutoTextTranslator : MonoBehaviour {
 
 	void OnDestroy () {
 		// Unsubscribed, so a language change after the scene unloads finds no destroyed text.
-		LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+		if(LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
 	}
 
 	void OnChangeLanguage(LanguageManager thisLanguageManager)
