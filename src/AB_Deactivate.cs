@@ -21,7 +21,10 @@ public class AB_Deactivate : StateMachineBehaviour
 			MonoBehaviour monoBehaviour = parent.GetComponent<Empty>();
 			canvas = GameObject.Find ("CanvasGameplay");
 
-			monoBehaviour.StartCoroutine(Deactivate(delayTime));
+			if(monoBehaviour != null)
+			{
+				monoBehaviour.StartCoroutine(Deactivate(delayTime));
+			}
 		}
 	}
 

@@ -54,11 +54,11 @@ public class AB_ParticlesLauncher : StateMachineBehaviour
 	{
 		if(parent != null)
 		{
-			GameObject currentParticle = (parent.transform.FindChild(name)).gameObject;
+			Transform currentParticle = parent.transform.FindChild(name);
 			
 			if(monoBehaviour != null && currentParticle != null)
 			{
-				monoBehaviour.StartCoroutine(Launch(currentParticle, delay));
+				monoBehaviour.StartCoroutine(Launch(currentParticle.gameObject, delay));
 			}
 		}
 	}
@@ -83,18 +83,18 @@ public class AB_ParticlesLauncher : StateMachineBehaviour
 	
 	private void DisableParticles()
 	{
-		GameObject currentParticle = null;
+		Transform currentParticle = null;
 
 		for(int i = 0; i < particlesNames.Length; i ++)
 		{
 			if(parent != null)
 			{
-				currentParticle = (parent.transform.FindChild(particlesNames[i])).gameObject;
+				currentParticle = parent.transform.FindChild(particlesNames[i]);
 			}
 			
 			if(currentParticle != null)
 			{
-				currentParticle.SetActive(false);
+				currentParticle.gameObject.SetActive(false);
 			}
 		}
 	}

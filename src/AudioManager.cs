@@ -181,7 +181,7 @@ public class AudioManager : TFMonoBehaviourSingleton<AudioManager>
                 return SoundOpenHand;
             case Sound.AVATAR_GROW:
                 currentSound.volume = 0.4f;
-                return null;
+                return SoundAvatarGrow;
             case Sound.FOLD:
                 return SoundFold;
             default:

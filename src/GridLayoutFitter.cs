@@ -33,8 +33,9 @@ public class GridLayoutFitter : MonoBehaviour {
 			float spacing = (reference_dimension - cell_dimension * ncells) / (float)ncells;
 
 			GridLayoutGroup grid_layer = gameObject.GetComponent<GridLayoutGroup>();
-			// The cell height is the width times cellRatio, so 1 gives square cells.
-			grid_layer.cellSize = new Vector2(cell_dimension, cell_dimension * cellRatio);
+			// The cell height is the width times cellRatio, so 1 gives square cells. With a fixed row
+			// count cell_dimension is the height, and the width follows from it.
+			grid_layer.cellSize = depends_on_width ? new Vector2(cell_dimension, cell_dimension * cellRatio) : new Vector2(cell_dimension / cellRatio, cell_dimension);
 			grid_layer.spacing = new Vector2(spacing, spacing);
 		}
 	}

@@ -25,12 +25,13 @@ public class TutoAnimationcontroller : MonoBehaviour {
     public void NextState()
     {
         currentStage++;
-        // Moving past the last stage leaves the tutorial instead of showing a further stage.
+        // Moving past the last stage leaves the tutorial instead of showing a further stage; a
+        // further tap while that scene loads does nothing.
         if (currentStage == stages.Length)
         {
             this.ExitTutorial();
         }
-        else if (stages != null && stages.Length > 0)
+        else if (stages != null && currentStage < stages.Length)
         {
             stages[currentStage - 1].SetActive(false);
             stages[currentStage].SetActive(true);
