@@ -67,7 +67,7 @@ public abstract class ABotPlayer : APlayer
 	private static List<string> botNameUsed = new List<string>(0);
 	/// <summary>
 	/// Names may repeat within and across both lists; the retry loop in InitNickName keeps
-	/// nicknames unique regardless.
+	/// nicknames unique regardless, until every name of a list has been used.
 	/// </summary>
 	private static string[] BotMaleNames =
 	{"Santiago", "Lautaro", "Tomas", "Lucas", "Joaquin", "Agusin", "Thiago", "Nicolas", 
@@ -145,8 +145,13 @@ public abstract class ABotPlayer : APlayer
 			isMale = false;
 		}
 		
-		// Retries until an unused name comes up. botNameUsed is static and never cleared, so once
-		// every name of one list is taken this loop never ends.
+		// Retries until an unused name comes up. botNameUsed is static, so once every name of the
+		// list is taken the names start over; else this loop would never end.
+		string[] names = isMale ? BotMaleNames : BotFemaleNames;
+		if(names.All(botNameUsed.Contains))
+		{
+			botNameUsed.Clear();
+		}
 		do
 		{
 			Nickname = GenerateRandomName(isMale);

@@ -57,8 +57,8 @@ public class MCTSPocha : MCTS
 		public override bool IsFullyExpanded()
 		{
 			// Counts as full one child short of the hand size, because the card this node itself
-			// played is never given a child.
-			return childs.Count >= playerCards.Count - 1;
+			// played is never given a child; the head played none, so each card may have one.
+			return childs.Count >= playerCards.Count - (playedCard != null ? 1 : 0);
 		}
 
 		// Select a child for expanding and expand it

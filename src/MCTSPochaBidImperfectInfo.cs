@@ -27,15 +27,16 @@ public class MCTSPochaBidImperfectInfo : MCTSPochaBid
 			// Redistribute the deck cards among the opponent players
 			int cardCount = playerCards.Count;
 			List<List<Card>> playerCardsList;
-			// One pile per opponent, each the size of the bot's hand; piles are indexed by the
-			// player's seat, so the bot's own seat index must still map to an entry.
+			// One pile per opponent, each the size of the bot's hand, handed out in seat order
+			// skipping the bot's own seat.
 			tempDeck.Split(playerCount-1, cardCount, out playerCardsList);
+			int pileIndex = 0;
 			for (int i = 0; i < playerCount; ++i)
 			{
 				APlayer simPlayer = turn.Players[i];
 				if (simPlayer != null && simPlayer != player)
 				{
-					simPlayer.Cards = playerCardsList[i];
+					simPlayer.Cards = playerCardsList[pileIndex++];
 				}
 			}
 		}

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 using static Table;
 
@@ -134,5 +136,55 @@ public class BotTests {
         Host.Run(4);
 
         Assert.Equal(C(cups, 5), played);
+    }
+
+    [Fact]
+    public async Task BotsStillFindANameOnceEveryNameOfTheirListWasUsed() {
+        Table table = new Table();
+        SafeBotPlayer bot = table.Seat<SafeBotPlayer>();
+        NetworkServer.Spawn(bot.gameObject);
+
+        // More names than the male list holds, as a long session gives its bots.
+        Task naming = Task.Run(() => {
+            for (int i = 0; i < 250; i++) {
+                bot.InitNickName();
+            }
+        });
+
+        Assert.Same(naming, await Task.WhenAny(naming, Task.Delay(30000)));
+    }
+
+    // The search's steps run on the test's thread, on the search's own tree.
+    class ImperfectInfoSearch : MCTSPochaBidImperfectInfo {
+        public ImperfectInfoSearch(APlayer owner, Round round) : base(owner, round) {
+        }
+
+        public bool ExpandHead() {
+            head.Expand();
+            return head.IsFullyExpanded();
+        }
+
+        public float Playout() {
+            head.Simulate();
+            return head.numVisits;
+        }
+    }
+
+    [Fact]
+    public void ImperfectInfoSearchExpandsEveryCardAndPlaysOutForABotNotSeatedLast() {
+        Table table = new Table();
+        SafeBotPlayer bot = table.Seat<SafeBotPlayer>();
+        table.Seat<SafeBotPlayer>();
+        table.Seat<SafeBotPlayer>();
+        bot.Cards = Hand(C(gold, 1), C(cups, 2));
+        Round round = new Round(table.Players, null, 2, 0, null);
+        round.Triumph = new Card(gold);
+        ImperfectInfoSearch search = new ImperfectInfoSearch(bot, round);
+
+        // Leading, either card may be played: the head is full once both have a child.
+        Assert.False(search.ExpandHead());
+        Assert.True(search.ExpandHead());
+        // The two opponents are dealt random hands for the playout.
+        Assert.Equal(1f, search.Playout());
     }
 }
