@@ -63,7 +63,7 @@ public class UITimer : MonoBehaviour {
 	}
 
 	public float GetValueUnit() {
-		return currentTime / finalTime;
+		return (currentTime - initialTime) / (finalTime - initialTime);
 	}
 
 	bool TimeIsOver() {

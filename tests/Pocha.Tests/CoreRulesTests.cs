@@ -163,4 +163,17 @@ public class CoreRulesTests {
         Assert.Equal(new[] { 0, 1 }, rounds.Select(r => r.StartingPlayerIndex));
         Assert.Equal(6, scoreUpdates);
     }
+
+    [Fact]
+    public void CountdownTimerGivesTheShareOfItsTimeGone() {
+        new Table();
+        UITimer timer = new GameObject("Countdown").AddComponent<UITimer>();
+
+        // From 20 down to 0, as the timer stands by default.
+        timer.Reset();
+        timer.Play();
+        Host.Run(5);
+
+        Assert.Equal(0.25f, timer.GetValueUnit(), 2);
+    }
 }
