@@ -345,7 +345,7 @@ public class HumanPlayer : APlayer {
 
 
 	private void StopThinkTimer() {
-		UITimer uiTimer = ThinkTimer;
+		UITimer uiTimer = thinkTimer;
 		
 		if(uiTimer != null) {
 			uiTimer.Reset();
@@ -384,7 +384,7 @@ public class HumanPlayer : APlayer {
 
 	private void StopWaitForPlayerTimer() {
 
-		UITimer uiTimer = WaitForPlayerTimer;
+		UITimer uiTimer = waitForPlayerTimer;
 		
 		if(uiTimer != null) {
 
@@ -415,9 +415,15 @@ public class HumanPlayer : APlayer {
 		if(isServer) {
 			StopThinkTimer();
 			StopWaitForPlayerTimer();
-			if(GameInterface != null) {
-				GameInterface.RemoveOnSendChatMessageDelegate(OnSendChatMessage);
+			if(thinkTimer != null) {
+				Destroy(thinkTimer.gameObject);
 			}
+			if(waitForPlayerTimer != null) {
+				Destroy(waitForPlayerTimer.gameObject);
+			}
+		}
+		if(GameInterface != null) {
+			GameInterface.RemoveOnSendChatMessageDelegate(OnSendChatMessage);
 		}
 	}
 	

@@ -18,8 +18,7 @@ public class PochaNetworkDiscovery : global::UnityEngine.Networking.NetworkDisco
 				':'
 			});
 
-			// Payloads that do not split into three parts skip the checks below, yet the client
-			// still connects to the sender.
+			// A payload that does not split into three parts is not a game's broadcast.
 			if (array.Length == 3)
 			{
 				int num;
@@ -45,6 +44,10 @@ public class PochaNetworkDiscovery : global::UnityEngine.Networking.NetworkDisco
 				global::TFMonoBehaviourSingleton<global::GlobalState>.Instance.GameLength = (global::Game.EGameLength)num3;
 				global::TFMonoBehaviourSingleton<global::GlobalState>.Instance.NumberOfPlayers = num2;
 				pochaLobbyManager.NotifyNumPlayersDetermined(num2);
+			}
+			else
+			{
+				return;
 			}
 			pochaLobbyManager.networkAddress = fromAddress;
 			pochaLobbyManager.StartClient();

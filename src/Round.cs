@@ -241,6 +241,7 @@ public class Round {
 
         if (timer != null) {
             timer.gameObject.SetActive(false);
+            UnityEngine.GameObject.Destroy(timer.gameObject);
         }
     }
 

@@ -352,6 +352,7 @@ public class Turn {
     public void OnTurnEnded() {
         if (turnEndTimer != null) {
             turnEndTimer.gameObject.SetActive(false);
+            UnityEngine.GameObject.Destroy(turnEndTimer.gameObject);
         }
 
         if (gameInterface != null) {
