@@ -115,6 +115,11 @@ public class UIEndgameController : MonoBehaviour
 		if( ( TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Statistics.TotalGames - TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.Statistics.Top3Games ) >= 10 )
 			TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser.WinAchievement( AchievementTypes.IKnowThatFeelBro );
 	}
+	private void OnDestroy()
+	{
+		if(LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
 	#endregion
 
 	private void Update()
@@ -159,6 +164,8 @@ public class UIEndgameController : MonoBehaviour
 			int playerIndex = 0;
 			foreach(UIEndGameAvatar uiAvatar in avatars)
 			{
+				if(playerIndex >= players.Count)
+					break;
 				try
 				{
 					Sprite sprite = players[playerIndex].Avatar;

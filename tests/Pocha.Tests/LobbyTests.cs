@@ -392,6 +392,7 @@ public class LobbyTests : IDisposable {
         Assert.Equal(balance, User.Inventory.VirtualCurrencyBalance);
         Assert.Equal(new[] { "24", "16", "8" }, g.Texts().Where(t => t.StartsWith("coins: ")).Select(t => t.Substring(7)));
         Assert.Equal(rank < 3, g.Find<UIEndgameController>().buttons.videoButton.gameObject.activeSelf);
+        Assert.Equal(rank < 3, g.Find<UIEndgameController>().buttons.shareButton.gameObject.activeSelf);
 
         g.Do("UIEndgameController.OnWatchRewardedVideoClicked");
         AssertMessage(g, "No video is available right now. Try again later.");
