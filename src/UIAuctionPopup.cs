@@ -91,6 +91,11 @@ public class UIAuctionPopup : UIPopup
 		tmpLanguageManager.OnChangeLanguage += OnChangeLanguage;
 		tmpLanguageManager.ChangeLanguage( TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentLanguage );
 	}
+
+	void OnDestroy() {
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
 	
 	// Increments the current bet
 	public void addBet()

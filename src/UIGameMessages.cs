@@ -40,6 +40,11 @@ public class UIGameMessages : MonoBehaviour
 		thisLanguageManager.ChangeLanguage(GlobalState.Instance.CurrentLanguage);
 	}
 
+	void OnDestroy(){
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
+
 	public void PlayfabSyncFailMessage(){
 		TFMonoBehaviourSingleton<MessageSystem>.Instance.AddMessage(playfabSyncFail, 2.0f, popup);
 	}

@@ -42,6 +42,12 @@ public class UIRoundPopup : UIPopup {
 		languageManager.OnChangeLanguage += OnChangeLanguage;
 		languageManager.ChangeLanguage(TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentLanguage);
 	}
+
+	private void OnDestroy()
+	{
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
 	
 	void OnEnable() 
 	{

@@ -28,6 +28,12 @@ public class UIStartCountdownPanel : MonoBehaviour
 		InvokeRepeating ("NextStage", 1f, 1f);
 	}
 
+	void OnDestroy()
+	{
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
+
 	/// <summary>
 	/// Three phases: decrement while above zero, then show goodluck once, then on the next tick
 	/// destroy the panel.
