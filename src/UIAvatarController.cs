@@ -24,6 +24,7 @@ public class UIAvatarController : MonoBehaviour {
 	private int id;
 
 	private States animationState = States.idle;
+	private bool unselectPending;
 	public float animsTime;
 	public float selectionAnimTime;
 	public float selectionScaleIncrement;
@@ -157,6 +158,7 @@ public class UIAvatarController : MonoBehaviour {
 	public void selection()
 	{
 		// Calls during an animation are dropped, so a selection request while shrinking is lost.
+		unselectPending = false;
 		if (animationState == States.idle) {
 			//Mostrar brillo
 			glow.SetActive(true);
@@ -204,6 +206,9 @@ public class UIAvatarController : MonoBehaviour {
 			effectHash.Add("oncompletetarget", gameObject);
 			iTween.ScaleTo(glow, effectHash);
 
+		} else {
+			// Asked while animating: it shrinks once the animation ends.
+			unselectPending = true;
 		}
 	}
 
@@ -213,6 +218,10 @@ public class UIAvatarController : MonoBehaviour {
 
 	public void OnAnimationEnds(){
 		animationState = States.idle;
+		if (unselectPending) {
+			unselectPending = false;
+			unselect();
+		}
 	}
 
 	public void OnGlowIsSmall(){
@@ -245,8 +254,8 @@ public class UIAvatarController : MonoBehaviour {
 	public void ShowBubble(string Message){
 		message.text = Message;
 		dialogBubble.gameObject.SetActive(true);
-		// Each call schedules another hide, so a second message shown within 3 seconds is cut
-		// short by the earlier timer.
+		// A new message cancels the earlier one's hide, so each stays its full 3 seconds.
+		CancelInvoke("HideBubble");
 		Invoke("HideBubble", 3f);
 	}
 

@@ -243,6 +243,7 @@ public class UIGameController : MonoBehaviour {
 		Rewards.CalculateReward(GlobalState.Instance.PaidAmount, numPlayers, out first, out second, out third);
 		gameInfo.SetPrizes(first, second, third);
 		lastRoundType = Round.ERoundType.Normal;
+		specialRoundCounter = 1;
 	}
 
 	public void OnPlayerLoggedIn(GameObject inPlayerObject, int numPlayers)
@@ -1064,7 +1065,9 @@ public class UIGameController : MonoBehaviour {
 			// fails to load.
 			spriteBack = ImageHelper.LoadSpriteFromResources("Images/MainGameScreen/bg_POCHA_Green");
 			if (GlobalState.Instance.CurrentBackground != GlobalState.Backgrounds.POCHA_Green) {
-				spriteBack = ImageHelper.LoadSpriteFromResources("Images/MainGameScreen/bg_" + GlobalState.Instance.CurrentBackground.ToString());
+				Sprite chosenBack = ImageHelper.LoadSpriteFromResources("Images/MainGameScreen/bg_" + GlobalState.Instance.CurrentBackground.ToString());
+				if (chosenBack != null)
+					spriteBack = chosenBack;
 			} 
 
 			if (spriteBack != null) 

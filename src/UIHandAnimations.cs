@@ -182,12 +182,12 @@ public class UIHandAnimations : MonoBehaviour {
 
 	private void goToWp()
 	{
-		state = HandState.animation;
 		// Waypoints are taken from index 7 downward, so expandedWps needs 8 entries and the first
 		// ordered card goes to the last waypoint.
 		int i = 7;
         if (orderedCards == null)
             return;
+		state = HandState.animation;
 		foreach (GameObject card in orderedCards) 
 		{
 			if (card != null) {                
@@ -284,12 +284,12 @@ public class UIHandAnimations : MonoBehaviour {
                     {
                         param.Add("onstart", "playSound");
                         param.Add("onstarttarget", this.gameObject);
+                        // When the cards are out of view, rise runs again, which brings the hand
+                        // back up collapsed. The cards move together, so the first one calls it once.
+                        param.Add("oncomplete", "rise");
+                        param.Add("oncompletetarget", this.gameObject);
                         musicPlayed = true;
                     }
-                    // When the cards are out of view, rise runs again, which brings the hand back
-                    // up collapsed.
-                    param.Add("oncomplete", "rise");
-                    param.Add("oncompletetarget", this.gameObject);
                     iTween.MoveTo(card, param);
 				}
 				i++;

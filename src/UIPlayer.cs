@@ -45,10 +45,8 @@ public class UIPlayer : MonoBehaviour
 		get { return this.scale; } 
 	}
 
-	void Start()
+	void OnEnable()
 	{
-		// Start runs once per component. After a disable and enable, the timer callback stays
-		// unsubscribed.
 		this.timer.onTimerFinishes += this.TimerHasFinished;
 	}
 

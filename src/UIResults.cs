@@ -31,19 +31,19 @@ public class UIResults : MonoBehaviour
 	public void ResetResults()
 	{
 		currentBetNumber = 0;
+		desiredBetNumber = 0;
 		// Both counts are 0 here, so both markers turn green.
 		UpdateMarker (currentBetImage, currentBetText, "-");
 
-		desiredBetNumber = 0;
 		UpdateMarker (desiredBetImage, desiredBetText, "-");
 	}
 
 	public void InitResults(int bet)
 	{
 		currentBetNumber = 0;
+		desiredBetNumber = bet;
 		UpdateMarker (currentBetImage, currentBetText, "0");
 
-		desiredBetNumber = bet;
 		// The bid marker keeps its color. Only the won marker is recolored later.
 		UpdateMarker (desiredBetImage, desiredBetText, desiredBetNumber.ToString (), false);
 	}
