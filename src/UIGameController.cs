@@ -754,9 +754,9 @@ public class UIGameController : MonoBehaviour {
 			TFUtils.TFLog ("UIGameController: On Bid Played [" + play.Bet + " " + play.Suit + "] by " + player.Nickname + " (" + player.CustomId + ")");
 			UIPlayer uiPlayer = GetUIPlayer(player);
 			if (uiPlayer != null) {
-				// Only a bid strictly above the current minimum changes the displayed leader. An
-				// equal bid keeps the earlier bidder.
-				if (play.Bet > popupAuction.MinBet) {
+				// Only a bid strictly above the displayed leader's bid changes the displayed leader.
+				// An equal bid keeps the earlier bidder.
+				if (play.Bet > popupAuction.PlayerBid) {
 					popupAuction.PlayerName = player.Nickname;
 					popupAuction.PlayerBid = play.Bet;
 					popupAuction.MinBet = play.Bet;
