@@ -243,6 +243,7 @@ public class UIGameController : MonoBehaviour {
 		Rewards.CalculateReward(GlobalState.Instance.PaidAmount, numPlayers, out first, out second, out third);
 		gameInfo.SetPrizes(first, second, third);
 		lastRoundType = Round.ERoundType.Normal;
+		specialRoundCounter = 1;
 	}
 
 	public void OnPlayerLoggedIn(GameObject inPlayerObject, int numPlayers)
@@ -753,9 +754,9 @@ public class UIGameController : MonoBehaviour {
 			TFUtils.TFLog ("UIGameController: On Bid Played [" + play.Bet + " " + play.Suit + "] by " + player.Nickname + " (" + player.CustomId + ")");
 			UIPlayer uiPlayer = GetUIPlayer(player);
 			if (uiPlayer != null) {
-				// Only a bid strictly above the current minimum changes the displayed leader. An
-				// equal bid keeps the earlier bidder.
-				if (play.Bet > popupAuction.MinBet) {
+				// Only a bid strictly above the displayed leader's bid changes the displayed leader.
+				// An equal bid keeps the earlier bidder.
+				if (play.Bet > popupAuction.PlayerBid) {
 					popupAuction.PlayerName = player.Nickname;
 					popupAuction.PlayerBid = play.Bet;
 					popupAuction.MinBet = play.Bet;
@@ -1064,7 +1065,9 @@ public class UIGameController : MonoBehaviour {
 			// fails to load.
 			spriteBack = ImageHelper.LoadSpriteFromResources("Images/MainGameScreen/bg_POCHA_Green");
 			if (GlobalState.Instance.CurrentBackground != GlobalState.Backgrounds.POCHA_Green) {
-				spriteBack = ImageHelper.LoadSpriteFromResources("Images/MainGameScreen/bg_" + GlobalState.Instance.CurrentBackground.ToString());
+				Sprite chosenBack = ImageHelper.LoadSpriteFromResources("Images/MainGameScreen/bg_" + GlobalState.Instance.CurrentBackground.ToString());
+				if (chosenBack != null)
+					spriteBack = chosenBack;
 			} 
 
 			if (spriteBack != null) 
