@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.IO;
 using System.Net;
+using System.Threading;
 
 using SmartLocalization;
 
@@ -377,7 +378,7 @@ public class UIMenuController : MonoBehaviour
         else
         {
             gameType = GameTypes.normalGame;
-            TestConnection(true);
+            StartCoroutine(TestConnection(true));
         }
     }
 
@@ -394,7 +395,7 @@ public class UIMenuController : MonoBehaviour
             // CheckCoinsCondition compares the balance against PaidAmount.
             TFMonoBehaviourSingleton<GlobalState>.Instance.PaidAmount = TFMonoBehaviourSingleton<GlobalState>.Instance.quickGameCoinsAmount;
             gameType = GameTypes.quickGame;
-            TestConnection(true);
+            StartCoroutine(TestConnection(true));
         }
     }
 
@@ -414,7 +415,7 @@ public class UIMenuController : MonoBehaviour
             configPage.NumPlayers = numOfPlayers;
             TFMonoBehaviourSingleton<GlobalState>.Instance.PaidAmount = TFMonoBehaviourSingleton<GlobalState>.Instance.quickGameCoinsAmount;
             gameType = GameTypes._TestBidded;
-            TestConnection(true);
+            StartCoroutine(TestConnection(true));
         }
 
 
@@ -434,7 +435,7 @@ public class UIMenuController : MonoBehaviour
             configPage.NumPlayers = numOfPlayers;
             TFMonoBehaviourSingleton<GlobalState>.Instance.PaidAmount = TFMonoBehaviourSingleton<GlobalState>.Instance.quickGameCoinsAmount;
             gameType = GameTypes._TestExtraShort;
-            TestConnection(true);
+            StartCoroutine(TestConnection(true));
         }
 
 
@@ -518,8 +519,7 @@ public class UIMenuController : MonoBehaviour
 
 
     /// <summary>
-    /// Runs forever while this object is active, checking every 30 seconds. Because TestConnection
-    /// blocks, each check can freeze the menu for up to the 5 s timeout.
+    /// Runs forever while this object is active, checking every 30 seconds.
     /// </summary>
     IEnumerator UpdateConnectionFeedbackCorroutine()
     {
@@ -532,7 +532,7 @@ public class UIMenuController : MonoBehaviour
     void UpdateConnectionFeedback()
     {
         TFUtils.TFLog("Updating connection feedback");
-        TestConnection(false);
+        StartCoroutine(TestConnection(false));
     }
 
     /// <summary>
@@ -540,10 +540,14 @@ public class UIMenuController : MonoBehaviour
     /// never starts a game. With true, the online branch calls StartGame using whatever gameType
     /// was set last.
     /// </summary>
-    void TestConnection(bool attemptStartingGame = true)
+    IEnumerator TestConnection(bool attemptStartingGame = true)
     {
-        //Check If client can connect to the internet
-        string url = GetHtmlFromUri("http://google.com");
+        //Check If client can connect to the internet, on a thread of its own so the menu runs on
+        string url = null;
+        Thread request = new Thread(() => url = GetHtmlFromUri("http://google.com"));
+        request.Start();
+        while (!request.Join(0))
+            yield return null;
         // An empty result means the request failed, timed out or returned a non-2xx status. Each
         // of these is treated as offline.
         if (url == string.Empty)
@@ -607,7 +611,7 @@ public class UIMenuController : MonoBehaviour
     /// <summary>
     /// Returns only the first 80 characters of a 2xx response body, or an empty string on any
     /// exception or non-2xx status. The request blocks the calling thread for up to 5000 ms, so
-    /// each call can stall the frame.
+    /// TestConnection calls it on a thread of its own.
     /// </summary>
     public string GetHtmlFromUri(string resource)
     {

@@ -92,10 +92,11 @@ public class MenuTests : IDisposable {
         g.Do("UIPanelSettings.ChangeLanguage");
         g.Do("UIMenuController.GoToMainMenu");
         g.Do("wait 10");
+        WaitForTheNetwork(g, () => Text(g, "notificationText") == "Estás sin conexión.");
         Assert.Equal("Estás sin conexión.", Text(g, "notificationText"));
-        g.Do("wait 10");
+        g.Do("wait 10.5");
 
-        Assert.Equal("Nuevas barajas en la tienda: ¡prueba la baraja Sleepy French!", Text(g, "notificationText"));
+        Assert.Contains(Text(g, "notificationText"), new[] { "Nuevas barajas en la tienda: ¡prueba la baraja Sleepy French!", "Las partidas online pueden ir lentas el domingo por la noche entre las 2:00 y las 3:00 mientras se actualizan los servidores." });
         g.Do("UIMenuController.GoToProfile");
         g.Do("wait 0.5");
         Assert.Equal("Usuario: gala", Text(g, "usernameLabel"));
@@ -136,12 +137,16 @@ public class MenuTests : IDisposable {
         Assert.Empty(Errors.Take());
     }
 
+    // The offline notice comes between the news when the connectivity check has its answer, which
+    // the news turned at the same time may show before it; the next news follow the notice.
     [Fact]
     public void J19_TheNewsTurnInThePlayersLanguage() {
         GameSession g = Registered("hugo");
         Assert.Equal("Welcome! Win games to climb the leaderboards and earn coins.", Text(g, "notificationText"));
-        g.Do("wait 20");
-        Assert.Equal("New decks in the shop: try the Sleepy French deck!", Text(g, "notificationText"));
+        g.Do("wait 10");
+        WaitForTheNetwork(g, () => Text(g, "notificationText") == "You are offline.");
+        g.Do("wait 10.5");
+        Assert.Contains(Text(g, "notificationText"), new[] { "New decks in the shop: try the Sleepy French deck!", "Online games may be slow on Sunday night between 2:00 and 3:00 while the servers are updated." });
     }
 
     [Fact]
@@ -160,14 +165,36 @@ public class MenuTests : IDisposable {
     public void J20_OfflineTheMenuSaysSoAndOffersTheBots() {
         GameSession g = Guest();
         g.Do("wait 10");
+        WaitForTheNetwork(g, () => Text(g, "notificationText") != null);
         Assert.Equal("You are offline.", Text(g, "notificationText"));
 
         User.IsTutorialShowed = true;
         g.Do("UIMenuController.CheckConnectionToQuickGame");
+        WaitForTheNetwork(g, () => Text(g, "smallTxt") != null);
 
         AssertMessage(g, "You are offline. You can still play against the bots.");
         Assert.Equal(GlobalState.ConnectionStates.offline, GlobalState.Instance.ConnectionState);
         Assert.True(Shown(g.Find<UIMenuController>().mainMenu));
+        Assert.Empty(Errors.Take());
+    }
+
+    // The check waits for its answer while the menu runs on: a slow answer is not taken for no
+    // internet, and when it comes the public game goes on.
+    [Fact]
+    public void J20_TheMenuRunsOnWhileTheCheckWaitsForASlowAnswer() {
+        GameSession g = Guest();
+        g.Do("wait 3");
+        User.IsTutorialShowed = true;
+        UIMenuController menu = g.Find<UIMenuController>();
+
+        using (new Internet(slow: true)) {
+            g.Do("UIMenuController.CheckConnectionToNormalGame");
+            g.Do("wait 1");
+            Assert.Null(Text(g, "smallTxt"));
+            Assert.True(Shown(menu.mainMenu));
+        }
+
+        Assert.True(Shown(menu.gameConfigPanel));
         Assert.Empty(Errors.Take());
     }
 }

@@ -101,20 +101,35 @@ static class Player {
         }
         Assert.Equal(message, Text(g, "smallTxt"));
     }
+
+    /// <summary>
+    /// Runs frames in real time (5 s at most) until the condition holds: the game's connectivity
+    /// check asks on a thread of its own, whose answer the frames alone don't wait for.
+    /// </summary>
+    public static void WaitForTheNetwork(GameSession g, Func<bool> condition) {
+        for (int i = 0; i < 100 && !condition(); i++) {
+            Thread.Sleep(50);
+            g.Do("wait 0.1");
+        }
+    }
 }
 
 /// <summary>
 /// The internet for the game's connectivity checks, which ask http://google.com for its page: a
 /// local proxy that answers every request with that page's start, so that no outside address is
-/// called. Without it there is no internet here and the checks fail.
+/// called. Without it there is no internet here and the checks fail. A slow one holds its answers
+/// until it is left.
 /// </summary>
 sealed class Internet : IDisposable {
     const string Page = "<!doctype html><html itemscope=\"\" itemtype=\"http://schema.org/WebPage\" lang=\"en\"></html>";
 
     readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
     readonly IWebProxy before = WebRequest.DefaultWebProxy;
+    readonly ManualResetEventSlim open;
+    readonly ManualResetEventSlim answered = new ManualResetEventSlim();
 
-    public Internet() {
+    public Internet(bool slow = false) {
+        open = new ManualResetEventSlim(!slow);
         listener.Start();
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
         new Thread(Serve) { IsBackground = true }.Start();
@@ -129,8 +144,10 @@ sealed class Internet : IDisposable {
                         StreamReader request = new StreamReader(stream, Encoding.ASCII);
                         while (!string.IsNullOrEmpty(request.ReadLine())) {
                         }
+                        open.Wait();
                         byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: " + Page.Length + "\r\nConnection: close\r\n\r\n" + Page);
                         stream.Write(answer, 0, answer.Length);
+                        answered.Set();
                     } catch (IOException) {
                         // The asker hung up.
                     }
@@ -141,7 +158,15 @@ sealed class Internet : IDisposable {
         }
     }
 
+    /// <summary>
+    /// The game asks on a thread of its own and takes the answer on its next frame: the internet
+    /// answers and stays until it has (5 s at most), and that frame runs once the asker has read it.
+    /// </summary>
     public void Dispose() {
+        open.Set();
+        answered.Wait(5000);
+        Thread.Sleep(100);
+        Host.Step();
         WebRequest.DefaultWebProxy = before;
         listener.Stop();
     }
