@@ -173,9 +173,9 @@ public class UICanvasAchievement : MonoBehaviour {
                         //We are limiting the array to 80 so we don't have
                         //to parse the entire html document
                         char[] cs = new char[80];
-                        // Read may fill fewer than 80 slots. The rest stay '\0' and are still
-                        // appended below.
-                        sr.Read(cs, 0, cs.Length);
+                        // ReadBlock fills fewer than 80 slots only if the page ends first. The
+                        // rest stay '\0' and are still appended below.
+                        sr.ReadBlock(cs, 0, cs.Length);
                         foreach (char ch in cs)
                         {
                             html += ch;

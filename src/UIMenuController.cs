@@ -630,10 +630,10 @@ public class UIMenuController : MonoBehaviour
                     {
                         //We will read data via the response stream
                         char[] cs = new char[80];
-                        // A single Read fills at most 80 chars and may return fewer. Unfilled
+                        // ReadBlock reads until 80 chars are filled or the page ends. Unfilled
                         // slots stay '\0' and are still appended, so the result can contain
                         // trailing null characters.
-                        reader.Read(cs, 0, cs.Length);
+                        reader.ReadBlock(cs, 0, cs.Length);
                         foreach (char ch in cs)
                         {
                             html +=ch;
