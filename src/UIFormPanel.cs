@@ -35,7 +35,7 @@ public abstract class UIFormPanel : UIPanel
 
 	protected bool EmailTextFieldIsValid (InputField field) {
 		string text = field.text;
-		var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+		var regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 		return regex.Match(text).Success;
 	}
 		

@@ -151,4 +151,16 @@ public class AccountTests : IDisposable {
         Assert.Equal("login", again.Scene);
         Assert.Empty(Errors.Take());
     }
+
+    // An address whose domain ends in four letters or more is as good as any other.
+    [Fact]
+    public void J3_AnEmailWithALongDomainEndingRegisters() {
+        GameSession g = AtLogin();
+
+        Register(g, "bea", "bea@mail.info", "secret1");
+        Reach(g, "menu");
+
+        Assert.Equal("bea@mail.info", User.Email);
+        Assert.Empty(Errors.Take());
+    }
 }
