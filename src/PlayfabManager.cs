@@ -101,6 +101,7 @@ public class PlayfabManager
         LanguageManager languageManager = LanguageManager.Instance;
         languageManager.OnChangeLanguage += OnChangeLanguage;
         languageManager.ChangeLanguage(GlobalState.Instance.CurrentLanguage);
+        languageManager.OnChangeLanguage -= OnChangeLanguage;
 
         string title = string.Empty;
         string message = string.Empty;

@@ -17,6 +17,8 @@ public class UIConfirmRemovePopup : UIPopup
 	private void OnDisable() 
 	{
 		OnRemoveConfirmed = null;
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
 	}
 
 	public void Open( string friendID, string friendName, OnRemoveConfirmedDelegate onRemoveConfirmedDelegate )

@@ -44,6 +44,9 @@ public class UIFreeCoinsController : MonoBehaviour
 	
 	private void OnDisable()
 	{
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+
 		facebookShopItem.OnSelectingShopItem -= OnShopItemClicked;
 		videoShopItem.OnSelectingShopItem -= OnShopItemClicked;
 

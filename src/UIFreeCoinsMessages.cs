@@ -24,6 +24,11 @@ public class UIFreeCoinsMessages : MonoBehaviour {
 		manager.ChangeLanguage(GlobalState.Instance.CurrentLanguage);
 	}
 
+	void OnDestroy() {
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
+
 	/// <summary>
 	/// An empty msg falls back to the translated generic coins error.
 	/// </summary>

@@ -167,6 +167,9 @@ public class UIFriendsPanel : UIPanel
 
     public void OnDisable()
     {
+        if (LanguageManager.HasInstance)
+            LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+
         if (playfabUser != null)
         {
             playfabUser.OnGetFriendListComplete -= OnGetFriendListComplete;

@@ -38,6 +38,11 @@ public class UIMenuMessages : MonoBehaviour
 	void Start (){
 	}
 
+	void OnDestroy (){
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
+
 	public void ShowProfileSuccessMessage(){
 		TFMonoBehaviourSingleton<MessageSystem>.Instance.AddMessage(GetProfileSuccess, 1.5f, popup);
 	}

@@ -94,6 +94,9 @@ public class UIPanelProfile : UIPanel {
 	/// OnEnable.
 	/// </summary>
 	void OnDisable () {
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+
 		statsToggle.isOn = true;
 		achievementsToggle.isOn = false;
 		customizeToggle.isOn = false;

@@ -51,6 +51,12 @@ public class UIShopItem : MonoBehaviour
 		coinsText.text = GetRewardAmount().ToString();
 	}
 
+	void OnDestroy()
+	{
+		if (LanguageManager.HasInstance)
+			LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
+	}
+
 	#endregion
 
 	#region public interface
