@@ -38,10 +38,12 @@ public static class PersistenceManager
                 // Deserialization is limited to the types LoggedUserBinder allows; any other type
                 // in the file makes Deserialize throw.
                 bf.Binder = new LoggedUserBinder();
-                FileStream file = File.Open(path, FileMode.Open);
-                LoggedUser savedLoggedUser = (LoggedUser)bf.Deserialize(file);
-                file.Close();
-                return savedLoggedUser;
+                using (FileStream file = File.Open(path, FileMode.Open))
+                {
+                    LoggedUser savedLoggedUser = (LoggedUser)bf.Deserialize(file);
+                    file.Close();
+                    return savedLoggedUser;
+                }
             } catch (System.Exception e)
             {
 

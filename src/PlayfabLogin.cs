@@ -52,9 +52,8 @@ public class PlayfabLogin : PlayfabManager
         // runs directly.
         if (!FB.IsLoggedIn) {
             List<string> readPermissions = TFMonoBehaviourSingleton<GlobalState>.Instance.FacebookManager.Permissions;
-            // The callback is given no createAccount value, so a login that goes through the
-            // prompt always uses false.
-            FB.LogInWithReadPermissions (readPermissions, FacebookLoginCallback);
+            // The callback passes createAccount on to the PlayFab login that follows the prompt.
+            FB.LogInWithReadPermissions (readPermissions, loginResult => FacebookLoginCallback (loginResult, createAccount));
         }
         else {
             PlayfabFacebookLogin (createAccount);
@@ -62,12 +61,12 @@ public class PlayfabLogin : PlayfabManager
     }
 
 
-    void FacebookLoginCallback (ILoginResult loginResult)
+    void FacebookLoginCallback (ILoginResult loginResult, bool createAccount)
     {
         // Signed in
         if (FB.IsLoggedIn)
         {
-            PlayfabFacebookLogin();
+            PlayfabFacebookLogin(createAccount);
         }
         else
         {

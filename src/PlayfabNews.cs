@@ -48,7 +48,7 @@ public class PlayfabNews : PlayfabManager {
             HandleNewsSuccess("NEWS", "Title news retrieved successfully", news);
         }, (PlayFabError error) =>
         {
-            HandleNewsFail("NEWS", "Error retrieving title news.");
+            HandleNewsFail("NEWS", "Error retrieving title news.", error.Error);
         }
         );
     }
@@ -63,9 +63,9 @@ public class PlayfabNews : PlayfabManager {
             OnNewsSuccess();
     }
 
-    private void HandleNewsFail(string hashtag, string action)
+    private void HandleNewsFail(string hashtag, string action, PlayFabErrorCode errorCode)
     {
-        HandleSuccess(hashtag, action, null);
+        HandleError(hashtag, action, errorCode);
 
         if (OnNewsFail != null)
             OnNewsFail();

@@ -184,7 +184,7 @@ public class PlayfabUser : PlayfabManager
             UserDataKeys = keys,
             GetReadOnlyData = false
         };
-        string msgFail = string.Empty;
+        string msgFail = retrieveSubset ? "Error retrieving user Facebook info." : "Error retrieving user custom info.";
 
         PlayFabClientAPI.GetUserCombinedInfo(request,
             (result) =>
@@ -197,7 +197,6 @@ public class PlayfabUser : PlayfabManager
                 if (!retrieveSubset)
                 {
                     msgSuccess = "User custom info has been retrieved.";
-                    msgFail = "Error retrieving user custom info.";
                     email = TryGetStringValue(result.Data, userDataKeys[0], string.Empty);
                     gender = TryGetStringValue(result.Data, userDataKeys[1], string.Empty);
                     birthYear = TryGetStringValue(result.Data, userDataKeys[2], string.Empty);
@@ -205,7 +204,6 @@ public class PlayfabUser : PlayfabManager
                 else
                 {
                     msgSuccess = "User Facebook info has been retrieved.";
-                    msgFail = "Error retrieving user Facebook info.";
                     LoggedUser user = TFMonoBehaviourSingleton<GlobalState>.Instance.LoggedUser;
                     email = user.Email;
                     gender = user.Gender;

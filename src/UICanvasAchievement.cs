@@ -26,11 +26,11 @@ public class UICanvasAchievement : MonoBehaviour {
 
 	void Awake () {
 		this.isHidden = true;
+		this.playfabUser = new PlayfabUser(false);
 	}
 
 	void Start() {
 		this.bubble.transform.localPosition = this.outWP.transform.localPosition;
-		this.playfabUser = new PlayfabUser(false);
 	}
 
 	void OnEnable() {
@@ -55,8 +55,8 @@ public class UICanvasAchievement : MonoBehaviour {
         // Playfab
         if (playfabUser == null)
         {
-            // AddMessage can run before Start has created the user, so the user is created and the
-            // handlers attached here.
+            // AddMessage can run before Awake has created the user (on an object not yet active),
+            // so the user is created and the handlers attached here.
             playfabUser = new PlayfabUser(false);
             this.playfabUser.OnUserDataFail += HandleOnUserDataFail;
             this.playfabUser.OnUserDataSuccess += HandleOnUserDataSuccess;
