@@ -542,11 +542,13 @@ public class UIMenuController : MonoBehaviour
     /// </summary>
     IEnumerator TestConnection(bool attemptStartingGame = true)
     {
-        //Check If client can connect to the internet, on a thread of its own so the menu runs on
+        //Check If client can connect to the internet, on a thread of its own so the menu runs on:
+        //from the next frame, each frame waits for the answer a frame's time (1/30 s) at most
         string url = null;
         Thread request = new Thread(() => url = GetHtmlFromUri("http://google.com"));
         request.Start();
-        while (!request.Join(0))
+        yield return null;
+        while (!request.Join(33))
             yield return null;
         // An empty result means the request failed, timed out or returned a non-2xx status. Each
         // of these is treated as offline.
