@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Networking.Match;
 using UnityEngine.SceneManagement;
-using IxdaRen.AndroidBluetoothMultiplayer;
+using LostPolygon.AndroidBluetoothMultiplayer;
 
 /// <summary>
 /// The lobby: FindMatch makes or finds the game of the GlobalState's lobby type and seats the local

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using IxdaRen.AndroidBluetoothMultiplayer;
+using LostPolygon.AndroidBluetoothMultiplayer;
 /// <summary>
 /// Match setup screen: player count, bet and prizes, game length, difficulty, and the choice
 /// between local, Bluetooth and online private games.

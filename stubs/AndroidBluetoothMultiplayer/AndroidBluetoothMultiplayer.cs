@@ -1,7 +1,7 @@
 // Stand-in for the Android Bluetooth Multiplayer plug-in: Bluetooth is on, and no other device is near.
 using System;
 
-namespace IxdaRen.AndroidBluetoothMultiplayer
+namespace LostPolygon.AndroidBluetoothMultiplayer
 {
 	/// <summary>A paired device.</summary>
 	public class BluetoothDevice

@@ -1,7 +1,7 @@
 // Stand-in for the Bluetooth plug-in examples' helper tools: loading a scene by name.
 using UnityEngine.SceneManagement;
 
-namespace IxdaRen.AndroidBluetoothMultiplayer.Examples
+namespace LostPolygon.AndroidBluetoothMultiplayer.Examples
 {
 	public static class BluetoothExamplesTools
 	{

@@ -2,7 +2,7 @@
 using System;
 using UnityEngine;
 
-namespace IxdaRen.AndroidBluetoothMultiplayer.Examples
+namespace LostPolygon.AndroidBluetoothMultiplayer.Examples
 {
 	public static class CameraFade
 	{

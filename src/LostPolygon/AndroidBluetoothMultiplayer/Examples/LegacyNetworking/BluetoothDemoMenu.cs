@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace IxdaRen.AndroidBluetoothMultiplayer.Examples.LegacyNetworking {
+namespace LostPolygon.AndroidBluetoothMultiplayer.Examples.LegacyNetworking {
     public class BluetoothDemoMenu : MonoBehaviour {
         /// <summary>
         /// Unity callback; forwards to a virtual handler so subclasses can extend scene setup.
