@@ -11,7 +11,7 @@ public class AccountTests : IDisposable {
     }
 
     [Fact]
-    public void J1_ANewPlayerReachesLoginAndARememberedOneTheMenu() {
+    public void ANewPlayerReachesLoginAndARememberedOneTheMenu() {
         GameSession g = NewDevice().Start(22);
         Assert.Equal("login", g.Scene);
         Register(g, "ana", "ana@mail.com", "secret1");
@@ -30,7 +30,7 @@ public class AccountTests : IDisposable {
     }
 
     [Fact]
-    public void J2_AGuestPlaysOnTheDeviceOnly() {
+    public void AGuestPlaysOnTheDeviceOnly() {
         GameSession g = Guest();
 
         Assert.Equal(LoginMethod.Guest, User.LoginMethod);
@@ -40,7 +40,7 @@ public class AccountTests : IDisposable {
     }
 
     [Fact]
-    public void J3_RegisteringLogsTheNewPlayerIn() {
+    public void RegisteringLogsTheNewPlayerIn() {
         GameSession g = Registered("bea");
 
         Assert.Equal(LoginMethod.Custom, User.LoginMethod);
@@ -87,7 +87,7 @@ public class AccountTests : IDisposable {
     [Theory]
     [InlineData("cris@mail.com")]
     [InlineData("cris")]
-    public void J4_APlayerLogsInByEmailOrUsername(string user) {
+    public void APlayerLogsInByEmailOrUsername(string user) {
         GameSession g = Registered("cris");
         g.Do("UIMenuController.LogOut");
         Reach(g, "login");
@@ -126,7 +126,7 @@ public class AccountTests : IDisposable {
     [Theory]
     [InlineData("dani@mail.com", "We have sent you an email to reset your password.")]
     [InlineData("nobody@mail.com", "There is no account with those details.")]
-    public void J5_RecoverySendsTheEmailOrSaysThereIsNoSuchAccount(string email, string message) {
+    public void RecoverySendsTheEmailOrSaysThereIsNoSuchAccount(string email, string message) {
         GameSession g = Registered("dani");
         g.Do("UIMenuController.LogOut");
         Reach(g, "login");
@@ -140,7 +140,7 @@ public class AccountTests : IDisposable {
     }
 
     [Fact]
-    public void J7_LoggingOutLeadsToLoginAndTheNextStartStaysThere() {
+    public void LoggingOutLeadsToLoginAndTheNextStartStaysThere() {
         GameSession g = Registered("eva");
 
         g.Do("UIMenuController.LogOut");
@@ -154,7 +154,7 @@ public class AccountTests : IDisposable {
 
     // An address whose domain ends in four letters or more is as good as any other.
     [Fact]
-    public void J3_AnEmailWithALongDomainEndingRegisters() {
+    public void AnEmailWithALongDomainEndingRegisters() {
         GameSession g = AtLogin();
 
         Register(g, "bea", "bea@mail.info", "secret1");

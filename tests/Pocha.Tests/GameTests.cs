@@ -8,7 +8,7 @@ using Xunit;
 using static Player;
 
 // An offline game against the bots, from the menu to the end screen: the table's questions to the
-// player, leaving and stalling, the end screen (J21, J22, J24, J30, J31, J32).
+// player, leaving and stalling, the end screen.
 public class GameTests {
     /// <summary>
     /// A guest's offline game of that length, on its way from the loading screen to the table, with
@@ -54,7 +54,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void J21_OfflineGameFromTheMenuSeatsThePlayerWithMasterBotsOfTheChosenDifficulty() {
+    public void OfflineGameFromTheMenuSeatsThePlayerWithMasterBotsOfTheChosenDifficulty() {
         GameSession g = Guest();
         g.Do("UIMenuController.StartOffline");
         g.Do("UIMenuController.StartOffline");
@@ -82,7 +82,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void J24_ThePlayerPredictsAndPlaysFromTheTableAndTheTimerPlaysWhenHeWaits() {
+    public void ThePlayerPredictsAndPlaysFromTheTableAndTheTimerPlaysWhenHeWaits() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
         UIRoundPopup popup = WaitForActive<UIRoundPopup>(g);
         Assert.EndsWith(" is trump", popup.suitText.text);
@@ -120,7 +120,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void J24_ThePlayerWinsTheAuctionWithAWholeHandInGoldAndLeads() {
+    public void ThePlayerWinsTheAuctionWithAWholeHandInGoldAndLeads() {
         GameSession g = OfflineGame(Game.EGameLength._TestBidded);
         UIAuctionPopup auction = WaitForActive<UIAuctionPopup>(g);
         HumanPlayer human = Human();
@@ -146,7 +146,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void J22_TheLastToPredictIsNotOfferedTheBidThatMakesThePredictionsAddUpToTheTricks() {
+    public void TheLastToPredictIsNotOfferedTheBidThatMakesThePredictionsAddUpToTheTricks() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
         g.WaitFor(() => StartingPlayerIndex() == 1, 60);
         UIRoundPopup popup = WaitForActive<UIRoundPopup>(g, 30);
@@ -174,7 +174,7 @@ public class GameTests {
 
     // He leaves half a second after his card, while the next bot searches for its own.
     [Fact]
-    public void J31_LeavingTheTableGoesBackToTheMenuAndANewGameStarts() {
+    public void LeavingTheTableGoesBackToTheMenuAndANewGameStarts() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
         WaitForActive<UIRoundPopup>(g);
         g.Do("UIRoundPopup.addBid");
@@ -197,7 +197,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void J31_APlayerWhoStallsIsReplacedByABotThatTakesUpHisQuestion() {
+    public void APlayerWhoStallsIsReplacedByABotThatTakesUpHisQuestion() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
         WaitForActive<UIRoundPopup>(g);
         HumanPlayer human = Human();
@@ -217,7 +217,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void J32_TheEndScreenShowsTheRankingTheExperienceAndTheAchievementsThenANewGameStarts() {
+    public void TheEndScreenShowsTheRankingTheExperienceAndTheAchievementsThenANewGameStarts() {
         GameSession g = OfflineGame(Game.EGameLength._TestExtraShort);
         g.WaitFor(() => g.Scene == "endgame", 300);
         g.Do("wait 5");

@@ -10,8 +10,8 @@ using Xunit;
 using static Player;
 
 // The lobby's games from the menu, on the network stand-ins where nothing else is on the network:
-// public quick and normal games (J25, J26) and a broken one (J10), Wi-Fi (J27), Bluetooth (J28) and
-// friends' games (J29), the end screen's video and share (J33), and the test menu's games (J45).
+// public quick and normal games and a broken one, Wi-Fi, Bluetooth and friends' games, the end
+// screen's video and share, and the test menu's games.
 public class LobbyTests : IDisposable {
     public void Dispose() {
         ForgetMenuPanel();
@@ -62,7 +62,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J25_AQuickGameFillsTheBarTakesTheFeeAndSeatsOnlineBots() {
+    public void AQuickGameFillsTheBarTakesTheFeeAndSeatsOnlineBots() {
         GameSession g = Ready(Guest());
         int balance = User.Inventory.VirtualCurrencyBalance;
 
@@ -86,7 +86,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J43_TheLoadingScreenShowsATipAndTheTableCountsDownToTheStart() {
+    public void TheLoadingScreenShowsATipAndTheTableCountsDownToTheStart() {
         GameSession g = Ready(Guest());
         Online(g, "CheckConnectionToQuickGame");
         WaitForScene(g, "loadinggame");
@@ -105,7 +105,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J30_TheChatOfAPublicTableSendsThePlayersLineToTheTable() {
+    public void TheChatOfAPublicTableSendsThePlayersLineToTheTable() {
         GameSession g = Ready(Guest());
         Online(g, "CheckConnectionToQuickGame");
         WaitForScene(g, "gameplay", 70);
@@ -122,7 +122,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J25_APlayerWithoutTheFeeIsRefusedTheQuickGame() {
+    public void APlayerWithoutTheFeeIsRefusedTheQuickGame() {
         GameSession g = Ready(Guest());
         User.Inventory.VirtualCurrencyBalance = GlobalState.Instance.quickGameCoinsAmount - 1;
 
@@ -134,7 +134,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J26_ANormalPublicGameHasTheChosenSeatsLengthAndBet() {
+    public void ANormalPublicGameHasTheChosenSeatsLengthAndBet() {
         GameSession g = Ready(Guest());
         int balance = User.Inventory.VirtualCurrencyBalance;
         Online(g, "CheckConnectionToNormalGame");
@@ -160,7 +160,7 @@ public class LobbyTests : IDisposable {
     // returns nothing. A registered player's fee is taken on the back end, not from the balance he
     // sees; the network layer reports the broken connection to the lobby as it would to any client.
     [Fact]
-    public void J10_APublicGameWhoseConnectionBreaksReturnsTheFeeInTheMenu() {
+    public void APublicGameWhoseConnectionBreaksReturnsTheFeeInTheMenu() {
         GameSession g = Ready(Registered("eva"));
         int balance = User.Inventory.VirtualCurrencyBalance;
         NetworkMatch.SetTestMatch("ana", 1, 5);
@@ -192,7 +192,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J27_AWiFiGameIsBroadcastAndItsHostStartsItWithBots() {
+    public void AWiFiGameIsBroadcastAndItsHostStartsItWithBots() {
         GameSession g = Ready(Guest());
         int balance = User.Inventory.VirtualCurrencyBalance;
         PrivateGame(g);
@@ -231,7 +231,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J27_AWiFiJoinListensHearsNoGameAndCancelsToTheMenu() {
+    public void AWiFiJoinListensHearsNoGameAndCancelsToTheMenu() {
         GameSession g = Ready(Guest());
         PrivateGame(g);
         g.Do("UIGameConfig.ShowLocalOptionsPanel");
@@ -281,7 +281,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J28_ABluetoothGameSeatsFiveAndItsHostStartsWithBotsAndAJoinWaitsUntilCancelled() {
+    public void ABluetoothGameSeatsFiveAndItsHostStartsWithBotsAndAJoinWaitsUntilCancelled() {
         GameSession g = Ready(Guest());
         PrivateGame(g);
         UIGameConfig config = g.Find<UIGameConfig>();
@@ -318,7 +318,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J29_AFriendsGameIsNamedForItsOwnerAndTheInvitedFriendSeesTheInvitation() {
+    public void AFriendsGameIsNamedForItsOwnerAndTheInvitedFriendSeesTheInvitation() {
         GameSession g = Ready(Registered("bea"));
         g.Do("UIMenuController.LogOut");
         Reach(g, "login");
@@ -362,7 +362,7 @@ public class LobbyTests : IDisposable {
 
     // Listed with room, the friend's game is joined, and its host never answers here.
     [Fact]
-    public void J29_JoiningAFriendsGameThatIsNotFoundOrDoesNotAnswerGoesBackToTheMenuWithItsMessage() {
+    public void JoiningAFriendsGameThatIsNotFoundOrDoesNotAnswerGoesBackToTheMenuWithItsMessage() {
         GameSession g = Ready(Registered("cai"));
 
         g.Do("UIMenuController.OnFriendGameInviteAccepted 5E1A0C2B3D4F");
@@ -384,7 +384,7 @@ public class LobbyTests : IDisposable {
     // The guest came with 1000 coins and the day's 50 and paid 10; the pot is the fees of the five
     // seats, split 3:2:1 among the first three.
     [Fact]
-    public void J33_TheEndScreenPaysThePrizeOfTheRankAndItsVideoAndShareReachTheAdsAndTheSignIn() {
+    public void TheEndScreenPaysThePrizeOfTheRankAndItsVideoAndShareReachTheAdsAndTheSignIn() {
         GameSession g = ExtraShortPublicGameToTheEnd();
         int rank = GlobalState.Instance.LastGamePlayerRanking.FindIndex(p => p.LocalPlayer);
         int prize = rank < 3 ? new[] { 24, 16, 8 }[rank] : 0;
@@ -413,7 +413,7 @@ public class LobbyTests : IDisposable {
     }
 
     [Fact]
-    public void J45_TheTestMenuGamesStartWithTheirLengths() {
+    public void TheTestMenuGamesStartWithTheirLengths() {
         GameSession g = Ready(Guest());
         g.Do("TEST.Test");
         Assert.Contains(AchievementTypes.Chameleon, User.Achievements);

@@ -17,7 +17,7 @@ public class MenuTests : IDisposable {
     }
 
     [Fact]
-    public void J8_EachMenuButtonShowsItsOwnPanelOnly() {
+    public void EachMenuButtonShowsItsOwnPanelOnly() {
         GameSession g = Guest();
         UIMenuController menu = g.Find<UIMenuController>();
         Component[] panels = { menu.mainMenu, menu.settings, menu.gameConfigPanel, menu.profile, menu.friends };
@@ -32,7 +32,7 @@ public class MenuTests : IDisposable {
     }
 
     [Fact]
-    public void J8_AMenuButtonOpensItsScreen() {
+    public void AMenuButtonOpensItsScreen() {
         GameSession g = Guest();
 
         g.Do("UIMenuController.GoToCoinsStore");
@@ -41,7 +41,7 @@ public class MenuTests : IDisposable {
     }
 
     [Fact]
-    public void J9_AGuestGetsTheDailyCoinsOnceADay() {
+    public void AGuestGetsTheDailyCoinsOnceADay() {
         GameSession g = Guest();
         AssertMessage(g, "Daily reward: 50 coins!");
         Assert.Equal("1050", Text(g, "balanceText"));
@@ -60,7 +60,7 @@ public class MenuTests : IDisposable {
     // The player's coins are the back end's: the reward goes there, with the coin statistics, and
     // the day it was given.
     [Fact]
-    public void J9_APlayerGetsTheDailyCoinsOnTheBackEndTheNextDay() {
+    public void APlayerGetsTheDailyCoinsOnTheBackEndTheNextDay() {
         GameSession g = Registered("fer");
         Assert.Equal("1000", Text(g, "balanceText"));
         new PlayfabUser(true).UpdateUserLastLogin(DateTime.Today.AddDays(-1).ToString());
@@ -85,7 +85,7 @@ public class MenuTests : IDisposable {
     }
 
     [Fact]
-    public void J17_TheLanguageChangesTheTextsOnScreen() {
+    public void TheLanguageChangesTheTextsOnScreen() {
         GameSession g = Registered("gala");
         g.Do("UIMenuController.GoToSettings");
         g.Find<UIPanelSettings>().languageDropdown.value = 1;
@@ -105,7 +105,7 @@ public class MenuTests : IDisposable {
     }
 
     [Fact]
-    public void J17_MusicAndSoundSwitchedOffStayOff() {
+    public void MusicAndSoundSwitchedOffStayOff() {
         GameSession g = Guest();
         g.Do("UIMenuController.GoToSettings");
         foreach (Toggle toggle in g.Find<UIPanelSettings>().GetComponentsInChildren<Toggle>()) {
@@ -126,7 +126,7 @@ public class MenuTests : IDisposable {
     }
 
     [Fact]
-    public void J18_ExitAsksThenQuits() {
+    public void ExitAsksThenQuits() {
         GameSession g = Guest();
 
         g.Do("UIPanelMainMenu.OnExitClicked");
@@ -140,7 +140,7 @@ public class MenuTests : IDisposable {
     // The offline notice comes between the news when the connectivity check has its answer, which
     // the news turned at the same time may show before it; the next news follow the notice.
     [Fact]
-    public void J19_TheNewsTurnInThePlayersLanguage() {
+    public void TheNewsTurnInThePlayersLanguage() {
         GameSession g = Registered("hugo");
         Assert.Equal("Welcome! Win games to climb the leaderboards and earn coins.", Text(g, "notificationText"));
         g.Do("wait 10");
@@ -150,7 +150,7 @@ public class MenuTests : IDisposable {
     }
 
     [Fact]
-    public void J20_OnlineTheNewsTurnOn() {
+    public void OnlineTheNewsTurnOn() {
         GameSession g = Registered("ivan");
         using (new Internet()) {
             g.Do("wait 10");
@@ -162,7 +162,7 @@ public class MenuTests : IDisposable {
     }
 
     [Fact]
-    public void J20_OfflineTheMenuSaysSoAndOffersTheBots() {
+    public void OfflineTheMenuSaysSoAndOffersTheBots() {
         GameSession g = Guest();
         g.Do("wait 10");
         WaitForTheNetwork(g, () => Text(g, "notificationText") != null);
@@ -181,7 +181,7 @@ public class MenuTests : IDisposable {
     // The check waits for its answer while the menu runs on: a slow answer is not taken for no
     // internet, and when it comes the public game goes on.
     [Fact]
-    public void J20_TheMenuRunsOnWhileTheCheckWaitsForASlowAnswer() {
+    public void TheMenuRunsOnWhileTheCheckWaitsForASlowAnswer() {
         GameSession g = Guest();
         g.Do("wait 3");
         User.IsTutorialShowed = true;

@@ -37,7 +37,7 @@ public class ProfileTests : IDisposable {
     static void TapBackground(GameSession g, string id) { Tap<UIBackgroundItem>(g, id, b => b.Id, b => b.OnSelect()); }
 
     [Fact]
-    public void J11_TheProfileShowsThePlayersStatisticsFromTheBackEnd() {
+    public void TheProfileShowsThePlayersStatisticsFromTheBackEnd() {
         GameSession g = Registered("ines");
         new PlayfabLeaderboards(true).UpdateStatistics(3, 2, 3700, 600, 45, 2);
         g.Do("UIMenuController.LogOut");
@@ -61,7 +61,7 @@ public class ProfileTests : IDisposable {
 
     // Only the nickname changes: the deck and table chosen on an earlier visit stay.
     [Fact]
-    public void J12_TheNewNicknameIsSavedAndShownInTheMenu() {
+    public void TheNewNicknameIsSavedAndShownInTheMenu() {
         GameSession g = Registered("juan");
         GlobalState.Instance.CurrentDeck = CardsResources.Decks.Sleepy_French;
         GlobalState.Instance.CurrentBackground = GlobalState.Backgrounds.POCHA_Red;
@@ -89,7 +89,7 @@ public class ProfileTests : IDisposable {
 
     // The guest comes after a registered player who opened the shop on this device and logged out.
     [Fact]
-    public void J13_ADeckIsBoughtThenChosen() {
+    public void ADeckIsBoughtThenChosen() {
         GameSession g = Registered("ana");
         Customize(g, p => p.decksToggle);
         g.Do("UIMenuController.LogOut");
@@ -148,7 +148,7 @@ public class ProfileTests : IDisposable {
     }
 
     [Fact]
-    public void J14_AnAvatarIsBoughtThenChosen() {
+    public void AnAvatarIsBoughtThenChosen() {
         GameSession g = Registered("kike");
         UIPanelProfile profile = Customize(g, p => p.avatarsToggle);
 
@@ -172,7 +172,7 @@ public class ProfileTests : IDisposable {
     }
 
     [Fact]
-    public void J15_ABackgroundIsBoughtThenChosen() {
+    public void ABackgroundIsBoughtThenChosen() {
         GameSession g = Guest();
         Customize(g, p => p.backgroundsToggle);
 
@@ -219,7 +219,7 @@ public class ProfileTests : IDisposable {
 
     // Online, the achievement the player wins is kept on the back end: the next login brings it.
     [Fact]
-    public void J16_AnAchievementWonOnlineIsUploaded() {
+    public void AnAchievementWonOnlineIsUploaded() {
         GameSession g = Registered("lola");
         using (new Internet()) {
             Customize(g, p => p.avatarsToggle);
@@ -240,7 +240,7 @@ public class ProfileTests : IDisposable {
     }
 
     [Fact]
-    public void J16_TheAchievementsListWithTheirDescriptions() {
+    public void TheAchievementsListWithTheirDescriptions() {
         GameSession g = Guest();
         User.WinAchievement(AchievementTypes.TheCreation);
         g.Do("UIMenuController.GoToProfile");

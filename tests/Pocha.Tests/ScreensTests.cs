@@ -24,7 +24,7 @@ public class ScreensTests {
     }
 
     [Fact]
-    public void J41_OpeningEveryTutorialSectionGivesProfessor() {
+    public void OpeningEveryTutorialSectionGivesProfessor() {
         GameSession g = Open(Guest(), "GoToTutorial");
         foreach (string section in new[] { "GameConfig", "GameRules", "AvatarInfo", "Cards", "QuickPlay", "PrivateGame", "SpecialRounds", "GameTerminology" }) {
             g.Do("UITutotialController.Show" + section + "Panel");
@@ -58,7 +58,7 @@ public class ScreensTests {
     }
 
     [Fact]
-    public void J41_AnimatedTutorialWalksItsStagesBackToTheTutorial() {
+    public void AnimatedTutorialWalksItsStagesBackToTheTutorial() {
         GameSession g = Open(Guest(), "GoToTutorial");
         g.Do("UITutotialController.ShowInteractiveTutorial");
         g.Do("wait 1");
@@ -81,7 +81,7 @@ public class ScreensTests {
     }
 
     [Fact]
-    public void J42_CreditsGiveTheCreation() {
+    public void CreditsGiveTheCreation() {
         GameSession g = Open(Guest(), "GoToCredits");
 
         Assert.Contains(AchievementTypes.TheCreation, User.Achievements);
@@ -90,7 +90,7 @@ public class ScreensTests {
     }
 
     [Fact]
-    public void J43_CurtainClosesLoadsTheSceneAndOpensForTheNext() {
+    public void CurtainClosesLoadsTheSceneAndOpensForTheNext() {
         GameSession g = new GameSession().StartAt(SceneNavigator.Scenes.credits);
 
         SceneNavigator.LoadScene(SceneNavigator.Scenes.tutorial);
@@ -144,7 +144,7 @@ public class ScreensTests {
     }
 
     [Fact]
-    public void J36_LeaderboardsShowEachStatisticOnItsBoardForAPlayFabPlayer() {
+    public void LeaderboardsShowEachStatisticOnItsBoardForAPlayFabPlayer() {
         GameSession g = new GameSession().StartAt(SceneNavigator.Scenes.login);
         FB.SetTestIdentity("token-ana", "Ana Garcia", "ana@example.com", "female", "02/03/1990");
         try {
@@ -178,7 +178,7 @@ public class ScreensTests {
     }
 
     [Fact]
-    public void J37_CoinStoreListsThePacksAndUnpaidBillingGivesNoCoins() {
+    public void CoinStoreListsThePacksAndUnpaidBillingGivesNoCoins() {
         GameSession g = Open(Guest(), "GoToCoinsStore");
         int balance = User.Inventory.VirtualCurrencyBalance;
 
@@ -243,7 +243,7 @@ public class ScreensTests {
     }
 
     [Fact]
-    public void J38_FreeCoinsWithNoAdOrNoSignInShowTheirMessagesAndGiveNothing() {
+    public void FreeCoinsWithNoAdOrNoSignInShowTheirMessagesAndGiveNothing() {
         GameSession g = Open(Guest(), "GoToFreeCoins");
         int balance = User.Inventory.VirtualCurrencyBalance;
         Assert.Equal(new[] { "coinsText: 200", "buttonText: Watch a video", "coinsText: 100", "buttonText: Share", "balanceText: " + balance },

@@ -8,8 +8,8 @@ using UnityEngine;
 using Xunit;
 using static Player;
 
-// The social jobs and their services: Facebook login, friends, game invitations, push, the retry of
-// failed uploads and the profile upgrade, and the log viewer.
+// The social features and their services: Facebook login, friends, game invitations, push, the
+// retry of failed uploads and the profile upgrade, and the log viewer.
 public class SocialTests : IDisposable {
     public SocialTests() {
         // A new start of the app has no push handlers; the tests' one process keeps them.
@@ -85,7 +85,7 @@ public class SocialTests : IDisposable {
     }
 
     [Fact]
-    public void J6_FacebookWithNoSignInShowsItsErrorAndASignedInOneGetsAnAccount() {
+    public void FacebookWithNoSignInShowsItsErrorAndASignedInOneGetsAnAccount() {
         GameSession g = AtLogin();
         g.Do("UILoginController.OnFacebookLoginButtonClicked");
         AssertMessage(g, "Something went wrong. Please try again.");
@@ -104,7 +104,7 @@ public class SocialTests : IDisposable {
     }
 
     [Fact]
-    public void J6_AFacebookEmailWithAnAccountIsLinkedOnceItsPasswordIsGiven() {
+    public void AFacebookEmailWithAnAccountIsLinkedOnceItsPasswordIsGiven() {
         GameSession g = Registered("ana");
         LogOut(g);
         FB.SetTestIdentity("token-ana", "Ana Garcia", "ana@mail.com", "female", "02/03/1990");
@@ -131,7 +131,7 @@ public class SocialTests : IDisposable {
     }
 
     [Fact]
-    public void J34_AFriendAddedByEmailIsListedAndRemovedAfterConfirming() {
+    public void AFriendAddedByEmailIsListedAndRemovedAfterConfirming() {
         GameSession g = Registered("ana");
         RegisterAnother(g, "bea");
         Friends(g);
@@ -166,7 +166,7 @@ public class SocialTests : IDisposable {
     }
 
     [Fact]
-    public void J35_AnInvitationShowsOnTheBadgeAndAcceptingItJoinsTheFriendsGame() {
+    public void AnInvitationShowsOnTheBadgeAndAcceptingItJoinsTheFriendsGame() {
         GameSession g = Registered("ana");
         string ana = (string)Account(g, "ana")["PlayFabId"];
         RegisterAnother(g, "bea");
@@ -208,7 +208,7 @@ public class SocialTests : IDisposable {
     }
 
     [Fact]
-    public void J39_WithNoTokenNothingIsRegisteredAPushShowsInTheMenuAndAnInvitationSendsOne() {
+    public void WithNoTokenNothingIsRegisteredAPushShowsInTheMenuAndAnInvitationSendsOne() {
         GameSession g = Registered("ana");
         RegisterAnother(g, "bea");
         Assert.False(GlobalState.Instance.PushNotificationManager.IsRegisteredForPush);
@@ -224,7 +224,7 @@ public class SocialTests : IDisposable {
     }
 
     [Fact]
-    public void J44_TheLogViewerIsKeptFromTheSplashAndDrawsEveryFrame() {
+    public void TheLogViewerIsKeptFromTheSplashAndDrawsEveryFrame() {
         GameSession g = Guest();
         Reporter reporter = g.Find<Reporter>();
         int drawn = reporter.DrawCalls;
@@ -252,7 +252,7 @@ public class SocialTests : IDisposable {
     }
 
     [Fact]
-    public void J40_AVersion1ProfileIsUpgradedOnLoginWithItsStatistics() {
+    public void AVersion1ProfileIsUpgradedOnLoginWithItsStatistics() {
         GameSession g = Registered("ana");
         MakeVersion1(g);
 
