@@ -146,23 +146,23 @@ namespace UnityEngine
 			copy.tag = source.tag;
 			copy.layer = source.layer;
 			copy.activeSelfValue = source.activeSelf;
-			Transform st = source.transform, ct = copy.transform;
-			map[st] = ct;
-			ct.CopyLocal(st);
+			Transform sourceTransform = source.transform, copyTransform = copy.transform;
+			map[sourceTransform] = copyTransform;
+			copyTransform.CopyLocal(sourceTransform);
 			foreach (Component c in source.components)
 			{
 				if (c is Transform || c.destroyed)
 					continue;
-				Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
+				Component componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
 				if (c is Behaviour)
-					((Behaviour)cc).enabledValue = ((Behaviour)c).enabled;
-				copy.Attach(cc);
-				map[c] = cc;
+					((Behaviour)componentCopy).enabledValue = ((Behaviour)c).enabled;
+				copy.Attach(componentCopy);
+				map[c] = componentCopy;
 			}
-			foreach (Transform child in st.children.ToList())
+			foreach (Transform child in sourceTransform.children.ToList())
 			{
-				GameObject cg = CloneTree(child.gameObject, map, made);
-				cg.transform.SetParent(ct, false);
+				GameObject childCopy = CloneTree(child.gameObject, map, made);
+				childCopy.transform.SetParent(copyTransform, false);
 			}
 			return copy;
 		}
@@ -198,11 +198,11 @@ namespace UnityEngine
 		{
 			if (value == null || value is string || value.GetType().IsValueType)
 				return value;
-			Object uo = value as Object;
-			if (uo != null && !top)
+			Object unityObject = value as Object;
+			if (unityObject != null && !top)
 			{
 				Object mapped;
-				return map.TryGetValue(uo, out mapped) ? mapped : uo;
+				return map.TryGetValue(unityObject, out mapped) ? mapped : unityObject;
 			}
 			Array array = value as Array;
 			if (array != null)

@@ -94,8 +94,7 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
-			Vector3 p = rotation * Vector3.Scale(lossyScale, point);
-			return position + p;
+			return position + rotation * Vector3.Scale(lossyScale, point);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 point)

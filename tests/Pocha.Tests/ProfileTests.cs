@@ -96,7 +96,7 @@ public class ProfileTests : IDisposable {
         Reach(g, "login");
         g.Do("UILoginController.OnGuestLoginButtonClicked");
         Reach(g, "menu");
-        UIPanelProfile profile = Customize(g, p => p.decksToggle);
+        Customize(g, p => p.decksToggle);
         Assert.Equal(new[] { "POCHA", "POCHA_Big", "Sleepy_French", "Sleepy_French_Big" }, UnityEngine.Object.FindObjectsOfType<UIDeckItem>().Select(d => d.Id));
 
         TapDeck(g, "POCHA_Big");
