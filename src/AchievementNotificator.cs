@@ -24,13 +24,13 @@ public static class AchievementNotificator
 
 	private static string GetMessage(AchievementTypes type)
 	{
-		var smlocalize = LanguageManager.Instance;
+		var languageManager = LanguageManager.Instance;
 		// The language is set again before every lookup so messages follow the current setting.
-		smlocalize.ChangeLanguage(TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentLanguage);
+		languageManager.ChangeLanguage(TFMonoBehaviourSingleton<GlobalState>.Instance.CurrentLanguage);
 
 		// The key is built from the enum name, so renaming a value needs a matching text entry.
-		string achievementText = smlocalize.GetTextValue("ptg.UIAchievements." + type.ToString());
-		string intro = smlocalize.GetTextValue("ptg.AchievementNotificator.intro") + " ";
+		string achievementText = languageManager.GetTextValue("ptg.UIAchievements." + type.ToString());
+		string intro = languageManager.GetTextValue("ptg.AchievementNotificator.intro") + " ";
 		return intro + achievementText;
 	}
 }

@@ -115,8 +115,8 @@ public class PlayfabNews : PlayfabManager {
                 int order = int.Parse(pieces[2]);
                 string url = pieces[3];
 
-                PlayfabNew news_ = new PlayfabNew(title, body, order, url);
-                news.Add(news_);
+                PlayfabNew newsItem = new PlayfabNew(title, body, order, url);
+                news.Add(newsItem);
             }
         }
         return news;

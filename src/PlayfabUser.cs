@@ -566,11 +566,11 @@ public class PlayfabUser : PlayfabManager
                     TFUtils.TFLog("Successfully removed friend: " + friendID);
 
                     //Find the friend in our list and remove them
-                    List<FriendInfo> Friends2 = Friends.Where(f => f.FriendPlayFabId == friendID).ToList();
-                    if (Friends2 != null && Friends2.Count > 0)
+                    List<FriendInfo> matchingFriends = Friends.Where(f => f.FriendPlayFabId == friendID).ToList();
+                    if (matchingFriends != null && matchingFriends.Count > 0)
                     {
-                        FriendInfo FriendToRemove = Friends2.First();
-                        Friends.Remove(FriendToRemove);
+                        FriendInfo friendToRemove = matchingFriends.First();
+                        Friends.Remove(friendToRemove);
                     }
                 }
             }

@@ -8,7 +8,7 @@ using SmartLocalization;
 /// </summary>
 public class UIAchievement : MonoBehaviour {
 
-	public delegate void SelectingAchievement(UIAchievement auiAchievement);
+	public delegate void SelectingAchievement(UIAchievement uiAchievement);
 	public event SelectingAchievement	OnSelectingAchievement;
 
 	private Achievement achievement;

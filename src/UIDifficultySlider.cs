@@ -6,24 +6,24 @@ using UnityEngine.UI;
 /// </summary>
 public class UIDifficultySlider : MonoBehaviour
 {
-    private Slider sl;
+    private Slider slider;
     // Use this for initialization
 
     void OnEnable()
     {
-        sl = GetComponent<Slider>();
+        slider = GetComponent<Slider>();
         
-        if (sl != null) {
+        if (slider != null) {
             // Resets to the easiest value each time the panel is shown.
-            sl.value = sl.minValue;
+            slider.value = slider.minValue;
         }
     }
 
     public void OnValueChanged(float value)
     {
-        if (sl != null) {
+        if (slider != null) {
             // The slider value is cut to an int, so whole-number sliders are expected.
-            TFMonoBehaviourSingleton<GlobalState>.Instance.OfflineThinkingTime = (int)sl.value;
+            TFMonoBehaviourSingleton<GlobalState>.Instance.OfflineThinkingTime = (int)slider.value;
         }
     }
 }

@@ -48,8 +48,8 @@ public abstract class UIFormPanel : UIPanel
 		}
 		// Check if it's equal to the second one
 		if(field2 != null) {
-			string text2 = field2.text;
-			if(!text.Equals(text2)) {
+			string repeatedText = field2.text;
+			if(!text.Equals(repeatedText)) {
 				return false;
 			}
 		}

@@ -107,10 +107,10 @@ public class UIFriendsPanel : UIPanel
     // Use this for initialization
     public void OnEnable()
     {
-        LanguageManager lm = LanguageManager.Instance;
-        lm.OnChangeLanguage += OnChangeLanguage;
+        LanguageManager languageManager = LanguageManager.Instance;
+        languageManager.OnChangeLanguage += OnChangeLanguage;
         // bring the correct language
-        lm.ChangeLanguage(GlobalState.Instance.CurrentLanguage);
+        languageManager.ChangeLanguage(GlobalState.Instance.CurrentLanguage);
 
         // Rows are drawn from the cached friend and invite lists before the server requests at the
         // end, so the panel is never empty while waiting for the response.

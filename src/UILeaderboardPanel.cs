@@ -121,9 +121,9 @@ public class UILeaderboardPanel : UIPanel
         }
         // Add a plain object at the bottom of the container so that the last element
         // doesn't look cropped in the scroll areas.
-        GameObject foo = GameObject.Instantiate(leaderboardListItemPrefab) as GameObject;
-        foo.transform.SetParent(leaderboardListContainer.transform);
-        foo.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        GameObject spacer = GameObject.Instantiate(leaderboardListItemPrefab) as GameObject;
+        spacer.transform.SetParent(leaderboardListContainer.transform);
+        spacer.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
     }
 
     /// <summary>

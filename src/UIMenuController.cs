@@ -544,20 +544,20 @@ public class UIMenuController : MonoBehaviour
     {
         //Check If client can connect to the internet, on a thread of its own so the menu runs on:
         //from the next frame, each frame waits for the answer a frame's time (1/30 s) at most
-        string url = null;
-        Thread request = new Thread(() => url = GetHtmlFromUri("http://google.com"));
+        string html = null;
+        Thread request = new Thread(() => html = GetHtmlFromUri("http://google.com"));
         request.Start();
         yield return null;
         while (!request.Join(33))
             yield return null;
         // An empty result means the request failed, timed out or returned a non-2xx status. Each
         // of these is treated as offline.
-        if (url == string.Empty)
+        if (html == string.Empty)
         {
             ShowFeedback(GlobalState.ConnectionStates.offline, attemptStartingGame);    
         }
 
-        else if (!url.Contains("schema.org/WebPage"))
+        else if (!html.Contains("schema.org/WebPage"))
         {
             ShowFeedback(GlobalState.ConnectionStates.offline, attemptStartingGame);    
         }
