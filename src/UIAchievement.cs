@@ -79,8 +79,7 @@ public class UIAchievement : MonoBehaviour {
 			string desc = languageManager.GetTextValue("ptg.UIAchievements.desc." + this.Achievement.Type.ToString());
 
 			// Title is upper-cased and the description goes on its own line.
-			string text = title.ToUpper() + "\n" + desc;
-			return text;
+			return title.ToUpper() + "\n" + desc;
 		}
 
 		return "ERROR at get description";

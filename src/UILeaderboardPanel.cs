@@ -81,7 +81,7 @@ public class UILeaderboardPanel : UIPanel
         foreach (PlayerLeaderboardEntry entry in leaderboard)
         {
             // Instantite the prefab
-            GameObject go = GameObject.Instantiate(leaderboardListItemPrefab) as GameObject;
+            GameObject go = GameObject.Instantiate(leaderboardListItemPrefab);
             UILeaderboardListItem item = go.GetComponent<UILeaderboardListItem>();
 
             if (item != null)
@@ -121,7 +121,7 @@ public class UILeaderboardPanel : UIPanel
         }
         // Add a plain object at the bottom of the container so that the last element
         // doesn't look cropped in the scroll areas.
-        GameObject spacer = GameObject.Instantiate(leaderboardListItemPrefab) as GameObject;
+        GameObject spacer = GameObject.Instantiate(leaderboardListItemPrefab);
         spacer.transform.SetParent(leaderboardListContainer.transform);
         spacer.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
     }

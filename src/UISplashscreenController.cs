@@ -47,7 +47,7 @@ public class UISplashscreenController : MonoBehaviour, IAnimationEventManager {
 		QualitySettings.vSyncCount = 0;
 		//Limitar frames: por defecto a 30
 		Application.targetFrameRate = 30;
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 		playfabLogin = new PlayfabLogin(true);
 		playfabUser = new PlayfabUser(true);
