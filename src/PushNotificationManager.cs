@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using PlayFab;
 
@@ -38,37 +37,13 @@ public class PushNotificationManager
 		// stays unregistered.
 		if (!string.IsNullOrEmpty(projectNumber))
 		{
-			// Delegate.Combine adds to the existing handlers; every new instance hooks up another
-			// set on the shared static callbacks.
-			PlayFabGoogleCloudMessaging._RegistrationReadyCallback = (
-				(PlayFabGoogleCloudMessaging.GCMRegisterReady)
-				Delegate.Combine(
-					PlayFabGoogleCloudMessaging._RegistrationReadyCallback,
-					new PlayFabGoogleCloudMessaging.GCMRegisterReady(
-						this.OnGCMReady
-					)
-				)
-			);
+			// += adds to the existing handlers; every new instance hooks up another set on the
+			// shared static callbacks.
+			PlayFabGoogleCloudMessaging._RegistrationReadyCallback += this.OnGCMReady;
 
-			PlayFabGoogleCloudMessaging._RegistrationCallback = (
-				(PlayFabGoogleCloudMessaging.GCMRegisterComplete)
-				Delegate.Combine(
-					PlayFabGoogleCloudMessaging._RegistrationCallback,
-					new PlayFabGoogleCloudMessaging.GCMRegisterComplete(
-						this.OnGCMRegistration
-					)
-				)
-			);
+			PlayFabGoogleCloudMessaging._RegistrationCallback += this.OnGCMRegistration;
 
-			PlayFabGoogleCloudMessaging._MessageCallback = (
-				(PlayFabGoogleCloudMessaging.GCMMessageReceived)
-				Delegate.Combine(
-					PlayFabGoogleCloudMessaging._MessageCallback,
-					new PlayFabGoogleCloudMessaging.GCMMessageReceived(
-						this.OnPushReceived
-					)
-				)
-			);
+			PlayFabGoogleCloudMessaging._MessageCallback += this.OnPushReceived;
 
 			// Init comes after the callbacks are hooked up so the ready signal reaches OnGCMReady.
 			PlayFabAndroidPlugin.Init(projectNumber);
