@@ -8,7 +8,7 @@ using SmartLocalization;
 /// </summary>
 public class UIAchievement : MonoBehaviour {
 
-	public delegate void SelectingAchievement(UIAchievement auiAchievement);
+	public delegate void SelectingAchievement(UIAchievement uiAchievement);
 	public event SelectingAchievement	OnSelectingAchievement;
 
 	private Achievement achievement;
@@ -79,8 +79,7 @@ public class UIAchievement : MonoBehaviour {
 			string desc = languageManager.GetTextValue("ptg.UIAchievements.desc." + this.Achievement.Type.ToString());
 
 			// Title is upper-cased and the description goes on its own line.
-			string text = title.ToUpper() + "\n" + desc;
-			return text;
+			return title.ToUpper() + "\n" + desc;
 		}
 
 		return "ERROR at get description";
