@@ -35,11 +35,11 @@ public class AB_Deactivate : StateMachineBehaviour
 		// Canvas is captured on state entry; without it nothing is removed.
 		if(canvas != null)
 		{
-			AnimationsLauncher al = canvas.GetComponent<AnimationsLauncher>();
+			AnimationsLauncher animationsLauncher = canvas.GetComponent<AnimationsLauncher>();
 			
-			if(al != null)
+			if(animationsLauncher != null)
 			{
-				al.Remove();
+				animationsLauncher.Remove();
 			}
 		}
 	}

@@ -53,8 +53,8 @@ public class TFMonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour
 	protected virtual void Awake() {
         // Reading Instance here lets a copy placed in the scene claim the instance when it wakes
         // first.
-        T _ = Instance;
-        if (this == _)
+        T instance = Instance;
+        if (this == instance)
         {
             // make this object persistent across all scenes
 			DontDestroyOnLoad (gameObject);

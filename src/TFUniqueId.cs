@@ -19,13 +19,13 @@ public class TFUniqueId
 
 	public static string GenerateUniqueID ()
 	{
-		Random r1 = new Random();
+		Random random = new Random();
 
 		DateTime epoc = new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc);
 		double tick = (DateTime.UtcNow - epoc).TotalSeconds;
 		// Joins the language, the platform, the seconds since the epoch above, Time.time in
 		// microseconds and a random int, all separated by dashes.
-		string uniqueId = UnityEngine.Application.systemLanguage + "-" + UnityEngine.Application.platform + "-" + tick + "-" + UnityEngine.Time.time * 1000000 + "-" + r1.Next(int.MaxValue);
+		string uniqueId = UnityEngine.Application.systemLanguage + "-" + UnityEngine.Application.platform + "-" + tick + "-" + UnityEngine.Time.time * 1000000 + "-" + random.Next(int.MaxValue);
 
 		TFUtils.TFLog ("Generated Unique ID: " + uniqueId);
 		return uniqueId;

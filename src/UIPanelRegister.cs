@@ -37,7 +37,7 @@ public class UIPanelRegister : UIFormPanel
             string bornDate = birthYearField.options[birthYearField.value].text;
             // Today's date is formatted with the current culture, so its format depends on the
             // device locale.
-            string fBtncons = DateTime.Today.ToString();
+            string lastLogin = DateTime.Today.ToString();
 
             UILoginController.playfabLogin.CustomRegister(recoveryMail, 
                 username,
@@ -47,7 +47,7 @@ public class UIPanelRegister : UIFormPanel
                 PlayfabRetrocompatibility.targetProfileVersion.ToString(),
                 string.Empty,
                 username,
-                fBtncons,
+                lastLogin,
                 false,
                 false);
         }
