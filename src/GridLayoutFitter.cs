@@ -29,8 +29,8 @@ public class GridLayoutFitter : MonoBehaviour {
 			float reference_dimension = (depends_on_width) ? rect.rect.width : rect.rect.height;
 			// Example: width 300, relativeSpacing 0.1 and 3 columns give cells of 90 and spacing
 			// of 10. 3×90 + 3×10 fills the 300.
-			float cell_dimension = reference_dimension * (1 - relativeSpacing) / (float)ncells;
-			float spacing = (reference_dimension - cell_dimension * ncells) / (float)ncells;
+			float cell_dimension = reference_dimension * (1 - relativeSpacing) / ncells;
+			float spacing = (reference_dimension - cell_dimension * ncells) / ncells;
 
 			GridLayoutGroup grid_layer = gameObject.GetComponent<GridLayoutGroup>();
 			// The cell height is the width times cellRatio, so 1 gives square cells. With a fixed row

@@ -44,7 +44,7 @@ public class UIPanelAchievements : UIPanel
         if (spinnerObject == null)
         {
             GameObject spinnerPrefab = Resources.Load<GameObject>("Prefabs/Others/Spinner");
-            spinnerObject = (GameObject)Instantiate(spinnerPrefab);
+            spinnerObject = Instantiate(spinnerPrefab);
         }
         if(spinnerObject != null)
         {

@@ -279,8 +279,8 @@ public class UIPanelProfile : UIPanel {
 		if (gambleSpinner == null)
 		{
 			GameObject prefab;
-			prefab = Resources.Load<GameObject> ("Prefabs/Others/Spinner") as GameObject;
-			gambleSpinner = (GameObject) Object.Instantiate(prefab);
+			prefab = Resources.Load<GameObject> ("Prefabs/Others/Spinner");
+			gambleSpinner = Object.Instantiate(prefab);
 		}
 		
 		if (gambleSpinner != null) {
