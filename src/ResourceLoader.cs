@@ -15,8 +15,7 @@ public class ResourceLoader : MonoBehaviour {
 	#region [Avatars]
 	public static Texture2D[] GetAvatars()
 	{
-		Texture2D[] avatars = Resources.LoadAll<Texture2D>(avatarPath);
-		return avatars;
+		return Resources.LoadAll<Texture2D>(avatarPath);
 	}
 	
 	public static Texture2D GetAvatar(string name)
@@ -27,8 +26,7 @@ public class ResourceLoader : MonoBehaviour {
 		{
 			name = "default";
 		}
-		Texture2D avatar = Resources.Load<Texture2D>(avatarPath + "/" + name);
-		return avatar;
+		return Resources.Load<Texture2D>(avatarPath + "/" + name);
 	}
 
 	public static Texture2D GetRandomAvatar()
@@ -37,8 +35,7 @@ public class ResourceLoader : MonoBehaviour {
 		// The int Range excludes the maximum, so the index is 0 to Length−1. The folder needs at
 		// least one texture, because indexing an empty array throws.
 		int randomValue = Random.Range(0, avatars.Length);
-		Texture2D avatar = avatars[randomValue];
-		return avatar;
+		return avatars[randomValue];
 	}
 
 	public static Texture2D GetDefaultAvatar()
@@ -50,8 +47,7 @@ public class ResourceLoader : MonoBehaviour {
 	#region [Decks]
 	public static Texture2D[] GetDecks()
 	{
-		Texture2D[] decks = Resources.LoadAll<Texture2D>(deckPath);
-		return decks;
+		return Resources.LoadAll<Texture2D>(deckPath);
 	}
 	
 	public static Texture2D GetDeck(string name)
@@ -61,16 +57,14 @@ public class ResourceLoader : MonoBehaviour {
 			// A null or empty name falls back to "pocha_standar".
 			name = "pocha_standar";
 		}
-		Texture2D deck = Resources.Load<Texture2D>(deckPath + "/" + name);
-		return deck;
+		return Resources.Load<Texture2D>(deckPath + "/" + name);
 	}
 	
 	public static Texture2D GetRandomDeck()
 	{
 		Texture2D[] decks = GetDecks();
 		int randomValue = Random.Range(0, decks.Length);
-		Texture2D deck = decks[randomValue];
-		return deck;
+		return decks[randomValue];
 	}
 
 	public static Texture2D GetDefaultDeck()
@@ -82,8 +76,7 @@ public class ResourceLoader : MonoBehaviour {
 	#region [Backgrounds]
 	public static Texture2D[] GetBackgrounds()
 	{
-		Texture2D[] backgrounds = Resources.LoadAll<Texture2D>(backgroundPath);
-		return backgrounds;
+		return Resources.LoadAll<Texture2D>(backgroundPath);
 	}
 	
 	public static Texture2D GetBackground(string name)
@@ -93,16 +86,14 @@ public class ResourceLoader : MonoBehaviour {
 			// A null or empty name falls back to "Green".
 			name = "Green";
 		}
-		Texture2D background = Resources.Load<Texture2D>(backgroundPath + "/" + name);
-		return background;
+		return Resources.Load<Texture2D>(backgroundPath + "/" + name);
 	}
 	
 	public static Texture2D GetRandomBackground()
 	{
 		Texture2D[] backgrounds = GetBackgrounds();
 		int randomValue = Random.Range(0, backgrounds.Length);
-		Texture2D background = backgrounds[randomValue];
-		return background;
+		return backgrounds[randomValue];
 	}
 
 	public static Texture2D GetDefaultBackgroundk()
@@ -114,8 +105,7 @@ public class ResourceLoader : MonoBehaviour {
 	#region [Achievements]
 	public static Texture2D[] GetAchievements()
 	{
-		Texture2D[] achievements = Resources.LoadAll<Texture2D>(achievementPath);
-		return achievements;
+		return Resources.LoadAll<Texture2D>(achievementPath);
 	}
 	
 	public static Texture2D GetAchievements(string name)
@@ -125,16 +115,14 @@ public class ResourceLoader : MonoBehaviour {
 			// A null or empty name falls back to "none".
 			name = "none";
 		}
-		Texture2D achievement = Resources.Load<Texture2D>(achievementPath + "/" + name);
-		return achievement;
+		return Resources.Load<Texture2D>(achievementPath + "/" + name);
 	}
 	
 	public static Texture2D GetRandomAchievement()
 	{
 		Texture2D[] achievements = GetAchievements();
 		int randomValue = Random.Range(0, achievements.Length);
-		Texture2D achievement = achievements[randomValue];
-		return achievement;
+		return achievements[randomValue];
 	}
 
 	public static Texture2D GetDefaultAchievement()
