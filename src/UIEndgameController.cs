@@ -180,18 +180,18 @@ public class UIEndgameController : MonoBehaviour
 					
 					int playersCount = playerTierList.Count;
 					int first, second, third;
-					Rewards.CalculateReward(TFMonoBehaviourSingleton<GlobalState>.Instance.PaidAmount, playersCount, out second, out third, out first);
+					Rewards.CalculateReward(TFMonoBehaviourSingleton<GlobalState>.Instance.PaidAmount, playersCount, out first, out second, out third);
 
 					switch(playerIndex)
 					{
 					case 0:
-						uiAvatar.coins.text = second.ToString();
+						uiAvatar.coins.text = first.ToString();
 						break;
 					case 1:
-						uiAvatar.coins.text = third.ToString();
+						uiAvatar.coins.text = second.ToString();
 						break;
 					case 2:
-						uiAvatar.coins.text = first.ToString();
+						uiAvatar.coins.text = third.ToString();
 						break;
 					default:
 						uiAvatar.coins.text = "0";
