@@ -431,13 +431,13 @@ public class UIGameController : MonoBehaviour {
 		// The counter restarts at 1 whenever the round type changes, so it counts consecutive
 		// rounds of the same type. For example, three Normal rounds followed by a Bid round report
 		// 1, 2, 3, then 1.
-		if ((int)roundType != (int)lastRoundType) {
+		if (roundType != (int)lastRoundType) {
 			specialRoundCounter = 1;
 			lastRoundType = (Round.ERoundType)roundType;
 		}
 		// A quick match always passes 1, and any other game passes the player count.
-		int numCardsInHand = GlobalState.Instance.IsQuickMatch ? 1 : otherPlayers.Count + 1;
-		gameInfo.UpdateRoundInfo (numCardsPerPlayer, (Round.ERoundType)roundType, specialRoundCounter, numCardsInHand);
+		int maxRounds = GlobalState.Instance.IsQuickMatch ? 1 : otherPlayers.Count + 1;
+		gameInfo.UpdateRoundInfo (numCardsPerPlayer, (Round.ERoundType)roundType, specialRoundCounter, maxRounds);
 		specialRoundCounter++;
 
 		foreach (UIPlayerBet playerBet in popupRound.playersBets)
@@ -648,8 +648,7 @@ public class UIGameController : MonoBehaviour {
 				selectableCards.Add(card);
 			}
 		}
-		int selectableLenght = selectableCards.Count;
-		int playedCardIndex = UnityEngine.Random.Range(0, selectableLenght);
+		int playedCardIndex = UnityEngine.Random.Range(0, selectableCards.Count);
 		if (playedCardIndex < selectableCards.Count) {
 			selectableCards[playedCardIndex].OnCardSelected();
 		}
@@ -781,8 +780,8 @@ public class UIGameController : MonoBehaviour {
 			}
 
 			messages.BiddedMessage (popupAuction.PlayerName, winnerBid.Bet, winnerBid.Suit);
-			Card testingCard = new Card (winnerBid.Suit);
-			gameInfo.SetCurrentSuitCard (testingCard);
+			Card suitCard = new Card (winnerBid.Suit);
+			gameInfo.SetCurrentSuitCard (suitCard);
 			popupRound.SetCurrentSuit (winnerBid.Suit, 0);
 			
 			currentTrump.gameObject.SetActive (true);
