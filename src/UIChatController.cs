@@ -120,13 +120,10 @@ public class UIChatController : MonoBehaviour
     {
         if (text != null && text != string.Empty)
         {
-            string ret = string.Empty;
             string[] allLines = text.Split(new string[] { "\n" }, System.StringSplitOptions.None);
             // Text without any "\n" splits into a single element, and index -1 would throw, so
             // only text built by AddLine is expected here.
-            ret = allLines[allLines.Length - 2];
-
-            return ret;
+            return allLines[allLines.Length - 2];
         }
 
         return string.Empty;

@@ -118,11 +118,9 @@ public class UIGameInfo : MonoBehaviour
     /// <param name="numOfCards">Number of cards.</param>
     public void UpdateRoundInfo(int numOfCards, Round.ERoundType type, int roundNum, int maxRounds)
     {
-        string text = string.Empty;
         // Uses the singular word only when exactly one card is dealt, so 1 gives "<round> 1
         // <card>" and 0 or 5 give the plural word.
-        text = roundString + " " + numOfCards + (numOfCards == 1 ? " " + cardString : " " + cardsString);
-        roundInfo.text = text;
+        roundInfo.text = roundString + " " + numOfCards + (numOfCards == 1 ? " " + cardString : " " + cardsString);
 
         var roundTypeStr = string.Empty;
         if(type == Round.ERoundType.Normal)

@@ -133,8 +133,7 @@ public class UIGameMessages : MonoBehaviour
 	/// RemoveWaitingForPlayerMessage.
 	/// </summary>
 	public void ShowWaitingForPlayerMessage(){
-		string msg = waitingForPlayer;
-		TFMonoBehaviourSingleton<MessageSystem>.Instance.AddMessage(msg, 15f, popup);
+		TFMonoBehaviourSingleton<MessageSystem>.Instance.AddMessage(waitingForPlayer, 15f, popup);
 	}
 
 	/// <summary>
@@ -142,8 +141,7 @@ public class UIGameMessages : MonoBehaviour
 	/// the add and the remove.
 	/// </summary>
 	public void RemoveWaitingForPlayerMessage(){
-		string msg = waitingForPlayer;
-		TFMonoBehaviourSingleton<MessageSystem>.Instance.RemoveMessage(msg, popup);
+		TFMonoBehaviourSingleton<MessageSystem>.Instance.RemoveMessage(waitingForPlayer, popup);
 	}
 
 	/// <summary>

@@ -68,9 +68,8 @@ public class UIHandAnimations : MonoBehaviour {
         }
 		foreach (GameObject current in cards) 
 		{
-			GameObject cardButton = null;
 			// Each card needs at least two children; the second one holds the button.
-			cardButton = current.transform.GetChild (1).gameObject;
+			GameObject cardButton = current.transform.GetChild (1).gameObject;
 
 			if (cardButton != null) {
 				UnityEngine.UI.Button buttonImage = cardButton.GetComponentInChildren <UnityEngine.UI.Button> ();
@@ -243,8 +242,7 @@ public class UIHandAnimations : MonoBehaviour {
                 iTween.RotateTo (card, param);
                 if (isInteractionMoment)
                 {
-                    GameObject cardButton = null;
-                    cardButton = card.transform.GetChild(1).gameObject;
+                    GameObject cardButton = card.transform.GetChild(1).gameObject;
 
                     if (cardButton != null)
                     {

@@ -105,8 +105,7 @@ public class UIPlayer : MonoBehaviour
 	/// </summary>
 	public bool Equal(APlayer player)
 	{
-		bool equal = (this.player == player);
-		return equal;
+		return this.player == player;
 	}
 
 	public void ResetResults()
