@@ -88,35 +88,35 @@ public class UIGameMessages : MonoBehaviour
 	/// noBidded text is used instead.
 	/// </summary>
 	public void BiddedMessage(string playerName, int bidNumber, ECardSuit suit){
-		string bidServer;
+		string message;
 		if(playerName.Equals("NONE")){
-			bidServer = noBidded + biddedMedium;
+			message = noBidded + biddedMedium;
 		}
 		else{
-			bidServer = playerName + biddedStart + bidNumber.ToString() + biddedMedium;
+			message = playerName + biddedStart + bidNumber.ToString() + biddedMedium;
 		}
 
-		string bidColor;
+		string suitName;
 		switch(suit){
 			case ECardSuit.clubs:
-			bidColor = clubs;
+			suitName = clubs;
 			break;
 			case ECardSuit.cups:
-			bidColor = cups;
+			suitName = cups;
 			break;
 			case ECardSuit.swords:
-			bidColor = swords;
+			suitName = swords;
 			break;
 			case ECardSuit.gold:
-			bidColor = gold;
+			suitName = gold;
 			break;
 			default:
 			// An unmatched suit shows this fixed text in place of a localized suit name.
-			bidColor = "WRONG SUIT";
+			suitName = "WRONG SUIT";
 			break;
 		}
-		bidServer += bidColor;
-		TFMonoBehaviourSingleton<MessageSystem>.Instance.AddMessage(bidServer, 2.5f, popup);
+		message += suitName;
+		TFMonoBehaviourSingleton<MessageSystem>.Instance.AddMessage(message, 2.5f, popup);
 	}
 
 	public void ShowAdUnavailableErrorMessage(){

@@ -72,13 +72,13 @@ public class UIHandAnimations : MonoBehaviour {
 			GameObject cardButton = current.transform.GetChild (1).gameObject;
 
 			if (cardButton != null) {
-				UnityEngine.UI.Button buttonImage = cardButton.GetComponentInChildren <UnityEngine.UI.Button> ();
-				if (buttonImage != null) {
-					UnityEngine.UI.ColorBlock colorProps = buttonImage.colors;
+				UnityEngine.UI.Button button = cardButton.GetComponentInChildren <UnityEngine.UI.Button> ();
+				if (button != null) {
+					UnityEngine.UI.ColorBlock colorProps = button.colors;
 					// While the hand rises, disabled buttons look white, so cards that cannot be
 					// played do not appear dimmed.
 					colorProps.disabledColor = Color.white;
-					buttonImage.colors = colorProps;
+					button.colors = colorProps;
 				}
 			}
 
@@ -246,14 +246,14 @@ public class UIHandAnimations : MonoBehaviour {
 
                     if (cardButton != null)
                     {
-                        UnityEngine.UI.Button buttonImage = cardButton.GetComponentInChildren<UnityEngine.UI.Button>();
-                        if (buttonImage != null)
+                        UnityEngine.UI.Button button = cardButton.GetComponentInChildren<UnityEngine.UI.Button>();
+                        if (button != null)
                         {
-                            UnityEngine.UI.ColorBlock colorProps = buttonImage.colors;
+                            UnityEngine.UI.ColorBlock colorProps = button.colors;
                             // At a moment when the player can act, disabled cards take
                             // disabledColor so they are shown as not playable.
                             colorProps.disabledColor = disabledColor;
-                            buttonImage.colors = colorProps;
+                            button.colors = colorProps;
                         }
                     }
                 }

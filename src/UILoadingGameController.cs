@@ -74,19 +74,19 @@ public class UILoadingGameController : MonoBehaviour
 
 		ShowPlayersLayout (TFMonoBehaviourSingleton<GlobalState>.Instance.NumberOfPlayers);
 
-        PochaLobbyManager manager2 = NetworkManager.singleton as PochaLobbyManager;
-        if (manager2 != null)
+        PochaLobbyManager lobbyManager = NetworkManager.singleton as PochaLobbyManager;
+        if (lobbyManager != null)
         {
 			// Player-info, disconnect and player-count events are used only in local and private
 			// online lobbies; public games rely on the timed bar.
 			if (IsLocalGame () || IsOnlinePrivateGame ()) {
-				manager2.AddOnReceivedPlayerInfoDelegate (OnPlayerInfoUpdate);
-				manager2.AddOnClientDisconnectedDelegate (OnPlayerLeft);
-				manager2.AddOnNumPlayersDeterminedDelegate (OnNumPlayersDetermined);
+				lobbyManager.AddOnReceivedPlayerInfoDelegate (OnPlayerInfoUpdate);
+				lobbyManager.AddOnClientDisconnectedDelegate (OnPlayerLeft);
+				lobbyManager.AddOnNumPlayersDeterminedDelegate (OnNumPlayersDetermined);
 			}
            	// Runs after the callbacks are registered, so events raised during matchmaking reach
            	// this screen.
-           	async = manager2.FindMatch();
+           	async = lobbyManager.FindMatch();
         }
     }
 

@@ -25,11 +25,11 @@ public class UIPlayedCardsAnimation : MonoBehaviour {
 
     public float playedScale = 0.8f;
 
-    private GameObject uIGameController;
+    private GameObject gameController;
 
     public GameObject UIGameController {
         set {
-            uIGameController = value;
+            gameController = value;
         }
     }
 
@@ -70,7 +70,7 @@ public class UIPlayedCardsAnimation : MonoBehaviour {
         hash.Add("easetype", iTween.EaseType.easeOutQuad);
         // PrepareNextTurn on the game controller fires when the move ends, so the controller must
         // be set before this runs.
-        hash.Add("oncompletetarget", uIGameController);
+        hash.Add("oncompletetarget", gameController);
         hash.Add("oncomplete", "PrepareNextTurn");
         iTween.MoveTo(card, hash);
         hash = new Hashtable();
