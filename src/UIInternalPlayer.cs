@@ -99,7 +99,7 @@ public class UIInternalPlayer : UIPlayer
 		}
 	}
 
-	public void UpdateAvailableCards(List<Card> avaialableCards)
+	public void UpdateAvailableCards(List<Card> availableCards)
 	{
 		// More dealt cards than slots would index past the array, so interactivity is left as it
 		// was.
@@ -117,7 +117,7 @@ public class UIInternalPlayer : UIPlayer
 				// The sprite follows AlreadySelected. Only cards found in the available list can
 				// be clicked.
 				uiCard.SetSprite(uiCard.AlreadySelected);
-				bool isAvailable = IsAvaialble(avaialableCards, uiCard);
+				bool isAvailable = IsAvailable(availableCards, uiCard);
 				uiCard.SetInteractivity(isAvailable);
 			}
 			else
@@ -130,7 +130,7 @@ public class UIInternalPlayer : UIPlayer
 	/// <summary>
 	/// Linear search with UICard.Equals against each Card. An empty list gives false.
 	/// </summary>
-	private bool IsAvaialble(List<Card> cards, UICard card)
+	private bool IsAvailable(List<Card> cards, UICard card)
 	{
 		int index = 0;
 		bool available = false;

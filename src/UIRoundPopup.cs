@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using SmartLocalization;
 
 public class UIRoundPopup : UIPopup {
-	int bids;
-	List<int> avalibleBids;
-	int currentAvalibleBid;
+	int bet;
+	List<int> availableBids;
+	int currentBidIndex;
 
 	public int Bet {
-		get {return bids;}
-		set {bids = value;}
+		get {return bet;}
+		set {bet = value;}
 	}
 
 	[Header("Suit cards")]
@@ -51,8 +51,8 @@ public class UIRoundPopup : UIPopup {
 	
 	void OnEnable() 
 	{
-		if (avalibleBids == null) return; // open in the scene, before the table asks for a prediction
-		currentAvalibleBid = 0;
+		if (availableBids == null) return; // open in the scene, before the table asks for a prediction
+		currentBidIndex = 0;
 		writeBid ();
 
 		foreach (UIPlayerBet playerBet in playersBets) {
@@ -63,22 +63,22 @@ public class UIRoundPopup : UIPopup {
 	}
 
 	public void addBid(){
-		if (currentAvalibleBid < avalibleBids.Count - 1) {
-			currentAvalibleBid ++;
+		if (currentBidIndex < availableBids.Count - 1) {
+			currentBidIndex ++;
 		}
 		writeBid ();
 	}
 	
 	public void sustractBid(){
-		if (currentAvalibleBid > 0) {
-			currentAvalibleBid --;
+		if (currentBidIndex > 0) {
+			currentBidIndex --;
 		}
 		writeBid ();
 	}
 
 	void writeBid(){
-		bids = avalibleBids[currentAvalibleBid];
-		selectedBidsText.text = bids.ToString ();	
+		bet = availableBids[currentBidIndex];
+		selectedBidsText.text = bet.ToString ();	
 	}
 
 	public void SetCurrentSuit(ECardSuit suit, int number){
@@ -106,15 +106,15 @@ public class UIRoundPopup : UIPopup {
 	}
 
 	public void SetAvailableBids(int maxBid){
-		avalibleBids = new List<int> ();
+		availableBids = new List<int> ();
 		for (int i = 0; i <= maxBid; i++) {
-			avalibleBids.Add(i);
+			availableBids.Add(i);
 		}
 	}
 
 	public void SetAvailableBid(int index, bool interactable){
 		if (!interactable) {
-			avalibleBids.RemoveAt(index);
+			availableBids.RemoveAt(index);
 		}
 	}
 
