@@ -369,13 +369,13 @@ public class UIEndgameController : MonoBehaviour
 				switch(TFMonoBehaviourSingleton<GlobalState>.Instance.GameLength)
 				{
 				case Game.EGameLength.Short:
-					message += shortGame + ": <b>" + 5 + " XP</b>";
+					message += shortGame + ": <b>" + (int)Experience.GameLenght.SHORT + " XP</b>";
 					break;
 				case Game.EGameLength.Medium:
-					message += mediumGame + ": <b>" + 10 + " XP</b>";
+					message += mediumGame + ": <b>" + (int)Experience.GameLenght.MEDIUM + " XP</b>";
 					break;
 				case Game.EGameLength.Long:
-					message += longGame + ": <b>" + 20 + " XP</b>";
+					message += longGame + ": <b>" + (int)Experience.GameLenght.LONG + " XP</b>";
 					break;
 				}
 				TFUtils.TFLog("[GetXPpanelMessage] GameLength = " + TFMonoBehaviourSingleton<GlobalState>.Instance.GameLength.ToString());
