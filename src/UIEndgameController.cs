@@ -180,18 +180,18 @@ public class UIEndgameController : MonoBehaviour
 					
 					int playersCount = playerTierList.Count;
 					int first, second, third;
-					Rewards.CalculateReward(TFMonoBehaviourSingleton<GlobalState>.Instance.PaidAmount, playersCount, out second, out third, out first);
+					Rewards.CalculateReward(TFMonoBehaviourSingleton<GlobalState>.Instance.PaidAmount, playersCount, out first, out second, out third);
 
 					switch(playerIndex)
 					{
 					case 0:
-						uiAvatar.coins.text = second.ToString();
+						uiAvatar.coins.text = first.ToString();
 						break;
 					case 1:
-						uiAvatar.coins.text = third.ToString();
+						uiAvatar.coins.text = second.ToString();
 						break;
 					case 2:
-						uiAvatar.coins.text = first.ToString();
+						uiAvatar.coins.text = third.ToString();
 						break;
 					default:
 						uiAvatar.coins.text = "0";
@@ -369,13 +369,13 @@ public class UIEndgameController : MonoBehaviour
 				switch(TFMonoBehaviourSingleton<GlobalState>.Instance.GameLength)
 				{
 				case Game.EGameLength.Short:
-					message += shortGame + ": <b>" + 5 + " XP</b>";
+					message += shortGame + ": <b>" + (int)Experience.GameLenght.SHORT + " XP</b>";
 					break;
 				case Game.EGameLength.Medium:
-					message += mediumGame + ": <b>" + 10 + " XP</b>";
+					message += mediumGame + ": <b>" + (int)Experience.GameLenght.MEDIUM + " XP</b>";
 					break;
 				case Game.EGameLength.Long:
-					message += longGame + ": <b>" + 20 + " XP</b>";
+					message += longGame + ": <b>" + (int)Experience.GameLenght.LONG + " XP</b>";
 					break;
 				}
 				TFUtils.TFLog("[GetXPpanelMessage] GameLength = " + TFMonoBehaviourSingleton<GlobalState>.Instance.GameLength.ToString());

@@ -68,18 +68,17 @@ public class UIHandAnimations : MonoBehaviour {
         }
 		foreach (GameObject current in cards) 
 		{
-			GameObject cardButton = null;
 			// Each card needs at least two children; the second one holds the button.
-			cardButton = current.transform.GetChild (1).gameObject;
+			GameObject cardButton = current.transform.GetChild (1).gameObject;
 
 			if (cardButton != null) {
-				UnityEngine.UI.Button buttonImage = cardButton.GetComponentInChildren <UnityEngine.UI.Button> ();
-				if (buttonImage != null) {
-					UnityEngine.UI.ColorBlock colorProps = buttonImage.colors;
+				UnityEngine.UI.Button button = cardButton.GetComponentInChildren <UnityEngine.UI.Button> ();
+				if (button != null) {
+					UnityEngine.UI.ColorBlock colorProps = button.colors;
 					// While the hand rises, disabled buttons look white, so cards that cannot be
 					// played do not appear dimmed.
 					colorProps.disabledColor = Color.white;
-					buttonImage.colors = colorProps;
+					button.colors = colorProps;
 				}
 			}
 
@@ -243,19 +242,18 @@ public class UIHandAnimations : MonoBehaviour {
                 iTween.RotateTo (card, param);
                 if (isInteractionMoment)
                 {
-                    GameObject cardButton = null;
-                    cardButton = card.transform.GetChild(1).gameObject;
+                    GameObject cardButton = card.transform.GetChild(1).gameObject;
 
                     if (cardButton != null)
                     {
-                        UnityEngine.UI.Button buttonImage = cardButton.GetComponentInChildren<UnityEngine.UI.Button>();
-                        if (buttonImage != null)
+                        UnityEngine.UI.Button button = cardButton.GetComponentInChildren<UnityEngine.UI.Button>();
+                        if (button != null)
                         {
-                            UnityEngine.UI.ColorBlock colorProps = buttonImage.colors;
+                            UnityEngine.UI.ColorBlock colorProps = button.colors;
                             // At a moment when the player can act, disabled cards take
                             // disabledColor so they are shown as not playable.
                             colorProps.disabledColor = disabledColor;
-                            buttonImage.colors = colorProps;
+                            button.colors = colorProps;
                         }
                     }
                 }
