@@ -6,44 +6,44 @@ using UnityEngine.Networking;
 /// Discovery for the lobby: the host broadcasts "version:maxPlayers:gameLength" and a client joins
 /// the first host it hears from.
 /// </summary>
-public class PochaNetworkDiscovery : global::UnityEngine.Networking.NetworkDiscovery
+public class PochaNetworkDiscovery : NetworkDiscovery
 {
 	public override void OnReceivedBroadcast(string fromAddress, string data)
 	{
-		global::PochaLobbyManager pochaLobbyManager = global::UnityEngine.Networking.NetworkManager.singleton as global::PochaLobbyManager;
+		PochaLobbyManager pochaLobbyManager = NetworkManager.singleton as PochaLobbyManager;
 		if (pochaLobbyManager != null)
 		{
-			string[] array = data.Split(new char[]
+			string[] fields = data.Split(new char[]
 			{
 				':'
 			});
 
 			// A payload that does not split into three parts is not a game's broadcast.
-			if (array.Length == 3)
+			if (fields.Length == 3)
 			{
-				int num;
-				int num2;
-				int num3;
-				if (!int.TryParse(array[0], out num) || !int.TryParse(array[1], out num2) || !int.TryParse(array[2], out num3))
+				int version;
+				int maxPlayers;
+				int gameLength;
+				if (!int.TryParse(fields[0], out version) || !int.TryParse(fields[1], out maxPlayers) || !int.TryParse(fields[2], out gameLength))
 				{
 					return;
 				}
 				// A malformed or out-of-range payload is dropped silently, so the client keeps
 				// listening for another host.
-				if (num2 <= 0 || !Enum.IsDefined(typeof(global::Game.EGameLength), num3))
+				if (maxPlayers <= 0 || !Enum.IsDefined(typeof(Game.EGameLength), gameLength))
 				{
 					return;
 				}
-				// Only version 3 is accepted; a mismatch stops discovery and leaves the lobby with
-				// an error code.
-				if (num != 3)
+				// Only this game's version is accepted; a mismatch stops discovery and leaves the
+				// lobby with an error code.
+				if (version != GlobalState.GameVersion)
 				{
-					this.LeaveWithError(global::PochaErrors.EErrorType.GameVersionMismatch);
+					this.LeaveWithError(PochaErrors.EErrorType.GameVersionMismatch);
 					return;
 				}
-				global::TFMonoBehaviourSingleton<global::GlobalState>.Instance.GameLength = (global::Game.EGameLength)num3;
-				global::TFMonoBehaviourSingleton<global::GlobalState>.Instance.NumberOfPlayers = num2;
-				pochaLobbyManager.NotifyNumPlayersDetermined(num2);
+				TFMonoBehaviourSingleton<GlobalState>.Instance.GameLength = (Game.EGameLength)gameLength;
+				TFMonoBehaviourSingleton<GlobalState>.Instance.NumberOfPlayers = maxPlayers;
+				pochaLobbyManager.NotifyNumPlayersDetermined(maxPlayers);
 			}
 			else
 			{
@@ -57,9 +57,9 @@ public class PochaNetworkDiscovery : global::UnityEngine.Networking.NetworkDisco
 		}
 	}
 
-	public void StartBroadCast(int gameVersion, int maxPlayers, global::Game.EGameLength gameLength)
+	public void StartBroadCast(int gameVersion, int maxPlayers, Game.EGameLength gameLength)
 	{
-		global::PochaLobbyManager pochaLobbyManager = global::UnityEngine.Networking.NetworkManager.singleton as global::PochaLobbyManager;
+		PochaLobbyManager pochaLobbyManager = NetworkManager.singleton as PochaLobbyManager;
 		if (pochaLobbyManager != null)
 		{
 			// The host learns the player count here, since it never receives its own broadcast.
@@ -78,12 +78,12 @@ public class PochaNetworkDiscovery : global::UnityEngine.Networking.NetworkDisco
 		base.StartAsClient();
 	}
 
-	private void LeaveWithError(global::PochaErrors.EErrorType errorType)
+	private void LeaveWithError(PochaErrors.EErrorType errorType)
 	{
 		// The error code is stored before leaving so the next screen can read it.
-		global::TFMonoBehaviourSingleton<global::GlobalState>.Instance.ErrorCode = errorType;
+		TFMonoBehaviourSingleton<GlobalState>.Instance.ErrorCode = errorType;
 		base.StopBroadcast();
-		global::PochaLobbyManager pochaLobbyManager = global::UnityEngine.Networking.NetworkManager.singleton as global::PochaLobbyManager;
+		PochaLobbyManager pochaLobbyManager = NetworkManager.singleton as PochaLobbyManager;
 		if (pochaLobbyManager != null)
 		{
 			pochaLobbyManager.LeaveGame();
