@@ -179,16 +179,16 @@ public abstract class ABotPlayer : APlayer
 		}
 		
 		// The same index serves both lists; it is drawn from the length of the list actually used.
-		int maleIndex = random.Next(size);
+		int nameIndex = random.Next(size);
 		if(isMale)
 		{
-			string botMaleName = BotMaleNames[maleIndex];
+			string botMaleName = BotMaleNames[nameIndex];
 			this.name = botMaleName;
 			return botMaleName;
 		}
 		else
 		{
-			string botFemaleName = BotFemaleNames[maleIndex];
+			string botFemaleName = BotFemaleNames[nameIndex];
 			this.name = botFemaleName;
 			return botFemaleName;
 		}
@@ -294,15 +294,15 @@ public abstract class ABotPlayer : APlayer
 	{
 		if(thinkTimer != null)
 		{
-			float offlineThinkTime = OfflineThinkTime;
+			float thinkTime = OfflineThinkTime;
 			if(IsOnlineGame)
 			{
 				// Online bots wait a random 1 to 3.5 seconds to look human; offline they use the
 				// fixed OfflineThinkTime.
-				offlineThinkTime = 2.5f * UnityEngine.Random.value + 1;
+				thinkTime = 2.5f * UnityEngine.Random.value + 1;
 			}
 			thinkTimer.onTimerFinishes += OnThinkCardEnded;
-			thinkTimer.finalTime = offlineThinkTime;
+			thinkTimer.finalTime = thinkTime;
 			thinkTimer.Play();
 		}
 	}
@@ -322,14 +322,14 @@ public abstract class ABotPlayer : APlayer
 	{
 		if(thinkTimer != null)
 		{
-			float offlineThinkTime = OfflineThinkTime;
+			float thinkTime = OfflineThinkTime;
 			if(IsOnlineGame)
 			{
 				// Online play thinking time is random between 1 and 5 seconds.
-				offlineThinkTime = 4.0f * UnityEngine.Random.value + 1;
+				thinkTime = 4.0f * UnityEngine.Random.value + 1;
 			}
 			thinkTimer.onTimerFinishes += OnThinkPlayEnded;
-			thinkTimer.finalTime = offlineThinkTime;
+			thinkTimer.finalTime = thinkTime;
 			thinkTimer.Play();
 		}
 	}
@@ -349,14 +349,14 @@ public abstract class ABotPlayer : APlayer
 	{
 		if(thinkTimer != null)
 		{
-			float offlineThinkTime = OfflineThinkTime;
+			float thinkTime = OfflineThinkTime;
 			if(IsOnlineGame)
 			{
 				// Bidding waits longest online: random between 5 and 10 seconds.
-				offlineThinkTime = 5 * UnityEngine.Random.value + 5;
+				thinkTime = 5 * UnityEngine.Random.value + 5;
 			}
 			thinkTimer.onTimerFinishes += OnThinkBidEnded;
-			thinkTimer.finalTime = offlineThinkTime;
+			thinkTimer.finalTime = thinkTime;
 			thinkTimer.Play();
 		}
 	}
@@ -576,8 +576,8 @@ public abstract class ABotPlayer : APlayer
 			int numberOfThreeCardsWithAAndColorAlreadyMarked = aAndThreeAndThree.Count ();
 			
 			//Count the colors with a Q of same color as an A
-			var twoCards = cards.Where (c => c.Number == 12);
-			var qAndA = twoCards.Where (c => aCards.Where (d => d.Suit == c.Suit).Count () > 0);
+			var qCards = cards.Where (c => c.Number == 12);
+			var qAndA = qCards.Where (c => aCards.Where (d => d.Suit == c.Suit).Count () > 0);
 			int numberOfQCardsWithAAndColorAlreadyMarked = qAndA.Count ();
 			
 			//Count triump cards major 

@@ -771,8 +771,8 @@ public abstract class AGameInterfaceImpl : NetworkBehaviour, IGameInterface
         {
             if (null != gameObject)
             {
-                APlayer localPlayer = gameObject.GetComponent<APlayer>();
-                if (localPlayer == player)
+                APlayer candidate = gameObject.GetComponent<APlayer>();
+                if (candidate == player)
                 {
                     playerObject = gameObject;
                     break;
@@ -804,12 +804,12 @@ public abstract class AGameInterfaceImpl : NetworkBehaviour, IGameInterface
         {
             if (null != gameObject)
             {
-                APlayer localPlayer =gameObject.GetComponent<APlayer>();
-                if (null != localPlayer)
+                APlayer candidate =gameObject.GetComponent<APlayer>();
+                if (null != candidate)
                 {
-                    if (localPlayer.CustomId == playerID)
+                    if (candidate.CustomId == playerID)
                     {
-                        player = localPlayer;
+                        player = candidate;
                         break;
                     }
                 }
@@ -828,10 +828,10 @@ public abstract class AGameInterfaceImpl : NetworkBehaviour, IGameInterface
         {
             if (null != gameObject)
             {
-                APlayer localPlayer = gameObject.GetComponent<APlayer>();
-                if (null != localPlayer)
+                APlayer candidate = gameObject.GetComponent<APlayer>();
+                if (null != candidate)
                 {
-                    if (localPlayer.CustomId == playerID)
+                    if (candidate.CustomId == playerID)
                     {
                         playerObject = gameObject;
                         break;

@@ -39,9 +39,9 @@ public class HumanPlayer : APlayer {
 
 	private UITimer GetSceneUITimerComponent() {
 		UITimer uiTimer = null;
-		GameObject findTimer = GameObject.FindGameObjectWithTag("ThinkTimer");
-		if(findTimer != null) {
-			uiTimer = findTimer.GetComponent<UITimer>();
+		GameObject timerObject = GameObject.FindGameObjectWithTag("ThinkTimer");
+		if(timerObject != null) {
+			uiTimer = timerObject.GetComponent<UITimer>();
 		}
 		return uiTimer;
 	}

@@ -17,12 +17,12 @@ public static class Rewards
 	{
 		int totalPrize = numPlayers * paidAmount;
 
-		int winnerPrize = totalPrize / 6;
+		int prizeUnit = totalPrize / 6;
 
-		bigPrize = winnerPrize * 3;
+		bigPrize = prizeUnit * 3;
 
-		mediumPrize = winnerPrize * 2;
+		mediumPrize = prizeUnit * 2;
 
-		smallPrize = winnerPrize;
+		smallPrize = prizeUnit;
 	}
 }

@@ -28,8 +28,8 @@ public class _TestCard : MonoBehaviour
     void Follow()
     {
         // Speed 5 at deltaTime 0.02 moves at most 0.1 units this frame.
-        var dt = speed * Time.deltaTime;
+        var maxDistance = speed * Time.deltaTime;
         if (target != null)
-            transform.position = Vector3.MoveTowards(transform.position, target.transform.position, dt);
+            transform.position = Vector3.MoveTowards(transform.position, target.transform.position, maxDistance);
     }
 }
