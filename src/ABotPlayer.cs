@@ -38,7 +38,7 @@ public abstract class ABotPlayer : APlayer
 		if(thinkTimerGameObject != null)
 		{
 			var thinkTimerPrefab = thinkTimerGameObject.GetComponent<UITimer>(); 
-			thinkTimer = Instantiate(thinkTimerPrefab) as UITimer;
+			thinkTimer = Instantiate(thinkTimerPrefab);
 		}
 		
         // Resumes a decision already in progress when this object starts, waiting a fixed delay so
@@ -426,24 +426,21 @@ public abstract class ABotPlayer : APlayer
 				//playing first, if possible, play high value cards of non triumph suit
 				int highestNonTriumphCardValue = nonTriumphCards.Max (c => c.PointValue);
 				var bestNonTriumphCards = nonTriumphCards.Where (c => c.PointValue == highestNonTriumphCardValue);
-				Card bestNonTriumphCard = bestNonTriumphCards.First ();
-				bestCard = bestNonTriumphCard;
+				bestCard = bestNonTriumphCards.First ();
 			}
 			else
 			{
 				var triumphCards = suitableCards.Where(c => c.Suit == triumphSuit);
 				int lowestTriumphCardValue = triumphCards.Min (c => c.PointValue);
 				var bestTriumphCards = triumphCards.Where (c => c.PointValue == lowestTriumphCardValue);
-				Card bestTriumphCard = bestTriumphCards.First ();
-				bestCard = bestTriumphCard;
+				bestCard = bestTriumphCards.First ();
 			}
 		}
 		else
 		{
 			int lowestCardValue =suitableCards.Min (c => c.PointValue);
 			var bestCards = suitableCards.Where (c => c.PointValue == lowestCardValue);
-			Card bestFoundCard = bestCards.First ();
-			bestCard = bestFoundCard;
+			bestCard = bestCards.First ();
 		}
 		
 		return bestCard;
@@ -463,23 +460,20 @@ public abstract class ABotPlayer : APlayer
 			{
 				int highestTriumphCardValue = triumphCards.Max (c => c.PointValue);
 				var worstTriumphCards = triumphCards.Where (c => c.PointValue == highestTriumphCardValue);
-				Card worstTriumphCard = worstTriumphCards.First ();
-				worstCard = worstTriumphCard;
+				worstCard = worstTriumphCards.First ();
 			}
 			else
 			{
 				int lowestCardValue =suitableCards.Min (c => c.PointValue);
 				var worstCards = suitableCards.Where (c => c.PointValue == lowestCardValue);
-				Card worstFoundCard = worstCards.First ();
-				worstCard = worstFoundCard;
+				worstCard = worstCards.First ();
 			}
 		}
 		else
 		{
 			int highestCardValue =suitableCards.Max (c => c.PointValue);
 			var worstCards = suitableCards.Where (c => c.PointValue == highestCardValue);
-			Card worstFoundCard = worstCards.Last ();
-			worstCard = worstFoundCard;
+			worstCard = worstCards.Last ();
 		}
 		
 		return worstCard;
@@ -655,9 +649,8 @@ public abstract class ABotPlayer : APlayer
 			}
 		}
 		
-		var bestBid = SelectBestBid(bids);
 		// The selected bid replaces play and is sent only when the bid timer ends.
-		play = bestBid;
+		play = SelectBestBid(bids);
 		ThinkBid ();
 	}
 	

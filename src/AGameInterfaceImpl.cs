@@ -60,7 +60,7 @@ public abstract class AGameInterfaceImpl : NetworkBehaviour, IGameInterface
     public void RoundStarted(Round round)
     {
         // get the starting player
-        if (null != round && null != round.Triumph && null != round && null != round.Players)
+        if (null != round && null != round.Triumph && null != round.Players)
         {
             int startingPlayerIndex = round.StartingPlayerIndex;
 

@@ -110,8 +110,7 @@ public class BiddedRound : Round
         int playerCount = Players.Count;
         // Bids go in turn from the starting player, wrapping around the table.
         int index = (numberOfBids + startingPlayerIndex) % playerCount;
-        APlayer player = Players[index];
-        return player;
+        return Players[index];
     }
 
     private void AllBetsRetrieved()

@@ -121,9 +121,7 @@ public class Experience
 			)
 		);
 
-		int newPoints = this.ExperiencePoints + this.NewExperiencePoints;
-
-		this.experiencePoints = newPoints;
+		this.experiencePoints = this.ExperiencePoints + this.NewExperiencePoints;
 	}
 
 	public int CalculateWonXP(
@@ -250,11 +248,11 @@ public class Experience
 
 	public int CalculateLevelWithXP(int xp)
 	{
-		// The division is integer, so the float cast and FloorToInt change nothing. Example: 0 XP
+		// The division is integer, so FloorToInt changes nothing. Example: 0 XP
 		// gives 700/600 = 1, and 500 XP gives 1200/600 = 2.
 		return (
 			Mathf.FloorToInt(
-				((float)((xp + 200 + 500) / 600))
+				((xp + 200 + 500) / 600)
 			)
 		);
 	}

@@ -16,7 +16,7 @@ public class HumanPlayer : APlayer {
 			if(thinkTimer == null) {
 				UITimer uiTimer = GetSceneUITimerComponent();
 				if(uiTimer != null) {
-					thinkTimer = (UITimer) GameObject.Instantiate(uiTimer);
+					thinkTimer = GameObject.Instantiate(uiTimer);
 					thinkTimer.onTimerFinishes += OnThinkTimeEnds;
 				}
 			}
@@ -29,7 +29,7 @@ public class HumanPlayer : APlayer {
 			if(waitForPlayerTimer == null) {
 				UITimer uiTimer = GetSceneUITimerComponent();
 				if(uiTimer != null) {
-					waitForPlayerTimer = (UITimer) GameObject.Instantiate(uiTimer);
+					waitForPlayerTimer = GameObject.Instantiate(uiTimer);
 					waitForPlayerTimer.onTimerFinishes += OnWaitForPlayerTimeEnds;
 				}
 			}
@@ -217,7 +217,7 @@ public class HumanPlayer : APlayer {
 		base.GetBidPlay(biddedRound);
 		StartThinkBidTimer();
 
-		int maxBid = biddedRound != null ? biddedRound.MaxBid : -1;
+		int maxBid = biddedRound != null ? biddedRound.MaxBid : BiddedPlay.BID_NONE;
 		
 		RpcGetBidPlay(maxBid);
 	}
@@ -307,8 +307,7 @@ public class HumanPlayer : APlayer {
 	
 	//think timer
 	public void StartThinkCardTimer() {
-		float timeInSeconds = THINK_CARD_TIME + timersDelay;
-		StartThinkTimer( timeInSeconds );
+		StartThinkTimer( THINK_CARD_TIME + timersDelay );
 	}
 
 	public void StopThinkCardTimer() {
@@ -316,8 +315,7 @@ public class HumanPlayer : APlayer {
 	}
 	
 	public void StartThinkPlayTimer() {
-		float timeInSeconds = THINK_PLAY_TIME + timersDelay;
-		StartThinkTimer( timeInSeconds );
+		StartThinkTimer( THINK_PLAY_TIME + timersDelay );
 	}
 
 	public void StopThinkPlayTimer() {
@@ -325,8 +323,7 @@ public class HumanPlayer : APlayer {
 	}
 	
 	public void StartThinkBidTimer() {
-		float timeInSeconds = THINK_BID_TIME+ timersDelay;
-		StartThinkTimer( timeInSeconds );
+		StartThinkTimer( THINK_BID_TIME + timersDelay );
 		
 	}
 	

@@ -100,8 +100,7 @@ public class MCTSPocha : MCTS
 
 		protected virtual MCTSNode CreateChild(Card card)
 		{
-			MCTSPochaNode newNode = new MCTSPochaNode(player, turn, this, card, playedCard);
-			return newNode;
+			return new MCTSPochaNode(player, turn, this, card, playedCard);
 		}
 
 		// Simulate a game from this node using a Monte Carlo algorithm
@@ -193,9 +192,7 @@ public class MCTSPocha : MCTS
 			
 			// Example: bet 3, won 1 gives 1 - 2/3 = 0.33; an exact hit always gives 1, and the
 			// score never drops below 0.
-			float score = 1 - (Mathf.Abs(bet - wonTricks) / minMaxDiff);
-			
-			return score;
+			return 1 - (Mathf.Abs(bet - wonTricks) / minMaxDiff);
 		}
 
 		protected virtual void SimulationPreprocess(ref Turn turn, out Turn turnBk, out List<List<Card>> playersCardsBk, out List<Card> playerCardsBk)

@@ -43,8 +43,7 @@ public class MCTSPochaBidImperfectInfo : MCTSPochaBid
 
 		protected override MCTSNode CreateChild(Card card)
 		{
-			MCTSPochaBidImperfectInfoNode newNode = new MCTSPochaBidImperfectInfoNode(player, turn, this, card, playedCard);
-			return newNode;
+			return new MCTSPochaBidImperfectInfoNode(player, turn, this, card, playedCard);
 		}
 	}
 

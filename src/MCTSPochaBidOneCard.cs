@@ -90,8 +90,7 @@ public class MCTSPochaBidOneCard : MCTSPochaBid
 
 		protected override MCTSNode CreateChild(Card card)
 		{
-			MCTSPochaBidOneCardNode newNode = new MCTSPochaBidOneCardNode(player, turn, this, card, playedCard);
-			return newNode;
+			return new MCTSPochaBidOneCardNode(player, turn, this, card, playedCard);
 		}
 
 		// Select a child for expanding and expand it

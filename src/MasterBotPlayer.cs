@@ -74,8 +74,7 @@ public class MasterBotPlayer : ABotPlayer
 		play = new Play();
 		if (mctsBid != null)
 		{
-			int bid = mctsBid.GetBestBid();
-			play.Bet = bid;
+			play.Bet = mctsBid.GetBestBid();
 
 			mctsBid.Clear();
 		}
@@ -191,8 +190,7 @@ public class MasterBotPlayer : ABotPlayer
 		if (bids.Count > 0)
 		{
 			int maxBet = bids.Max(b => b.Bet);
-			BiddedPlay play = bids.Where(b => b.Bet == maxBet).First();
-			result = play;
+			result = bids.Where(b => b.Bet == maxBet).First();
 		}
 		else
 		{

@@ -46,8 +46,7 @@ public class RiskyBotPlayer : ABotPlayer
 		if (bids.Count > 0)
 		{
 			int maxBet = bids.Max(b => b.Bet);
-			BiddedPlay play = bids.Where(b => b.Bet == maxBet).First();
-			result = play;
+			result = bids.Where(b => b.Bet == maxBet).First();
 		}
 		else
 		{

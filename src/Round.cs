@@ -151,8 +151,7 @@ public class Round {
         // Bidding goes round from startingPlayerIndex, e.g. 4 players, start 2, 1 play so far
         // gives index 3.
         int currentPlayerIndex = (numPlays + startingPlayerIndex) % numPlayers;
-        APlayer currentPlayer = players[currentPlayerIndex];
-        return currentPlayer;
+        return players[currentPlayerIndex];
     }
 
     public APlayer GetPlayerFromPlayOrder(int orderIndex)

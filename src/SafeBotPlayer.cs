@@ -45,8 +45,7 @@ public class SafeBotPlayer : ABotPlayer
 		if (bids.Count > 0)
 		{
 			int minBet = bids.Min(b => b.Bet);
-			BiddedPlay play = bids.Where(b => b.Bet == minBet).First();
-			result = play;
+			result = bids.Where(b => b.Bet == minBet).First();
 		}
 		else
 		{

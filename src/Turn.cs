@@ -252,8 +252,7 @@ public class Turn {
         // Uses the number of cards as the player count, which gives the right seat only once every
         // player has played.
         int numPlayers = cards.Count();
-        int normalizedIndex = NormalizePlayerIndex(winnerIndex, numPlayers);
-        return normalizedIndex;
+        return NormalizePlayerIndex(winnerIndex, numPlayers);
     }
 
     private int NormalizePlayerIndex(int playerIndex, int numPlayers) {
@@ -313,8 +312,7 @@ public class Turn {
         // The next player counts from the leader by cards played, e.g. leader 3, 2 cards, 4
         // players gives 1.
         int currentPlayerIndex = (numCards + startingPlayerIndex) % numPlayers;
-        APlayer currentPlayer = players[currentPlayerIndex];
-        return currentPlayer;
+        return players[currentPlayerIndex];
     }
 
     public void OnCardReceived(Card card) {
