@@ -669,29 +669,4 @@ public abstract class ABotPlayer : APlayer
 		zeroBid.Suit = ECardSuit.clubs;
 		return zeroBid;
 	}
-
-/*******************************************************************
-	* BEHAVIOURS RELATED FUNCTIONS
-	*******************************************************************/
-	#region UNET BEHAVIOUR
-	
-	private void UNetVersion()
-	{
-		
-	}
-	
-	public override bool OnSerialize(UnityEngine.Networking.NetworkWriter writer, bool forceAll)
-	{    
-		bool wroteSyncVars = false;
-		bool superWroteSyncVars = base.OnSerialize(writer, forceAll);
-		return wroteSyncVars || superWroteSyncVars;
-	}
-	
-	public override void OnDeserialize(NetworkReader reader, bool initialState)
-	{
-		
-		base.OnDeserialize(reader, initialState);
-		
-	}
-	#endregion
 }

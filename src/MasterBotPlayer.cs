@@ -225,20 +225,4 @@ public class MasterBotPlayer : ABotPlayer
 			mctsAuctionBids.ForEach(search => search.Clear());
 		}
 	}
-
-    #region UNET Stuff
-    void UNetVersion(){}
-
-    public override bool OnSerialize (NetworkWriter writer, bool forceAll)
-    {
-        bool wroteSyncVar = false;
-        bool result = base.OnSerialize (writer, forceAll);
-        return wroteSyncVar || result;
-    }
-
-    public override void OnDeserialize (NetworkReader reader, bool initialState)
-    {
-        base.OnDeserialize (reader, initialState);
-    }
-    #endregion
 }

@@ -54,20 +54,4 @@ public class SafeBotPlayer : ABotPlayer
 
 		return result;
 	}
-
-    #region UNET Stuff
-    void UNetVersion(){}
-
-    public override bool OnSerialize (NetworkWriter writer, bool forceAll)
-    {
-        bool wroteSyncVar = false;
-        bool result = base.OnSerialize (writer, forceAll);
-        return wroteSyncVar || result;
-    }
-
-    public override void OnDeserialize (NetworkReader reader, bool initialState)
-    {
-        base.OnDeserialize (reader, initialState);
-    }
-    #endregion
 }
