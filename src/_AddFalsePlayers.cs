@@ -4,7 +4,7 @@ public class _AddFalsePlayers : MonoBehaviour {
 
     public UILoadingGameController loadingGameController;
 
-    private int i;
+    private int ticks;
 
 	// Use this for initialization
 	void Start () {
@@ -13,7 +13,7 @@ public class _AddFalsePlayers : MonoBehaviour {
         if (TFMonoBehaviourSingleton<GlobalState>.Instance.LobbyType == GlobalState.LobbyTypes.PUBLIC)
         {
             loadingGameController.JoinPlayer("Player 1", "Player 1", true);
-            i = 0;
+            ticks = 0;
             // The fake joins are spaced evenly. For example, maxJoinTime 12 with 4 players gives a
             // join every 3 seconds.
             float time = loadingGameController.maxJoinTime / TFMonoBehaviourSingleton<GlobalState>.Instance.NumberOfPlayers;
@@ -23,12 +23,12 @@ public class _AddFalsePlayers : MonoBehaviour {
 
     void AddFake()
     {
-        // i counts ticks. The names start at "Player 2" because "Player 1" is already joined.
-        if (i < TFMonoBehaviourSingleton<GlobalState>.Instance.NumberOfPlayers - 1)
+        // The names start at "Player 2" because "Player 1" is already joined.
+        if (ticks < TFMonoBehaviourSingleton<GlobalState>.Instance.NumberOfPlayers - 1)
         {
-            string name = "Player " + (i + 2);
+            string name = "Player " + (ticks + 2);
             loadingGameController.JoinPlayer(name, name, false);
         }
-        i++;
+        ticks++;
     }
 }
