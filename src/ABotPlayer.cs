@@ -38,7 +38,7 @@ public abstract class ABotPlayer : APlayer
 		if(thinkTimerGameObject != null)
 		{
 			var thinkTimerPrefab = thinkTimerGameObject.GetComponent<UITimer>(); 
-			thinkTimer = Instantiate(thinkTimerPrefab) as UITimer;
+			thinkTimer = Instantiate(thinkTimerPrefab);
 		}
 		
         // Resumes a decision already in progress when this object starts, waiting a fixed delay so
@@ -179,16 +179,16 @@ public abstract class ABotPlayer : APlayer
 		}
 		
 		// The same index serves both lists; it is drawn from the length of the list actually used.
-		int maleIndex = random.Next(size);
+		int nameIndex = random.Next(size);
 		if(isMale)
 		{
-			string botMaleName = BotMaleNames[maleIndex];
+			string botMaleName = BotMaleNames[nameIndex];
 			this.name = botMaleName;
 			return botMaleName;
 		}
 		else
 		{
-			string botFemaleName = BotFemaleNames[maleIndex];
+			string botFemaleName = BotFemaleNames[nameIndex];
 			this.name = botFemaleName;
 			return botFemaleName;
 		}
@@ -294,15 +294,15 @@ public abstract class ABotPlayer : APlayer
 	{
 		if(thinkTimer != null)
 		{
-			float offlineThinkTime = OfflineThinkTime;
+			float thinkTime = OfflineThinkTime;
 			if(IsOnlineGame)
 			{
 				// Online bots wait a random 1 to 3.5 seconds to look human; offline they use the
 				// fixed OfflineThinkTime.
-				offlineThinkTime = 2.5f * UnityEngine.Random.value + 1;
+				thinkTime = 2.5f * UnityEngine.Random.value + 1;
 			}
 			thinkTimer.onTimerFinishes += OnThinkCardEnded;
-			thinkTimer.finalTime = offlineThinkTime;
+			thinkTimer.finalTime = thinkTime;
 			thinkTimer.Play();
 		}
 	}
@@ -322,14 +322,14 @@ public abstract class ABotPlayer : APlayer
 	{
 		if(thinkTimer != null)
 		{
-			float offlineThinkTime = OfflineThinkTime;
+			float thinkTime = OfflineThinkTime;
 			if(IsOnlineGame)
 			{
 				// Online play thinking time is random between 1 and 5 seconds.
-				offlineThinkTime = 4.0f * UnityEngine.Random.value + 1;
+				thinkTime = 4.0f * UnityEngine.Random.value + 1;
 			}
 			thinkTimer.onTimerFinishes += OnThinkPlayEnded;
-			thinkTimer.finalTime = offlineThinkTime;
+			thinkTimer.finalTime = thinkTime;
 			thinkTimer.Play();
 		}
 	}
@@ -349,14 +349,14 @@ public abstract class ABotPlayer : APlayer
 	{
 		if(thinkTimer != null)
 		{
-			float offlineThinkTime = OfflineThinkTime;
+			float thinkTime = OfflineThinkTime;
 			if(IsOnlineGame)
 			{
 				// Bidding waits longest online: random between 5 and 10 seconds.
-				offlineThinkTime = 5 * UnityEngine.Random.value + 5;
+				thinkTime = 5 * UnityEngine.Random.value + 5;
 			}
 			thinkTimer.onTimerFinishes += OnThinkBidEnded;
-			thinkTimer.finalTime = offlineThinkTime;
+			thinkTimer.finalTime = thinkTime;
 			thinkTimer.Play();
 		}
 	}
@@ -426,24 +426,21 @@ public abstract class ABotPlayer : APlayer
 				//playing first, if possible, play high value cards of non triumph suit
 				int highestNonTriumphCardValue = nonTriumphCards.Max (c => c.PointValue);
 				var bestNonTriumphCards = nonTriumphCards.Where (c => c.PointValue == highestNonTriumphCardValue);
-				Card bestNonTriumphCard = bestNonTriumphCards.First ();
-				bestCard = bestNonTriumphCard;
+				bestCard = bestNonTriumphCards.First ();
 			}
 			else
 			{
 				var triumphCards = suitableCards.Where(c => c.Suit == triumphSuit);
 				int lowestTriumphCardValue = triumphCards.Min (c => c.PointValue);
 				var bestTriumphCards = triumphCards.Where (c => c.PointValue == lowestTriumphCardValue);
-				Card bestTriumphCard = bestTriumphCards.First ();
-				bestCard = bestTriumphCard;
+				bestCard = bestTriumphCards.First ();
 			}
 		}
 		else
 		{
 			int lowestCardValue =suitableCards.Min (c => c.PointValue);
 			var bestCards = suitableCards.Where (c => c.PointValue == lowestCardValue);
-			Card bestFoundCard = bestCards.First ();
-			bestCard = bestFoundCard;
+			bestCard = bestCards.First ();
 		}
 		
 		return bestCard;
@@ -463,23 +460,20 @@ public abstract class ABotPlayer : APlayer
 			{
 				int highestTriumphCardValue = triumphCards.Max (c => c.PointValue);
 				var worstTriumphCards = triumphCards.Where (c => c.PointValue == highestTriumphCardValue);
-				Card worstTriumphCard = worstTriumphCards.First ();
-				worstCard = worstTriumphCard;
+				worstCard = worstTriumphCards.First ();
 			}
 			else
 			{
 				int lowestCardValue =suitableCards.Min (c => c.PointValue);
 				var worstCards = suitableCards.Where (c => c.PointValue == lowestCardValue);
-				Card worstFoundCard = worstCards.First ();
-				worstCard = worstFoundCard;
+				worstCard = worstCards.First ();
 			}
 		}
 		else
 		{
 			int highestCardValue =suitableCards.Max (c => c.PointValue);
 			var worstCards = suitableCards.Where (c => c.PointValue == highestCardValue);
-			Card worstFoundCard = worstCards.Last ();
-			worstCard = worstFoundCard;
+			worstCard = worstCards.Last ();
 		}
 		
 		return worstCard;
@@ -576,8 +570,8 @@ public abstract class ABotPlayer : APlayer
 			int numberOfThreeCardsWithAAndColorAlreadyMarked = aAndThreeAndThree.Count ();
 			
 			//Count the colors with a Q of same color as an A
-			var twoCards = cards.Where (c => c.Number == 12);
-			var qAndA = twoCards.Where (c => aCards.Where (d => d.Suit == c.Suit).Count () > 0);
+			var qCards = cards.Where (c => c.Number == 12);
+			var qAndA = qCards.Where (c => aCards.Where (d => d.Suit == c.Suit).Count () > 0);
 			int numberOfQCardsWithAAndColorAlreadyMarked = qAndA.Count ();
 			
 			//Count triump cards major 
@@ -655,9 +649,8 @@ public abstract class ABotPlayer : APlayer
 			}
 		}
 		
-		var bestBid = SelectBestBid(bids);
 		// The selected bid replaces play and is sent only when the bid timer ends.
-		play = bestBid;
+		play = SelectBestBid(bids);
 		ThinkBid ();
 	}
 	
@@ -676,29 +669,4 @@ public abstract class ABotPlayer : APlayer
 		zeroBid.Suit = ECardSuit.clubs;
 		return zeroBid;
 	}
-
-/*******************************************************************
-	* BEHAVIOURS RELATED FUNCTIONS
-	*******************************************************************/
-	#region UNET BEHAVIOUR
-	
-	private void UNetVersion()
-	{
-		
-	}
-	
-	public override bool OnSerialize(UnityEngine.Networking.NetworkWriter writer, bool forceAll)
-	{    
-		bool wroteSyncVars = false;
-		bool superWroteSyncVars = base.OnSerialize(writer, forceAll);
-		return wroteSyncVars || superWroteSyncVars;
-	}
-	
-	public override void OnDeserialize(NetworkReader reader, bool initialState)
-	{
-		
-		base.OnDeserialize(reader, initialState);
-		
-	}
-	#endregion
 }

@@ -74,8 +74,7 @@ public class MasterBotPlayer : ABotPlayer
 		play = new Play();
 		if (mctsBid != null)
 		{
-			int bid = mctsBid.GetBestBid();
-			play.Bet = bid;
+			play.Bet = mctsBid.GetBestBid();
 
 			mctsBid.Clear();
 		}
@@ -191,8 +190,7 @@ public class MasterBotPlayer : ABotPlayer
 		if (bids.Count > 0)
 		{
 			int maxBet = bids.Max(b => b.Bet);
-			BiddedPlay play = bids.Where(b => b.Bet == maxBet).First();
-			result = play;
+			result = bids.Where(b => b.Bet == maxBet).First();
 		}
 		else
 		{
@@ -227,20 +225,4 @@ public class MasterBotPlayer : ABotPlayer
 			mctsAuctionBids.ForEach(search => search.Clear());
 		}
 	}
-
-    #region UNET Stuff
-    void UNetVersion(){}
-
-    public override bool OnSerialize (NetworkWriter writer, bool forceAll)
-    {
-        bool wroteSyncVar = false;
-        bool result = base.OnSerialize (writer, forceAll);
-        return wroteSyncVar || result;
-    }
-
-    public override void OnDeserialize (NetworkReader reader, bool initialState)
-    {
-        base.OnDeserialize (reader, initialState);
-    }
-    #endregion
 }

@@ -46,8 +46,7 @@ public class RiskyBotPlayer : ABotPlayer
 		if (bids.Count > 0)
 		{
 			int maxBet = bids.Max(b => b.Bet);
-			BiddedPlay play = bids.Where(b => b.Bet == maxBet).First();
-			result = play;
+			result = bids.Where(b => b.Bet == maxBet).First();
 		}
 		else
 		{
@@ -56,20 +55,4 @@ public class RiskyBotPlayer : ABotPlayer
 
 		return result;
 	}
-
-    #region UNET Stuff
-    void UNetVersion(){}
-
-    public override bool OnSerialize (NetworkWriter writer, bool forceAll)
-    {
-        bool wroteSyncVar = false;
-        bool result = base.OnSerialize (writer, forceAll);
-        return wroteSyncVar || result;
-    }
-
-    public override void OnDeserialize (NetworkReader reader, bool initialState)
-    {
-        base.OnDeserialize (reader, initialState);
-    }
-    #endregion
 }
