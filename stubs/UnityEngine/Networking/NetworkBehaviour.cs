@@ -28,16 +28,9 @@ namespace UnityEngine.Networking
 		public bool isServer { get { return NetworkServer.active; } }
 		public bool isLocalPlayer { get { NetworkIdentity id = Identity; return id != null && id.isLocalPlayer; } }
 		public bool hasAuthority { get { NetworkIdentity id = Identity; return id != null && id.hasAuthority; } }
-
-		public virtual bool OnSerialize(NetworkWriter writer, bool initialState) { return false; }
-
-		public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
 	}
 
-	/// <summary>What a NetworkBehaviour's state is written to: nothing crosses a network here.</summary>
-	public class NetworkWriter { }
-
-	/// <summary>What a NetworkBehaviour's state is read from: nothing crosses a network here, so a message is handed on as it is.</summary>
+	/// <summary>What a player's extra message is read from: nothing crosses a network here, so a message is handed on as it is.</summary>
 	public class NetworkReader
 	{
 		internal MessageBase message;
